@@ -1,0 +1,173 @@
+namespace Model.Game.Enum
+{
+    /// <summary>
+    /// 応援の種類
+    /// </summary>
+    public enum CheeringKind
+    {
+        /// <summary>
+        /// Invalid is 0, the default value.
+        /// </summary>
+        Invalid,
+
+        /// <summary>
+        /// ピンチのバッター
+        /// </summary>
+        AdversityBatting,
+
+        /// <summary>
+        /// 得点圏のバッター
+        /// </summary>
+        ScoringPositionBatting,
+
+        /// <summary>
+        /// 勝負所のバッター
+        /// </summary>
+        TurningPointBatting,
+
+        /// <summary>
+        /// ストレート狙い
+        /// </summary>
+        TargetFastBallBatting,
+
+        /// <summary>
+        /// 変化球狙い
+        /// </summary>
+        TargetBreakingBallBatting,
+
+        /// <summary>
+        /// スチール
+        /// </summary>
+        StealBatting,
+
+        /// <summary>
+        /// コースバント
+        /// </summary>
+        RollBallBatting,
+
+        /// <summary>
+        /// フルスイング
+        /// </summary>
+        FullSwingBatting,
+
+        /// <summary>
+        /// バント
+        /// </summary>
+        BuntBatting,
+
+        /// <summary>
+        /// セーフティーバント
+        /// </summary>
+        SafetyBuntBatting,
+
+        /// <summary>
+        /// 犠牲フライ
+        /// </summary>
+        SacrificeFlyBatting,
+
+        /// <summary>
+        /// ヒットエンドラン
+        /// </summary>
+        GambleStartBatting,
+
+        /// <summary>
+        /// スクイズ
+        /// </summary>
+        SqueezeBatting,
+
+        /// <summary>
+        /// ヒットエンドラン
+        /// </summary>
+        HitAndRunBatting,
+
+        /// <summary>
+        /// 走塁死
+        /// </summary>
+        OutAndRun,
+
+        /// <summary>
+        /// 走往成功
+        /// </summary>
+        SuccessAndRun,
+
+        /// <summary>
+        /// ホームランによる走塁成功
+        /// </summary>
+        HomeRun,
+
+        /// <summary>
+        /// 走往成功(ゲームが同点のとき)
+        /// </summary>
+        SuccessAndRunWhenTie,
+
+        /// <summary>
+        /// 走塁死(ゲームがうちのサヨナラ勝ちのとき)
+        /// </summary>
+        OutAndRunWhenWinningPoint,
+
+        /// <summary>
+        /// 走往成功(ゲームがうちのサヨナラ勝ちのとき)
+        /// </summary>
+        SuccessAndRunWhenWinningPoint,
+
+        /// <summary>
+        /// 走往成功(ゲームがうちのサヨナラ勝ちのとき)ホームランによる
+        /// </summary>
+        HomerunWhenWinningPoint,
+
+        /// <summary>
+        /// 得点圏の投手
+        /// </summary>
+        ScoringPositionPitching,
+
+        /// <summary>
+        /// 勝負所の投手のとき
+        /// </summary>
+        TurningPointPitching,
+
+        /// <summary>
+        /// 盗塁されたとき
+        /// </summary>
+        StealPitching,
+
+        /// <summary>
+        /// スクイズされたとき
+        /// </summary>
+        SqueezePitching,
+
+        /// <summary>
+        /// 投手交代
+        /// </summary>
+        ChangeByPitcher,
+
+        /// <summary>
+        /// 野手交代
+        /// </summary>
+        ChangeByFielder,
+
+        /// <summary>
+        /// 失点
+        /// </summary>
+        LoseRunScore,
+
+        /// <summary>
+        /// 失点(ホームラン)
+        /// </summary>
+        LoseRunScoreByHomerun,
+
+        /// <summary>
+        /// 失点(ゲームがうちのサヨナラ負けのとき)
+        /// </summary>
+        LoseRunScoreWhenLastInning,
+
+        /// <summary>
+        /// Declared before Clear, so inserting members here shifts Clear's integer value.
+        /// </summary>
+        ChangeAndWin,
+        
+        /// <summary>
+        /// ゲームに勝利したとき
+        /// </summary>
+        Clear
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+
+namespace Common
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false, Inherited = false)]
+    public class ResourceStringEnumAttribute : StringEnumAttribute
+    {
+        public ResourceStringEnumAttribute(string stringValue) : base(stringValue)
+        {
+            EnStringValue = null;
+        }
+
+        public ResourceStringEnumAttribute(string stringValue, string enStringValue) : base(stringValue)
+        {
+            EnStringValue = enStringValue;
+        }
+
+        private static readonly Dictionary<Enum, string> _Cache = new Dictionary<Enum, string>();
+
+        public static string GetStringValue(Enum value)
+            => GetStringValue<ResourceStringEnumAttribute>(value, _Cache);
+
+        public static string GetDefaultStringValue(Enum value)
+            => GetDefaultStringValue<ResourceStringEnumAttribute>(value);
+
+        public static string GetDefaultStringValue<T>(Enum value) where T : ResourceStringEnumAttribute
+        {
+            if (!ResourceSetting.IsEnCulture)
+                return GetStringValue(value);
+            var type = value.GetType();
+            string name = Enum.GetName(type, value);
+            var fileInfo = type.GetField(name);
+            if (fileInfo.GetCustomAttributes(typeof(T), false) is T[] attrs && 0 < attrs.Length)
+                return attrs[0].StringValue;
+            return NoDataValue;
+        }
+
+        public new static void ClearCache()
+            => _Cache.Clear();
+    }
+}
