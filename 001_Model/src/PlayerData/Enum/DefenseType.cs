@@ -6,6 +6,7 @@ using Common;
 
 namespace Model.PlayerData.Enum
 {
+#if DEFENSETYPE_REPEAT // the enum is built from DefenseType.2.cs (Invalid = 0 ... Nothing = 13); this repeat stays out of the build
     /// <summary>
     /// DefenseTypeに割り当てられているenum
     /// </summary>
@@ -44,6 +45,7 @@ namespace Model.PlayerData.Enum
 
     }
 
+#endif
     public static class DefenseTypeHelper
     {
         /// <summary>
