@@ -53,6 +53,18 @@ namespace Model.Resources {
             }
         }
         
+        internal static string NameResource1 {
+            get {
+                return ResourceManager.GetString("NameResource1", resourceCulture);
+            }
+        }
+        
+        internal static string NameResource2 {
+            get {
+                return ResourceManager.GetString("NameResource2", resourceCulture);
+            }
+        }
+        
         internal static string s000 {
             get {
                 return ResourceManager.GetString("s000", resourceCulture);
@@ -110,6 +122,12 @@ namespace Model.Resources {
         internal static string s009 {
             get {
                 return ResourceManager.GetString("s009", resourceCulture);
+            }
+        }
+        
+        internal static string s010 {
+            get {
+                return ResourceManager.GetString("s010", resourceCulture);
             }
         }
         
@@ -194,6 +212,18 @@ namespace Model.Resources {
         internal static string sk026 {
             get {
                 return ResourceManager.GetString("sk026", resourceCulture);
+            }
+        }
+        
+        internal static string sk028 {
+            get {
+                return ResourceManager.GetString("sk028", resourceCulture);
+            }
+        }
+        
+        internal static string sk029 {
+            get {
+                return ResourceManager.GetString("sk029", resourceCulture);
             }
         }
         
