@@ -36,6 +36,11 @@ namespace Brivivel.Utilities
         /// Button brushes for the enabled and the disabled state.
         /// </summary>
         DefaultButtonBrush,
-        DisabledButtonBrush
+        DisabledButtonBrush,
+        /// <summary>
+        /// Toggle button brushes for the on and the off state.
+        /// </summary>
+        TealBrush,
+        GreenWhiteYellowBrush
     }
 }
