@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Brivivel.UI.Layout;
 using Xamarin.Forms;
 
 namespace Brivivel.Utilities

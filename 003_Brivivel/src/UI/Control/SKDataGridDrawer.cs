@@ -3,7 +3,7 @@ using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using ColumnType = Common.ColumnType;
+using Brivivel.Utilities;
 
 namespace Brivivel.UI.Control
 {
@@ -81,21 +81,21 @@ namespace Brivivel.UI.Control
                     var backgroundRect = new Rectangle(nowX, nowY, column.Width, _ItemHeight).ToSKRect();
                     switch (column.ColumnType)
                     {
-                        case Common.ColumnType.OrderNumber:
+                        case ColumnType.OrderNumber:
                             SkiaSharpHelper.DrawRect(canvas, backgroundRect, GradientColor.Transparent);
                             SkiaSharpHelper.DrawText(canvas, backgroundRect, member.OrderNumberString, _FontSize, Color.Black);
                             break;
-                        case Common.ColumnType.GradeString:
+                        case ColumnType.GradeString:
                             SkiaSharpHelper.DrawRect(canvas, backgroundRect, GradientColor.Transparent);
                             SkiaSharpHelper.DrawText(canvas, backgroundRect, member.GradeString, _FontSize, Color.Black);
                             break;
-                        case Common.ColumnType.Name:
+                        case ColumnType.Name:
                             SkiaSharpHelper.DrawMemberNameControl(canvas, member, backgroundRect, _FontSize);
                             break;
-                        case Common.ColumnType.DefensePositionName:
+                        case ColumnType.DefensePositionName:
                             SkiaSharpHelper.DrawDefensePosition(canvas, member, backgroundRect, _FontSize);
                             break;
-                        case Common.ColumnType.DefenseType:
+                        case ColumnType.DefenseType:
                             SkiaSharpHelper.DrawDefenseType(canvas, member, backgroundRect, _FontSize);
                             break;
                         case ColumnType.Meet:

@@ -1,3 +1,4 @@
+using Brivivel.UI.Control;
 using Brivivel.Utilities;
 using Model.Game.Data;
 using SkiaSharp;

@@ -1,4 +1,5 @@
 using System;
+using Brivivel.UI.Control;
 using Brivivel.Utilities;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;

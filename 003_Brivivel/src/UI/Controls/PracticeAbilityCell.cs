@@ -84,7 +84,7 @@ namespace Brivivel.UI.Controls
             // 下線
             var rect = new SKRect(0, info.Height - 4, info.Width, info.Height);
 
-            using (var paint = Brivivel.Utilities.SkiaSharpHelper.CreateSKPaint(
+            using (var paint = Brivivel.UI.Control.SkiaSharpHelper.CreateSKPaint(
                 SKColors.LightSeaGreen, SKPaintStyle.Fill))
             {
                 canvas.DrawRect(rect, paint);

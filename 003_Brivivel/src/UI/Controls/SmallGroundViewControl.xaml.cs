@@ -2,6 +2,7 @@ using System;
 using SkiaSharp;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brivivel.UI.Control;
 using Brivivel.Utilities;
 using Model.Game.Data;
 using SkiaSharp.Views.Forms;

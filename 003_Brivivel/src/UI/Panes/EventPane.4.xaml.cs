@@ -1,19 +1,13 @@
 using Common;
-using Model.Support;
 using Brivivel.UI.ViewManagement;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brivivel.UI.Utils;
-using Brivivel.UI.Effects;
 using Brivivel.UI.Controls;
-using Model.Achievement;
 using Brivivel.UI.Views;
 using Model.Event;
 using Xamarin.Essentials;
 using Model;
-using Brivivel.System;
-using Model.Networking;
 using System.Net.Http;
 
 namespace Brivivel.UI.Panes

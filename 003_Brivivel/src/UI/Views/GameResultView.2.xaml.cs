@@ -3,16 +3,11 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brivivel.Utilities;
-using Model.SpecialAbilities;
 using Model.Event;
 using Model;
-using Model.EventItems;
 using Brivivel.Setting;
 using Brivivel.Resources.Strings;
 using Brivivel.Services;
-using Model.Domain;
-using BaseballSimulator;
-using Model.Personas;
 using TwitterSync;
 using Brivivel.UI.Controls;
 

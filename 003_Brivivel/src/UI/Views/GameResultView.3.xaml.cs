@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brivivel.Shared;
 using Brivivel.UI.Controls;
 using Brivivel.Utilities;
 

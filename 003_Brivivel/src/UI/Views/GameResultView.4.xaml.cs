@@ -1,10 +1,5 @@
 using Model;
-using Brivivel.Core;
-using Brivivel.DB;
-using Brivivel.Models;
 using Brivivel.Resources.Styles;
-using Brivivel.Service.Event;
-using Brivivel.Service.EventArg;
 using Brivivel.UI.Controls;
 using Brivivel.UI.ViewManagement;
 using Syncfusion.SfDataGrid.XForms;
@@ -12,10 +7,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brivivel.Records;
-using Brivivel.DB.Record;
 using Brivivel.Utilities;
-using Brivivel.Models.Record;
 
 namespace Brivivel.UI.Views
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using AudioLibrary;
 using Common;
-using Brivivel.Controls;
 using Brivivel.Setting;
 using Brivivel.Services;
 using Brivivel.UI.ViewManagement;

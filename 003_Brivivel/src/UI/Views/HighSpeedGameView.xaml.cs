@@ -1,7 +1,6 @@
 using AudioLibrary;
 using Model.Event;
 using Model.Game.Data;
-using Model.Game.Manager;
 using Brivivel.UI.Controls;
 using Brivivel.UI.ViewManagement;
 using Xamarin.Forms;

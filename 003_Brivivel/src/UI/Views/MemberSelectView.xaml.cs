@@ -5,6 +5,7 @@ using System.Linq;
 using Brivivel.Resources.Strings;
 using Brivivel.Setting;
 using Brivivel.UI.TouchTracking;
+using Brivivel.UI.Control;
 using Brivivel.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

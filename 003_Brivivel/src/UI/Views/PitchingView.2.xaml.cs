@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Linq;
 using Common;
-using Common.Data;
-using Brivivel.Data;
 using Brivivel.Setting;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
@@ -497,14 +495,14 @@ namespace Brivivel.UI.Views
         {
             canvas.Clear();
 
-            using (var Fill = Utilities.SkiaSharpHelper.CreateSKPaint(Color.FromRgb(161, 107, 45).ToSKColor(), SkiaSharp.SKPaintStyle.Fill, 0f))
+            using (var Fill = UI.Control.SkiaSharpHelper.CreateSKPaint(Color.FromRgb(161, 107, 45).ToSKColor(), SkiaSharp.SKPaintStyle.Fill, 0f))
             {
                 var Path = new SkiaSharp.SKPath();
                 Path.AddArc(new SkiaSharp.SKRect(240, 250, 442, 336), 0, 360);
                 canvas.DrawPath(Path, Fill);
             }
 
-            using (var Fill = Utilities.SkiaSharpHelper.CreateSKPaint(SkiaSharp.SKColors.White, SkiaSharp.SKPaintStyle.Fill, 0f))
+            using (var Fill = UI.Control.SkiaSharpHelper.CreateSKPaint(SkiaSharp.SKColors.White, SkiaSharp.SKPaintStyle.Fill, 0f))
             {
                 var Path = new SkiaSharp.SKPath();
                 Path.MoveTo(new SkiaSharp.SKPoint(373.5f, 160));
@@ -516,7 +514,7 @@ namespace Brivivel.UI.Views
                 canvas.DrawPath(Path, Fill);
             }
 
-            using (var Stroke = Utilities.SkiaSharpHelper.CreateSKPaint(SkiaSharp.SKColors.White, SkiaSharp.SKPaintStyle.Stroke, 4f))
+            using (var Stroke = UI.Control.SkiaSharpHelper.CreateSKPaint(SkiaSharp.SKColors.White, SkiaSharp.SKPaintStyle.Stroke, 4f))
             {
                 var Path = new SkiaSharp.SKPath();
                 Path.MoveTo(new SkiaSharp.SKPoint(319, 112));
@@ -528,7 +526,7 @@ namespace Brivivel.UI.Views
                 canvas.DrawPath(Path, Stroke);
             }
 
-            using (var Stroke = Utilities.SkiaSharpHelper.CreateSKPaint(SkiaSharp.SKColors.White, SkiaSharp.SKPaintStyle.Stroke, 4f))
+            using (var Stroke = UI.Control.SkiaSharpHelper.CreateSKPaint(SkiaSharp.SKColors.White, SkiaSharp.SKPaintStyle.Stroke, 4f))
             {
                 var Path = new SkiaSharp.SKPath();
                 Path.MoveTo(new SkiaSharp.SKPoint(436, 112));
@@ -541,7 +539,7 @@ namespace Brivivel.UI.Views
             }
 
             //ファウルライン
-            using (var Stroke = Utilities.SkiaSharpHelper.CreateSKPaint(SkiaSharp.SKColors.White, SkiaSharp.SKPaintStyle.Stroke, 4f))
+            using (var Stroke = UI.Control.SkiaSharpHelper.CreateSKPaint(SkiaSharp.SKColors.White, SkiaSharp.SKPaintStyle.Stroke, 4f))
             {
                 // The two lines start 100 units apart on either side of x 390 and run out to the
                 // canvas edges at x 0 and x 800.
@@ -549,7 +547,7 @@ namespace Brivivel.UI.Views
                 canvas.DrawLine(440, 168, 800, 250, Stroke);
             }
 
-            using (var Stroke = Utilities.SkiaSharpHelper.CreateSKPaint(Color.FromRgb(220, 220, 220).ToSKColor(), SkiaSharp.SKPaintStyle.Stroke, 4f))
+            using (var Stroke = UI.Control.SkiaSharpHelper.CreateSKPaint(Color.FromRgb(220, 220, 220).ToSKColor(), SkiaSharp.SKPaintStyle.Stroke, 4f))
             {
                 canvas.DrawLine(10, 40, 70, 10, Stroke);
                 canvas.DrawLine(10, 40, 70, 70, Stroke);

@@ -15,13 +15,10 @@ using Brivivel.UI.ViewManagement;
 using Brivivel.Utilities;
 
 using Model;
-using Model.Game.Core;
 using Model.Game.Data;
-using Model.Game.Data.Calculation;
 using Model.Game.Enum;
 using Model.PlayerData;
 using Model.PlayerData.Enum;
-using Model.RandomManagement;
 
 using OGUtility = Brivivel.Utilities.UIUtility;
 

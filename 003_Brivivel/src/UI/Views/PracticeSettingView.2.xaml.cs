@@ -1,7 +1,4 @@
-using Brivivel.Models;
 using Brivivel.UI.Controls;
-using Brivivel.UI.Screen;
-using Brivivel.UI.Scene;
 using Brivivel.UI.ViewManagement;
 using Brivivel.UI.Windows;
 using System;

@@ -2,7 +2,6 @@ using System;
 
 using Xamarin.Forms;
 
-using Brivivel.UI.Data;
 using Brivivel.UI.ViewManagement;
 
 using Brivivel.Resources.Styles;
@@ -26,17 +25,17 @@ namespace Brivivel.UI.Views
                 // and the binding runs without a converter.
                 pac.SetBinding(
                     GradientLabel.TextProperty,
-                    new Binding("Breakingball", BindingMode.OneWay, Application.Current.Resources["AbilityValueToStringConverter"] as Resources.Styles.ValueConverters.AbilityValueToStringConverter)
+                    new Binding("Breakingball", BindingMode.OneWay, Application.Current.Resources["AbilityValueToStringConverter"] as UI.Converter.AbilityValueToStringConverter)
                 );
                 pac.SetBinding(
                     GradientLabel.TextColorProperty,
-                    new Binding("Breakingball", BindingMode.OneWay, Application.Current.Resources["AbilityValueToBrushConverter"] as Resources.Styles.ValueConverters.AbilityValueToBrushConverter)
+                    new Binding("Breakingball", BindingMode.OneWay, Application.Current.Resources["AbilityValueToBrushConverter"] as UI.Converter.AbilityValueToBrushConverter)
                 );
                 // The converter parameter names which practice kind this column stands for, so the
                 // background depends on whether MainPractice matches "Breakingball".
                 pac.SetBinding(
                     GradientShape.BackGradientColorProperty,
-                    new Binding("MainPractice", BindingMode.OneWay, Application.Current.Resources["PracticeKindToBrushConverter"] as Resources.Styles.ValueConverters.PracticeKindToBrushConverter, "Breakingball")
+                    new Binding("MainPractice", BindingMode.OneWay, Application.Current.Resources["PracticeKindToBrushConverter"] as UI.Converter.PracticeKindToBrushConverter, "Breakingball")
                 );
 
                 // Binding paths are plain strings, so renaming a row property silently breaks the
@@ -61,17 +60,17 @@ namespace Brivivel.UI.Views
 
                 pac.SetBinding(
                     GradientLabel.TextProperty,
-                    new Binding("Control", BindingMode.OneWay, Application.Current.Resources["AbilityValueToStringConverter"] as Resources.Styles.ValueConverters.AbilityValueToStringConverter)
+                    new Binding("Control", BindingMode.OneWay, Application.Current.Resources["AbilityValueToStringConverter"] as UI.Converter.AbilityValueToStringConverter)
                 );
                 pac.SetBinding(
                     GradientLabel.TextColorProperty,
-                    new Binding("Control", BindingMode.OneWay, Application.Current.Resources["AbilityValueToBrushConverter"] as Resources.Styles.ValueConverters.AbilityValueToBrushConverter)
+                    new Binding("Control", BindingMode.OneWay, Application.Current.Resources["AbilityValueToBrushConverter"] as UI.Converter.AbilityValueToBrushConverter)
                 );
                 // The parameter "Control" must match the practice kind name that the converter
                 // compares against.
                 pac.SetBinding(
                     GradientShape.BackGradientColorProperty,
-                    new Binding("MainPractice", BindingMode.OneWay, Application.Current.Resources["PracticeKindToBrushConverter"] as Resources.Styles.ValueConverters.PracticeKindToBrushConverter, "Control")
+                    new Binding("MainPractice", BindingMode.OneWay, Application.Current.Resources["PracticeKindToBrushConverter"] as UI.Converter.PracticeKindToBrushConverter, "Control")
                 );
 
                 pac.SetBinding(

@@ -1,7 +1,5 @@
-using Brivivel.Resources.Resx.Local;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brivivel.Model;
 using Syncfusion.XForms.ComboBox;
 using Brivivel.UI.Controls;
 using Brivivel.UI.ViewManagement;

@@ -5,6 +5,7 @@ using Model.Event.Enum;
 using Model.Game;
 using Model.Game.Data;
 using Model.PlayerData.Enum;
+using Brivivel.Resources.Strings;
 using Brivivel.Utilities;
 using Brivivel.UI.Controls;
 using Brivivel.UI.ViewManagement;
@@ -364,7 +365,7 @@ namespace Brivivel.UI.Views
             // openings even if the message is dismissed at once.
             EVManager.Instance.DescribedForPractice = true;
             this._TutorialButton.IsVisible = false;
-            UIUtility.ShowMessageWindow(App.GetString(nameof(Res.PracticeSettingView_DescribedForPractice)), "");
+            UIUtility.ShowMessageWindow(App.GetString(nameof(AppResources.PracticeSettingView_DescribedForPractice)), "");
         }
 
         #endregion
@@ -439,7 +440,7 @@ namespace Brivivel.UI.Views
                 !EVManager.Instance.DescribedForGeniusChangeDefense && !EVManager.Instance.IsDebugMode)
             {
                 EVManager.Instance.DescribedForGeniusChangeDefense = true;
-                UIUtility.ShowMessageWindow(App.GetString(nameof(Res.PracticeSettingView_GeniusDescription)), "");
+                UIUtility.ShowMessageWindow(App.GetString(nameof(AppResources.PracticeSettingView_GeniusDescription)), "");
             }
         }
 

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AudioLibrary;
-using Brivivel.Controller;
-using Brivivel.Model;
-using Brivivel.Model.DataStructure;
-using Brivivel.Model.DataStructure.System;
-using Brivivel.Model.DataStructure.Team;
 using Brivivel.UI.Controls;
 using Brivivel.UI.TouchTracking;
 using Brivivel.UI.ViewManagement;

@@ -1,8 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Brivivel.Repositories;
-using Brivivel.Model;
-using Brivivel.Models;
 using Brivivel.UI.Controls;
 
 namespace Brivivel.UI.Windows

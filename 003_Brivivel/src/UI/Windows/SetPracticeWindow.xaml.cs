@@ -8,6 +8,7 @@ namespace Brivivel.UI.Windows
     using Model.Event;
     using Model.Event.Enum;
     using Model.Game.Data;
+    using Brivivel.Resources.Strings;
     using Brivivel.Utilities;
     using Syncfusion.SfDataGrid.XForms;
     using Xamarin.Forms;
@@ -236,7 +237,7 @@ namespace Brivivel.UI.Windows
             {
                 EVManager.Instance.DescribedForPracticeClick = true;
 
-                UIUtility.ShowMessageWindow(App.GetString(nameof(R.PracticeSettingView_DescribedForPracticeClick)), "");
+                UIUtility.ShowMessageWindow(App.GetString(nameof(AppResources.PracticeSettingView_DescribedForPracticeClick)), "");
             }
         }
     }
