@@ -52,13 +52,19 @@ namespace Brivivel.UI.Controls
         /// 評価も行われるのでそれ以外の場所からBindingContextの差し替えを行わないとCobwebChartが反応しないので苦渋の再描画対応
         /// </summary>
         /// <param name="teamSetting"></param>
-        public void Initialize(TeamSetting teamSetting, bool showSchoolGrade = false, bool showSchoolGradeForCom = false)
+        /// <param name="isDrawEvaluation">各能力の評価（アルファベット）を表示するか</param>
+        public void Initialize(TeamSetting teamSetting, bool showSchoolGrade = false, bool showSchoolGradeForCom = false, bool isDrawEvaluation = true)
         {
             // Clearing first makes the bindings refresh even when the same object is passed again.
             BindingContext = null;
             BindingContext = teamSetting;
             _TeamSetting = teamSetting;
             _SkCanvasView.InvalidateSurface();
+
+            foreach (var evaluation in new[] { _BattingValue, _RunValue, _DefenseValue, _WisdomValue, _PitchingValue, _BenchValue, _Total })
+            {
+                evaluation.IsVisible = isDrawEvaluation;
+            }
 
             if(showSchoolGrade)
             {

@@ -9,6 +9,49 @@ namespace Brivivel.UI.Panes
 {
     public partial class EventPane : ContentView, IPane
     {
+        private AbsoluteLayout _LayoutRoot;
+        private ImageControl _Back;
+        private ImageControl _ManagerImage;
+        private ImageControl _Cos01;
+        private ImageControl _Cos02;
+        private ImageControl _Cos03;
+        private ImageControl _Cos04;
+        private ImageControl _Cos05;
+        private ImageControl _Cos06;
+        private StackLayout _ButtonPanel;
+        private Label _TimeStatus;
+        private Label _CupStatus;
+        private SoundButton _TeamDataButton;
+        private SoundButton _PracticeButton;
+        private SoundButton _OrderButton;
+        private SoundButton _SaveButton;
+        private SoundButton _SystemButton;
+        private SoundButton _CostumeButton;
+        private SoundButton _SpecialButton;
+        private SoundButton _NextButton;
+        private CobwebChart _CurrentCobwebChart;
+        private Grid _StatusTextGrid;
+        private Label _SchoolGradeText;
+        private Label _SchoolGradePointText;
+        private Grid _NPGrid;
+        private Label _NPText;
+        private Grid _TweetGrid;
+        private Label _TweetLabel;
+        private SoundButton _TweetInfoButton;
+        private SoundButton _NotificationButton;
+        private SoundButton _InfoButton;
+        private Grid _ReportBorder;
+        private StackLayout _ReportPanel;
+        private GradientLabel _PracticeReportTitle;
+        private GradientLabel _PracticeReport;
+        private ImageControl _SpecialImage03;
+        private ImageControl _SpecialImage02;
+        private ImageControl _SpecialImage01;
+        private TeamDataView _TeamDataView;
+        private StoryTextView _StoryTextView;
+        private MemberSelectView _MemberSelectView;
+        private PracticeSettingView _PracticeSettingView;
+
         /// <summary>
         /// Builds the whole pane in code; child add order sets z-order, so later overlays cover
         /// earlier art.

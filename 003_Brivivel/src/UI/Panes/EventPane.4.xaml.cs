@@ -12,7 +12,6 @@ using System.Net.Http;
 
 namespace Brivivel.UI.Panes
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EventPane : ContentView, IPane, IView, IDisposable
     {
         /// <summary>

@@ -6,7 +6,6 @@ using Brivivel.Utilities;
 
 namespace Brivivel.UI.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GameResultView : ContentView, ViewManagement.IView, IDisposable
 	{
 		public GameResultView()

@@ -14,7 +14,6 @@ namespace Brivivel.UI.Views
     /// <summary>
     /// 試合結果表示ビュー
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GameResultView : ContentView, IView, IDisposable
     {
         /// <summary>

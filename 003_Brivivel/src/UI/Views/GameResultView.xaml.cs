@@ -69,6 +69,7 @@ namespace Brivivel.UI.Views
         #endregion
 
         #region コンストラクタ
+#if false // repeat of the constructor in GameResultView.3.xaml.cs, which also sets up the batting list template
         /// <summary>
         /// <see cref="GameResultView"/>クラスの新しいインスタンスを生成します。
         /// </summary>
@@ -76,6 +77,7 @@ namespace Brivivel.UI.Views
         {
             InitializeComponent();
         }
+#endif
 
         /// <summary>
         /// リソースの解放をします。

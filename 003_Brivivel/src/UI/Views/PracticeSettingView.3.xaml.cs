@@ -10,7 +10,6 @@ using Brivivel.UI.Behaviors;
 
 namespace Brivivel.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PracticeSettingView : Xamarin.Forms.ContentView, IView, IDisposable
     {
         private Xamarin.Forms.DataTemplate CreateMeetCellTemplate()

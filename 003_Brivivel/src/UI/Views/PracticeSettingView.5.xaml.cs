@@ -11,7 +11,6 @@ namespace Brivivel.UI.Views
     /// <summary>
     /// 練習設定ビューのコード ビハインド。
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PracticeSettingView : ContentView, IView, IDisposable
     {
         /// <summary>

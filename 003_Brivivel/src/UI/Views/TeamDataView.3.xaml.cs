@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brivivel.UI.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TeamDataView : ContentView, IView, IDisposable
     {
         #region 変数
@@ -45,7 +44,9 @@ namespace Brivivel.UI.Views
         Color _PaleGreen = new Color((float)198 / 255, (float)1, (float)190 / 255);
 
 
+#if false // belongs to other code: TeamsData exists nowhere in this project
         private IReadOnlyList<TeamsData> _teamsData;
+#endif
 
         private Grid _LayoutRoot;
         private Grid _GridGroup;
@@ -89,6 +90,7 @@ namespace Brivivel.UI.Views
             InitializeComponent();
         }
 
+#if false // belongs to other code: DataWindow, ViewManager and GlyphDrawingParameter exist nowhere in this project
         /// <summary>
         /// Closes the DataWindow background when the view goes away.
         /// </summary>
@@ -117,6 +119,7 @@ namespace Brivivel.UI.Views
             DataWindow.Item = _OKButton;
             DataWindow.TargetLayout = _TeamSummary;
         }
+#endif
 
         /// <summary>
         /// The layout is built in code. The view starts hidden. _MemberGrid and _TeamSummary both

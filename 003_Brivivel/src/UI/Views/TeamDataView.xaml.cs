@@ -39,6 +39,18 @@ namespace Brivivel.UI.Views
         /// </summary>
         private TeamSetting _TeamSetting;
 
+        /// <summary>
+        /// 表示モード（前へ・次へボタンはこの並びで±1ずつ切り替えます）
+        /// </summary>
+        private enum ModeKind
+        {
+            TeamData,
+            FielderData,
+            PitcherData,
+            SuccessiveGenerationsFielderData,
+            SuccessiveGenerationsPitcherData
+        }
+
         private ModeKind _ModeKind;
 
         private IList<GameMember> _SourceMembers;
@@ -52,10 +64,12 @@ namespace Brivivel.UI.Views
         /// <summary>
         /// コンストラクタ
         /// </summary>
+#if false // repeat of the constructor in TeamDataView.3.xaml.cs, beside its code-built InitializeComponent
         public TeamDataView()
         {
             InitializeComponent();
         }
+#endif
 
         public void Dispose()
         {

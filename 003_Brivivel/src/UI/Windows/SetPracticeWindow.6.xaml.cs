@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brivivel.UI.Windows
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SetPracticeWindow : ContentView, IDisposable
     {
         private DataTemplate CreateWisdomCellTemplate()

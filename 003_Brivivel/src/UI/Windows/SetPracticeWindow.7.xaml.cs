@@ -12,7 +12,6 @@ using Brivivel.Resources;
 
 namespace Brivivel.UI.Windows
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SetPracticeWindow : ContentView, IDisposable
 	{
 		private DataTemplate CreateBreakingballCellTemplate()

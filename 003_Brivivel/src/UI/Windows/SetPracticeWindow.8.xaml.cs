@@ -5,7 +5,6 @@ using Brivivel.UI.Controls;
 
 namespace Brivivel.UI.Windows
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SetPracticeWindow : ContentView, IDisposable
     {
         /// <summary>
