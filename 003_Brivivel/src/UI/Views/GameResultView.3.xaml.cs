@@ -1,13 +1,11 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brivivel.Shared;
 using Brivivel.UI.Controls;
 using Brivivel.Utilities;
 
 namespace Brivivel.UI.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GameResultView : ContentView, ViewManagement.IView, IDisposable
 	{
 		public GameResultView()
