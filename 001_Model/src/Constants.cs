@@ -26,6 +26,19 @@ namespace Model
         public const int CalledGameRun = 10;
 
         /// <summary>
+        /// 塁の番号(BaseKindの値と同じ)
+        /// </summary>
+        public const int FirstBase = 1;
+        public const int SecondBase = 2;
+        public const int ThirdBase = 3;
+        public const int HomeBase = 4;
+
+        /// <summary>
+        /// 打者走者のRunnerStatus.RunnerNumber
+        /// </summary>
+        public const int RunnerStatusBatterNumber = 0;
+
+        /// <summary>
         /// ベンチに入るメンバーの数
         /// </summary>
         public const int BenchMemberCount = 18;

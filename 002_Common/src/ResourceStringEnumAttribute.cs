@@ -39,4 +39,13 @@ namespace Common
         public new static void ClearCache()
             => _Cache.Clear();
     }
+
+    /// <summary>
+    /// ResourceStringEnumAttributeの文字列を列挙値から取得する拡張メソッド
+    /// </summary>
+    public static class ResourceStringEnumExtensions
+    {
+        public static string GetStringValue(this Enum value)
+            => ResourceStringEnumAttribute.GetStringValue(value);
+    }
 }

@@ -79,7 +79,7 @@ namespace Model.Event
                             break;
                         case 2:
                             //1年の夏は1回戦同じの可能性がでる
-                            if (EVManager.Instance.SchoolGradeKind < SchoolGradeKind.Dark)
+                            if (EVManager.Instance.SchoolGradeKind < SchoolGradeKind.Modestly)
                             {
                                 teamNumber = GetTeamNumberIn_s00();
                             }

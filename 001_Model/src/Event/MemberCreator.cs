@@ -504,7 +504,7 @@ namespace Model.Event
                         else
                         {
                             // 練習方針が全体の場合はランダムに決めます
-                            if (EVManager.Instance.TrainingPolicyKind == TrainingPolicyKind.AllRound)
+                            if (EVManager.Instance.TrainingPolicyKind == TrainingPolicyKind.Balance)
                             {
                                 // Four equal 25-point bands, one for each G type.
                                 var percentValue = RandomCreator.GetPercentValue();

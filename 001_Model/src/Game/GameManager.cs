@@ -4,6 +4,7 @@ using System.Linq;
 using Model.Game.Data;
 using Model.Game.Enum;
 using Model.Event;
+using Model.Event.Enum;
 using Model.PlayerData.Enum;
 using Common;
 
@@ -2903,7 +2904,7 @@ namespace Model.Game
                     "ユーザー01",
                     "ユーザー02"
                 };
-                if (EVManager.Instance.SchoolGradeKind <= SchoolGradeKind.WinnersCup)
+                if (EVManager.Instance.SchoolGradeKind <= SchoolGradeKind.MiddleRank)
                 {
                     gooduser.Add("ユーザー03");
                     gooduser.Add("ユーザー04");
@@ -2912,7 +2913,7 @@ namespace Model.Game
                     gooduser.Add("ユーザー07");
                     gooduser.Add("ユーザー08");
                 }
-                if (EVManager.Instance.SchoolGradeKind <= SchoolGradeKind.EliteSchoolCup)
+                if (EVManager.Instance.SchoolGradeKind <= SchoolGradeKind.Modestly)
                 {
                     gooduser.Add("ユーザー09");
                     gooduser.Add("ユーザー10");
@@ -2930,7 +2931,7 @@ namespace Model.Game
                 // 魔王(実力)
                 if (this.GameData.CurrentAttackTeam.TeamNumber == TeamNumber.s021 && !EVManager.Instance.MatchUpTeamNumbers.Any(n => n == TeamNumber.s021))
                 {
-                    if (EVManager.Instance.SchoolGradeKind <= SchoolGradeKind.EliteSchoolCup)
+                    if (EVManager.Instance.SchoolGradeKind <= SchoolGradeKind.Modestly)
                     {
                         if (this.GameData.CurrentInning == 1)
                         {

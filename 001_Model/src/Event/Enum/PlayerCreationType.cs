@@ -91,7 +91,7 @@ namespace Model.Event.Enum
 
     public static class PlayerCreationTypeHelper
     {
-        public static bool IsEpisodeType(PlayerCreationType creationType)
+        public static bool IsEpisodeType(this PlayerCreationType creationType)
         {
             // Range check by enum order; Invalid and the AllG types fall outside.
             return creationType >= PlayerCreationType.RehabilitationPitcher &&

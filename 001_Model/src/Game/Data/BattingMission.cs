@@ -111,7 +111,7 @@ namespace Model.Game.Data
                     // decision alone.
                     if (PitchingCourseHelper.IsStrike(ballData.PitchingCourseByBattingEye) && gameData.StrikeCount < 2)
                     {
-                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Straight ||
+                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Center ||
                             ballData.PitchingCourseByBattingEye == PitchingCourse.Sweet)
                         {
                             swingData.IsSwing = true;
@@ -187,7 +187,7 @@ namespace Model.Game.Data
                         {
                             bestBallKind = !bestBallKind;
                         }
-                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Straight ||
+                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Center ||
                             ballData.PitchingCourseByBattingEye == PitchingCourse.Sweet)
                         {
                             if (ballData.IsFastBall == bestBallKind)
@@ -201,7 +201,7 @@ namespace Model.Game.Data
                             }
                         }
                         // 同じ球種が続いている場合は甘いコースなら打ちにいく
-                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Straight ||
+                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Center ||
                             ballData.PitchingCourseByBattingEye == PitchingCourse.Sweet)
                         {
                             // After two or more pitches of the same kind in a row, a sweet course
@@ -310,7 +310,7 @@ namespace Model.Game.Data
                 case BattingMissionKind.TargetSweetCourseByUser:
                     if (PitchingCourseHelper.IsStrike(ballData.PitchingCourseByBattingEye))
                     {
-                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Straight ||
+                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Center ||
                             ballData.PitchingCourseByBattingEye == PitchingCourse.Sweet)
                         {
                             swingData.IsSwing = true;
@@ -333,7 +333,7 @@ namespace Model.Game.Data
                 case BattingMissionKind.TargetSweetFastBallByUser:
                     if (PitchingCourseHelper.IsStrike(ballData.PitchingCourseByBattingEye))
                     {
-                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Straight ||
+                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Center ||
                             ballData.PitchingCourseByBattingEye == PitchingCourse.Sweet)
                         {
                             if (ballData.IsFastBall)
@@ -361,7 +361,7 @@ namespace Model.Game.Data
                 case BattingMissionKind.TargetSweetBreakingBallByUser:
                     if (PitchingCourseHelper.IsStrike(ballData.PitchingCourseByBattingEye))
                     {
-                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Straight ||
+                        if (ballData.PitchingCourseByBattingEye == PitchingCourse.Center ||
                             ballData.PitchingCourseByBattingEye == PitchingCourse.Sweet)
                         {
                             if (!ballData.IsFastBall)

@@ -11,13 +11,12 @@ namespace Model.Game.Enum
         /// </summary>
         /// <param name="result"></param>
         /// <returns></returns>
-        public static bool IsHit(BattingResultKind result)
+        public static bool IsHit(this BattingResultKind result)
         {
-            // Relies on every hit kind lying in one block of the enum, from
-            // InFielderHitOrOutFielderHit to RightHomeRun; reordering or inserting members outside
-            // that block changes the result.
-            return result >= BattingResultKind.InFielderHitOrOutFielderHit &&
-                  result <= BattingResultKind.RightHomeRun;
+            // Relies on every hit kind lying in one block of the enum, from PitcherHit to
+            // LeftHomerun; reordering or inserting members outside that block changes the result.
+            return result >= BattingResultKind.PitcherHit &&
+                  result <= BattingResultKind.LeftHomerun;
         }
 
         /// <summary>
@@ -28,9 +27,9 @@ namespace Model.Game.Enum
         public static bool IsTwoBaseHit(BattingResultKind result)
         {
             // Range check over the enum, so all two-base kinds must stay contiguous between
-            // LeftTwoBaseHit and RightTwoBaseHit.
-            return result >= BattingResultKind.LeftTwoBaseHit &&
-                  result <= BattingResultKind.RightTwoBaseHit;
+            // RightDouble and LeftDouble.
+            return result >= BattingResultKind.RightDouble &&
+                  result <= BattingResultKind.LeftDouble;
         }
 
         /// <summary>
@@ -40,10 +39,10 @@ namespace Model.Game.Enum
         /// <returns></returns>
         public static bool IsThreeBaseHit(BattingResultKind result)
         {
-            // Range check; the three-base kinds must stay contiguous between LeftThreeBaseHit and
-            // RightThreeBaseHit.
-            return result >= BattingResultKind.LeftThreeBaseHit &&
-                  result <= BattingResultKind.RightThreeBaseHit;
+            // Range check; the three-base kinds must stay contiguous between RightTriple and
+            // LeftTriple.
+            return result >= BattingResultKind.RightTriple &&
+                  result <= BattingResultKind.LeftTriple;
         }
 
         /// <summary>
@@ -53,10 +52,10 @@ namespace Model.Game.Enum
         /// <returns></returns>
         public static bool IsHomeRun(BattingResultKind result)
         {
-            // Range check; the home run kinds must stay contiguous and end at RightHomeRun, which
+            // Range check; the home run kinds must stay contiguous and end at LeftHomerun, which
             // also closes the hit range in IsHit.
-            return result >= BattingResultKind.LeftHomeRun &&
-                  result <= BattingResultKind.RightHomeRun;
+            return result >= BattingResultKind.RightHomerun &&
+                  result <= BattingResultKind.LeftHomerun;
         }
 
         /// <summary>
@@ -64,7 +63,7 @@ namespace Model.Game.Enum
         /// </summary>
         /// <param name="result"></param>
         /// <returns></returns>
-        public static bool IsFourBallOrDeadBall(BattingResultKind result)
+        public static bool IsFourBallOrDeadBall(this BattingResultKind result)
         {
             // Walks and hit-by-pitch are grouped so callers can treat both as reaching base
             // without an at-bat.
@@ -101,10 +100,10 @@ namespace Model.Game.Enum
         /// <returns></returns>
         public static bool IsError(BattingResultKind result)
         {
-            // Range check; every error kind must sit between PitcherError and RightError in the
+            // Range check; every error kind must sit between PitcherError and LeftError in the
             // enum.
             return result >= BattingResultKind.PitcherError &&
-                  result <= BattingResultKind.RightError;
+                  result <= BattingResultKind.LeftError;
         }
 
         /// <summary>
@@ -114,10 +113,9 @@ namespace Model.Game.Enum
         /// <returns></returns>
         public static bool IsBatCount(BattingResultKind result)
         {
-            // Has no upper bound, so every member declared after InFielderHitOrOutFielderHit
-            // counts as an at-bat, and walks, hit-by-pitch and sacrifices must be declared before
-            // it.
-            return result >= BattingResultKind.InFielderHitOrOutFielderHit;
+            // Has no upper bound, so every member declared after PitcherHit counts as an at-bat,
+            // and walks, hit-by-pitch and sacrifices must be declared before it.
+            return result >= BattingResultKind.PitcherHit;
         }
 
         /// <summary>
@@ -128,9 +126,9 @@ namespace Model.Game.Enum
         public static bool IsInFielderHit(BattingResultKind result)
         {
             // Shares its lower bound with IsHit, so the infield hit kinds must come first in the
-            // hit block and end at OutFielderWithBitHitOrOutFielderWithSinkBall.
-            return result >= BattingResultKind.InFielderHitOrOutFielderHit &&
-                  result <= BattingResultKind.OutFielderWithBitHitOrOutFielderWithSinkBall;
+            // hit block and end at ShortHit.
+            return result >= BattingResultKind.PitcherHit &&
+                  result <= BattingResultKind.ShortHit;
         }
 
         /// <summary>

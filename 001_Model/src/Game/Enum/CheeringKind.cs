@@ -96,6 +96,13 @@ namespace Model.Game.Enum
         HomeRun,
 
         /// <summary>
+        /// HomerunWhenTie..ErrorAndGetRunner are one block: CheeringManager gives each of them up
+        /// to 6 messages by a range check, so members added to the block stay inside it.
+        /// ホームランによる走塁成功(ゲームが同点のとき)
+        /// </summary>
+        HomerunWhenTie,
+
+        /// <summary>
         /// 走往成功(ゲームが同点のとき)
         /// </summary>
         SuccessAndRunWhenTie,
@@ -114,6 +121,21 @@ namespace Model.Game.Enum
         /// 走往成功(ゲームがうちのサヨナラ勝ちのとき)ホームランによる
         /// </summary>
         HomerunWhenWinningPoint,
+
+        /// <summary>
+        /// 走往成功(最終回、同点からのサヨナラ)
+        /// </summary>
+        SuccessAndRunWhenLastInning,
+
+        /// <summary>
+        /// 走往成功(最終回、同点からのサヨナラ)ホームランによる
+        /// </summary>
+        HomerunAndRunWhenLastInning,
+
+        /// <summary>
+        /// エラーで出塁
+        /// </summary>
+        ErrorAndGetRunner,
 
         /// <summary>
         /// 得点圏の投手
@@ -159,6 +181,27 @@ namespace Model.Game.Enum
         /// 失点(ゲームがうちのサヨナラ負けのとき)
         /// </summary>
         LoseRunScoreWhenLastInning,
+
+        /// <summary>
+        /// 得点圏の走者を残して3アウト(最終盤)
+        /// </summary>
+        OutForLastInningFailingRun,
+
+        /// <summary>
+        /// 得点圏の走者を残して3アウト(好守備による)
+        /// </summary>
+        FinePlayOutForLastInningFailingRun,
+
+        /// <summary>
+        /// Strike..Ball are one block (up to 4 messages each in CheeringManager).
+        /// 投球後のストライク
+        /// </summary>
+        Strike,
+
+        /// <summary>
+        /// 投球後のボール
+        /// </summary>
+        Ball,
 
         /// <summary>
         /// Declared before Clear, so inserting members here shifts Clear's integer value.

@@ -69,7 +69,7 @@ namespace Model.Game.Enum
         /// </summary>
         /// <param name="position"></param>
         /// <returns></returns>
-        public static bool IsInFielder(DefensePosition position)
+        public static bool IsInFielder(this DefensePosition position)
         {
             // The catcher counts as an infielder here.
             return position == DefensePosition.Pitcher ||
@@ -85,7 +85,7 @@ namespace Model.Game.Enum
         /// </summary>
         /// <param name="position"></param>
         /// <returns></returns>
-        public static bool IsOutFielder(DefensePosition position)
+        public static bool IsOutFielder(this DefensePosition position)
         {
             return position == DefensePosition.Right ||
                    position == DefensePosition.Center ||
@@ -97,7 +97,7 @@ namespace Model.Game.Enum
         /// </summary>
         /// <param name="position"></param>
         /// <returns></returns>
-        public static bool IsSub(DefensePosition position)
+        public static bool IsSub(this DefensePosition position)
         {
             return position == DefensePosition.Sub;
         }

@@ -10,11 +10,11 @@ namespace Model.Game.Enum
         /// </summary>
         /// <param name="course"></param>
         /// <returns></returns>
-        public static bool IsStrike(PitchingCourse course)
+        public static bool IsStrike(this PitchingCourse course)
         {
             // Only these four courses count as strikes; every other course is treated as a ball by
             // callers that decide whether to swing.
-            return course == PitchingCourse.Straight ||
+            return course == PitchingCourse.Center ||
                    course == PitchingCourse.Sweet ||
                    course == PitchingCourse.Severe ||
                    course == PitchingCourse.Corner;
@@ -25,7 +25,7 @@ namespace Model.Game.Enum
         /// </summary>
         /// <param name="cource"></param>
         /// <returns></returns>
-        public static bool IsPitchOutOrWildPitch(PitchingCourse cource)
+        public static bool IsPitchOutOrWildPitch(this PitchingCourse cource)
         {
             // Both kinds of pitch take the ball away from the batter, so callers can handle them
             // together.

@@ -250,5 +250,21 @@ namespace Model.Game.Enum
 		/// </summary>
 		[ResourceStringEnum("ガンダム")]
 		vk035,
+
+		/// <summary>
+		/// チュートリアル試合(イージーモード)の対戦相手チーム
+		/// Appended after vk035 so the stored values of the members above do not shift.
+		/// </summary>
+		s010,
+
+		/// <summary>
+		/// ユーザー甲子園の組み合わせを埋めるチーム
+		/// </summary>
+		sk028,
+
+		/// <summary>
+		/// ユーザー甲子園の組み合わせを埋めるチーム(sk041の後)
+		/// </summary>
+		sk029,
 	}
 }

@@ -163,8 +163,8 @@ namespace Model.PlayerData.Enum
 
                 case DreamKindType.AimingKoshien:
                     dreamKind = ((EVManager.Instance.SumKoshienCount == 0)
-                        ? DreamKind.Normal_KoshienDream
-                        : DreamKind.Rare_KoshienDream);
+                        ? DreamKind.Koshien_Participation
+                        : DreamKind.Koshien_Victory);
                     break;
 
                 default:
