@@ -11,15 +11,15 @@ namespace Model.Game.Enum
     {
         /// <summary>
         /// Builds a new list on every access, so callers may modify it freely; it holds the nine
-        /// fielding positions from Pitcher to Left in enum order and leaves out Sub.
+        /// fielding positions from Pitcher to Right in enum order and leaves out Sub.
         /// </summary>
         public static List<DefensePosition> GetEnums
         {
             get
             {
                 var ret = new List<DefensePosition>();
-                // Assumes Pitcher through Left are contiguous enum values.
-                for (int i = (int)DefensePosition.Pitcher; i <= (int)DefensePosition.Left; ++i)
+                // Assumes Pitcher through Right are contiguous enum values.
+                for (int i = (int)DefensePosition.Pitcher; i <= (int)DefensePosition.Right; ++i)
                 {
                     var enm = (DefensePosition)i;
                     ret.Add(enm);
