@@ -4,7 +4,13 @@ using Xamarin.Forms;
 
 namespace SkiaSharp.Views.Forms
 {
-    public class SKCanvasView : View
+    /// <summary>What a platform renderer calls: paints the view on the platform's surface.</summary>
+    public interface ISKCanvasViewController : IViewController
+    {
+        void OnPaintSurface(SKPaintSurfaceEventArgs e);
+    }
+
+    public class SKCanvasView : View, ISKCanvasViewController
     {
         public static readonly BindableProperty IgnorePixelScalingProperty =
             BindableProperty.Create(nameof(IgnorePixelScaling), typeof(bool), typeof(SKCanvasView), false,
@@ -51,6 +57,11 @@ namespace SkiaSharp.Views.Forms
                     _Painting = false;
                 }
             }
+        }
+
+        void ISKCanvasViewController.OnPaintSurface(SKPaintSurfaceEventArgs e)
+        {
+            PaintSurface?.Invoke(this, e);
         }
 
         protected override void OnSizeAllocated(double width, double height)

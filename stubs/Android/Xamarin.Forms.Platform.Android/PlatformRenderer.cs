@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Forms' Android platform root view, headless: no renderers. It lays the page out at the
 // screen size, enables every element, answers alerts, draws SkiaSharp canvases, and takes touches and text.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -7,6 +8,7 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using SkiaSharp;
+using SkiaSharp.Views.Forms;
 using Xamarin.Forms.Internals;
 using AView = Android.Views.View;
 
@@ -173,7 +175,27 @@ namespace Xamarin.Forms.Platform.Android
             opacity *= e.Opacity;
             if( !e.IsVisible || opacity <= 0 ) return;
             var m = parent.PreConcat( LocalToParent( e ) );
+            if( e is SKCanvasView view && e.Width > 0 && e.Height > 0 ) DrawCanvasView( canvas, view, m, opacity );
             foreach( var child in Children( e ) ) this.Draw( canvas, child, m, opacity );
+        }
+
+        // As SkiaSharp's renderer does: the view paints a surface of its size, which goes on the screen at the view's place.
+        private static void DrawCanvasView( SKCanvas canvas, SKCanvasView view, SKMatrix matrix, double opacity )
+        {
+            var scale = view.IgnorePixelScaling ? 1 : AndroidDeviceInfo.Density;
+            var info = new SKImageInfo( (int)Math.Ceiling( view.Width * scale ), (int)Math.Ceiling( view.Height * scale ), SKImageInfo.PlatformColorType, SKAlphaType.Premul );
+            using( var surface = SKSurface.Create( info ) )
+            {
+                ( (ISKCanvasViewController)view ).OnPaintSurface( new SKPaintSurfaceEventArgs( surface, info ) );
+                using( var image = surface.Snapshot() )
+                using( var paint = new SKPaint { Color = SKColors.White.WithAlpha( (byte)( 255 * opacity ) ) } )
+                {
+                    canvas.Save();
+                    canvas.SetMatrix( matrix );
+                    canvas.DrawImage( image, LocalRect( view ), paint );
+                    canvas.Restore();
+                }
+            }
         }
 
         // ---- touches and text ----
