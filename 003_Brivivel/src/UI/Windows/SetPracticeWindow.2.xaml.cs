@@ -184,19 +184,19 @@ namespace Brivivel.UI.Windows
             };
             this._MemberGrid.Columns.Add(this._GradeColumn);
 
-            this._DefenseTypeColumn = this.CreateTemplateColumn("DefenseType", 85, "DefenseTypeString", false, new DataTemplate(new DefenseTypeCellTemplate { root = this }.LoadDataTemplate));
+            this._DefenseTypeColumn = this.CreateTemplateColumn("DefenseType", 85, "DefenseTypeString", false, this.CreateDefenseTypeCellTemplate());
             this._MemberGrid.Columns.Add(this._DefenseTypeColumn);
 
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Name", 140, "Name", false, new DataTemplate(new NameCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Meet", 80, "Meet", false, new DataTemplate(new MeetCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Power", 80, "Power", false, new DataTemplate(new PowerCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Run", 80, "Run", false, new DataTemplate(new RunCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Defense", 80, "Defense", false, new DataTemplate(new DefenseCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Wisdom", 80, "Wisdom", false, new DataTemplate(new WisdomCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Fastball", 100, "Fastball", true, new DataTemplate(new FastballCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Breakingball", 100, "Breakingball", true, new DataTemplate(new BreakingballCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Control", 100, "Control", true, new DataTemplate(new ControlCellTemplate { root = this }.LoadDataTemplate)));
-            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Stamina", 100, "Stamina", true, new DataTemplate(new StaminaCellTemplate { root = this }.LoadDataTemplate)));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Name", 140, "Name", false, this.CreateMemberNameCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Meet", 80, "Meet", false, this.CreateMeetCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Power", 80, "Power", false, this.CreatePowerCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Run", 80, "Run", false, this.CreateRunAbilityCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Defense", 80, "Defense", false, this.CreateDefenseAbilityCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Wisdom", 80, "Wisdom", false, this.CreateWisdomCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Fastball", 100, "Fastball", true, this.CreateFastballCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Breakingball", 100, "Breakingball", true, this.CreateBreakingballCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Control", 100, "Control", true, this.CreateControlCellTemplate()));
+            this._MemberGrid.Columns.Add(this.CreateTemplateColumn("Stamina", 100, "Stamina", true, this.CreateStaminaCellTemplate()));
 
             contentGrid.Children.Add(this._MemberGrid);
 

@@ -31,6 +31,7 @@ namespace Brivivel.UI.Windows
             });
         }
 
+#if false // repeat of FindConverter in SetPracticeWindow.5.xaml.cs
         /// <summary>
         /// Page resources win over application resources. Returns null when the key is missing or
         /// holds a non-converter, and the binding then passes values through unconverted.
@@ -50,5 +51,6 @@ namespace Brivivel.UI.Windows
 
             return null;
         }
+#endif
     }
 }
