@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -31,7 +32,7 @@ namespace Xamarin.Forms.Platform.Android
         public bool Focused { get; }
 
         public override string ToString() =>
-            $"{this.Kind} \"{this.Text.Replace( "\n", "\\n" )}\" ({this.Bounds.X:0},{this.Bounds.Y:0} {this.Bounds.Width:0}x{this.Bounds.Height:0}){( this.Focused ? " focused" : "" )}";
+            $"{this.Kind} \"{this.Text.Replace( "\r\n", "\n" ).Replace( "\n", "\\n" )}\" ({this.Bounds.X:0},{this.Bounds.Y:0} {this.Bounds.Width:0}x{this.Bounds.Height:0}){( this.Focused ? " focused" : "" )}";
     }
 
     public sealed class PlatformRenderer : ViewGroup
@@ -106,10 +107,17 @@ namespace Xamarin.Forms.Platform.Android
 
         private static SKRect LocalRect( VisualElement e ) => new SKRect( 0, 0, (float)e.Width, (float)e.Height );
 
+        private static readonly Dictionary<Type, PropertyInfo> _TextProperties = new Dictionary<Type, PropertyInfo>();
+
+        // The text an element shows, or null for an element without a Text.
         private static string TextOf( VisualElement e )
         {
             if( e is Label label ) return label.FormattedText?.ToString() ?? label.Text ?? string.Empty;
-            var property = e.GetType().GetProperties().FirstOrDefault( p => p.Name == "Text" && p.PropertyType == typeof( string ) );
+            var type = e.GetType();
+            if( !_TextProperties.TryGetValue( type, out var property ) )
+            {
+                _TextProperties[ type ] = property = type.GetProperties().FirstOrDefault( p => p.Name == "Text" && p.PropertyType == typeof( string ) );
+            }
             return property == null ? null : (string)property.GetValue( e ) ?? string.Empty;
         }
 
