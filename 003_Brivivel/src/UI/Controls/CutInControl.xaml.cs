@@ -45,7 +45,7 @@ namespace Brivivel.UI.Controls
 
             switch (member.Player.PersonalityKind)
             {
-                case PersonalityKind.Restraint:
+                case PersonalityKind.Normal:
                     // Values under 50 pick the first shout and anything else picks the second.
                     if (Common.RandomCreator.GetPercentValueByNoSeed() < 50)
                     {
@@ -56,7 +56,7 @@ namespace Brivivel.UI.Controls
                         text = "これが皆の想いを込めた絆の力だぁーっ！";
                     }
                     break;
-                case PersonalityKind.HotBlood:
+                case PersonalityKind.Dashing:
                     if (Common.RandomCreator.GetPercentValueByNoSeed() < 50)
                     {
                         text = "ギャラクティカマグナム！";
@@ -66,7 +66,7 @@ namespace Brivivel.UI.Controls
                         text = "魂が燃えて血液が沸騰するぜぁぁぁぁ！";
                     }
                     break;
-                case PersonalityKind.Control:
+                case PersonalityKind.Serious:
                     if (Common.RandomCreator.GetPercentValueByNoSeed() < 50)
                     {
                         text = "ここで打つ確率100％！";
@@ -76,7 +76,7 @@ namespace Brivivel.UI.Controls
                         text = "完全に見切ったのだ！";
                     }
                     break;
-                case PersonalityKind.Looting:
+                case PersonalityKind.Jaunty:
                     if (Common.RandomCreator.GetPercentValueByNoSeed() < 50)
                     {
                         text = "おいしい所は、もらっていくよーっ！";
@@ -86,7 +86,7 @@ namespace Brivivel.UI.Controls
                         text = "今日のヒーローは、いただいたぁーっ！";
                     }
                     break;
-                case PersonalityKind.Selfish:
+                case PersonalityKind.Blonde:
                     if (Common.RandomCreator.GetPercentValueByNoSeed() < 50)
                     {
                         text = "ここだ！ここできめるんだ！";
@@ -96,7 +96,7 @@ namespace Brivivel.UI.Controls
                         text = "くらいぃぃぃぃぃやがれぇぇぇぇぇ！！";
                     }
                     break;
-                case PersonalityKind.Love:
+                case PersonalityKind.Merry:
                     if (Common.RandomCreator.GetPercentValueByNoSeed() < 50)
                     {
                         text = "いっけぇぇぇぇぇぇぇーーーーっ！！";
@@ -106,11 +106,11 @@ namespace Brivivel.UI.Controls
                         text = "奇跡は起きるんじゃない！起こすんだ！";
                     }
                     break;
-                // Effort and Onmyou always get their single fixed shout.
-                case PersonalityKind.Effort:
+                // Fool and Freedom always get their single fixed shout.
+                case PersonalityKind.Fool:
                     text = "今までのすべての努力は、この時のために！";
                     break;
-                case PersonalityKind.Believer:
+                case PersonalityKind.Genius:
                     if (Common.RandomCreator.GetPercentValueByNoSeed() < 50)
                     {
                         text = "運命は、自分で切り開くものだ！";
@@ -120,7 +120,7 @@ namespace Brivivel.UI.Controls
                         text = "ここで打つことが、オレの使命なんだ！";
                     }
                     break;
-                case PersonalityKind.Onmyou:
+                case PersonalityKind.Freedom:
                     text = "心の洗濯機をフルパワーで回すぜ！";
                     break;
                 // Personalities without their own lines fall back to this generic shout.

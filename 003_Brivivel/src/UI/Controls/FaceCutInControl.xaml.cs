@@ -87,71 +87,71 @@ namespace Brivivel.UI.Controls
             // broader DreamKindType. The two can come from different groupings.
             switch (member.Player.DreamKind)
             {
-                case DreamKind.MoteruBinyuHosotei:
+                case DreamKind.Loved_Simple:
                     // s_NewLine is a line break plus an ideographic space, so the second line of
                     // the quote sits one full-width character in, under the text after the opening
                     // bracket.
                     kizuki = "ここで打てばモテモテのはず！" + s_NewLine + "モテようとする意思は何よりも強い！";
                     break;
 
-                case DreamKind.MoteruHonohonoAtenton:
+                case DreamKind.Loved_Atetennoyo:
                     kizuki = "ここで打てばモテモテになって" + s_NewLine + "女子にあててんのよって言われるはずだ！";
                     break;
 
-                case DreamKind.MoteruMuttsuriTsun:
+                case DreamKind.Loved_Tsundere:
                     kizuki = "ここで打ってモテモテになって" + s_NewLine + "女子に勘違いしないでよねって言われたい！";
                     break;
 
-                case DreamKind.MoteruShifuku:
+                case DreamKind.Loved_Beach:
                     kizuki = "女子と浜辺で捕まえてごらんなさいがしたい！" + s_NewLine + "だからここで打ってモテモテになる！";
                     break;
 
-                case DreamKind.MoteruSpotlight:
+                case DreamKind.Loved_Stationery:
                     kizuki = "ここで打ってヒーローになったら" + s_NewLine + "女子と文房具を貸し借りできるはずだ！";
                     break;
 
-                case DreamKind.MoteruUmiYonderuohaYouyoujin:
+                case DreamKind.Loved_Pool:
                     kizuki = "女子と一緒にプールに行きたい！" + s_NewLine + "だからここで打ってモテモテになる！";
                     break;
 
-                case DreamKind.MoteruYasashisaOndo40:
+                case DreamKind.Loved_PiggybackRide:
                     kizuki = "ここで打ってモテモテになれば" + s_NewLine + "女子におんぶしてくださいって言われるはずだ！";
                     break;
 
-                case DreamKind.MoteruYasashisaOndoX:
+                case DreamKind.Loved_Massage:
                     kizuki = "ここで打ってモテモテになって" + s_NewLine + "女子にマッサージさせてもらえるようになりたい！";
                     break;
 
-                case DreamKind.MoteruDonzuri:
+                case DreamKind.Loved_Stepped:
                     kizuki = "女子に罵られながら踏まれたい！" + s_NewLine + "その夢を叶えるために打つ！";
                     break;
 
-                case DreamKind.NPBnopoNpb:
+                case DreamKind.BePro_Simple:
                     kizuki = "プロ野球選手になるんだ！" + s_NewLine + "苦しい時こそ集中だ！";
                     break;
 
-                case DreamKind.NPBsmileSignedMatsuBaselightstand:
+                case DreamKind.BePro_ForFamily:
                     kizuki = "貧乏だけど野球をやらせてくれた家族のために" + s_NewLine + "プロになって契約金を勝ち取るんだ！";
                     break;
 
-                case DreamKind.NPBYouthWeekendAePooldeathand:
+                case DreamKind.BePro_Improve:
                     // Single line, so no s_NewLine is needed.
                     kizuki = "プロになってもっとうまくなるんだ！";
                     break;
 
-                case DreamKind.NPBYowamushiMLB:
+                case DreamKind.BePro_Major:
                     kizuki = "全神経を集中！" + s_NewLine + "メジャーリーガーになるんだ！";
                     break;
 
-                case DreamKind.NPBshashimi:
+                case DreamKind.BePro_NumberOne:
                     kizuki = "野球で世界一の選手になる！" + s_NewLine + "その夢を叶えるために勝つ！";
                     break;
 
-                case DreamKind.KOSHEN_kooo:
+                case DreamKind.Koshien_Participation:
                     kizuki = "絶対に甲子園に行くんだ！" + s_NewLine + "こんな所で負けられない！";
                     break;
 
-                case DreamKind.KOSHEN_homerun:
+                case DreamKind.Koshien_Victory:
                     kizuki = "絶対に甲子園優勝するんだ！" + s_NewLine + "ここで負けるわけにはいかない！";
                     break;
 
@@ -168,15 +168,15 @@ namespace Brivivel.UI.Controls
             //オフセット数値表示
             switch (member.Player.DreamKindType)
             {
-                case DreamKindType.Mote:
+                case DreamKindType.LovedByGirls:
                     _OffsetText.Text = "(ミート＋7)";
                     break;
 
-                case DreamKindType.NPB:
+                case DreamKindType.BeProfessional:
                     _OffsetText.Text = "(守備力＋6)";
                     break;
 
-                case DreamKindType.KOSHEN:
+                case DreamKindType.AimingKoshien:
                     _OffsetText.Text = "(ミート＋6)";
                     break;
 
@@ -202,39 +202,39 @@ namespace Brivivel.UI.Controls
             // dream.
             switch (member.Player.PersonalityKind)
             {
-                case PersonalityKind.Berserker:
+                case PersonalityKind.Normal:
                     kozoshi = "フルパワーで行くぜ！";
                     break;
 
-                case PersonalityKind.Trickster:
+                case PersonalityKind.Dashing:
                     kozoshi = "コスモを燃やすぜぁぁぁぁぁぁぁぁぁぁぁ！";
                     break;
 
-                case PersonalityKind.Strategist:
+                case PersonalityKind.Serious:
                     kozoshi = "必ず抑えるのだ！";
                     break;
 
-                case PersonalityKind.Emperor:
+                case PersonalityKind.Jaunty:
                     kozoshi = "ギアチェーーーーーンジ！！";
                     break;
 
-                case PersonalityKind.Soldier:
+                case PersonalityKind.Blonde:
                     kozoshi = "やれやれだぜ";
                     break;
 
-                case PersonalityKind.Pure:
+                case PersonalityKind.Merry:
                     kozoshi = "おおおおおおおおおおおおおおお！";
                     break;
 
-                case PersonalityKind.Performer:
+                case PersonalityKind.Fool:
                     kozoshi = "全力全開の力を開放！";
                     break;
 
-                case PersonalityKind.Idols:
+                case PersonalityKind.Genius:
                     kozoshi = "ギアを上げるぜ！";
                     break;
 
-                case PersonalityKind.Muscleman:
+                case PersonalityKind.Freedom:
                     kozoshi = "心のブースト全開で行くぜぁぁぁぁぁ！";
                     break;
 
@@ -261,42 +261,42 @@ namespace Brivivel.UI.Controls
 
             string kozoshi = "";
 
-            // The Pure and Idols lines here are the same as the default line.
+            // The Merry and Genius lines here are the same as the default line.
             switch (member.Player.PersonalityKind)
             {
-                case PersonalityKind.Berserker:
+                case PersonalityKind.Normal:
                     kozoshi = "頑張るんだ！";
                     break;
 
-                case PersonalityKind.Trickster:
+                case PersonalityKind.Dashing:
                     kozoshi = "燃えるぜぁぁぁぁぁぁぁぁぁぁ！";
                     break;
 
-                case PersonalityKind.Strategist:
+                case PersonalityKind.Serious:
                     kozoshi = "ここがこの試合のクライマックスなのだ！";
                     break;
 
-                case PersonalityKind.Emperor:
+                case PersonalityKind.Jaunty:
                     kozoshi = "いっけぇぇぇぇぇぇぇぇぇ！！";
                     break;
 
-                case PersonalityKind.Soldier:
+                case PersonalityKind.Blonde:
                     kozoshi = "覚悟はいいか？オレはできてる！";
                     break;
 
-                case PersonalityKind.Pure:
+                case PersonalityKind.Merry:
                     kozoshi = "おおおおおおおおおおおおおおお！";
                     break;
 
-                case PersonalityKind.Performer:
+                case PersonalityKind.Fool:
                     kozoshi = "がんばれーーーーーーーーーーー！";
                     break;
 
-                case PersonalityKind.Idols:
+                case PersonalityKind.Genius:
                     kozoshi = "おおおおおおおおおおおおおおお！";
                     break;
 
-                case PersonalityKind.Muscleman:
+                case PersonalityKind.Freedom:
                     kozoshi = "魂の鳴動をフル回転だぜぁぁぁぁぁ！";
                     break;
 

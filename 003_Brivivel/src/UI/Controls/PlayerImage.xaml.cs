@@ -15,7 +15,7 @@ namespace Brivivel.UI.Controls
             BindableProperty.Create("Flipping", typeof(bool), typeof(PlayerImage), false, BindingMode.TwoWay);
 
         public static readonly BindableProperty BreedTypeProperty =
-            BindableProperty.Create("BreedType", typeof(BreedType), typeof(PlayerImage), BreedType.Cat, BindingMode.TwoWay);
+            BindableProperty.Create("BreedType", typeof(BreedType), typeof(PlayerImage), BreedType.Cat_White_Normal, BindingMode.TwoWay);
 
         public static readonly BindableProperty UniformColorProperty =
             BindableProperty.Create("UniformColor", typeof(ColorKind), typeof(PlayerImage), ColorKind.White, BindingMode.TwoWay);

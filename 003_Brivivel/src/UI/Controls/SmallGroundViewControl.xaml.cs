@@ -51,24 +51,24 @@ namespace Brivivel.UI.Controls
             // 守備
             this._Defense1.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Pitcher);
             this._Defense2.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Catcher);
-            this._Defense3.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.FirstBase);
-            this._Defense4.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.SecondBase);
-            this._Defense5.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.ThirdBase);
-            this._Defense6.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.ShortStop);
-            this._Defense7.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.LeftFielder);
-            this._Defense8.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.CenterFielder);
-            this._Defense9.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.RightFielder);
+            this._Defense3.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.First);
+            this._Defense4.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Second);
+            this._Defense5.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Third);
+            this._Defense6.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Short);
+            this._Defense7.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Left);
+            this._Defense8.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Center);
+            this._Defense9.BindingContext = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Right);
 
             // Each position must return a member with a non-null Player, or this line throws.
             this._Defense1.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Pitcher).Player.IsLeftThrow;
             this._Defense2.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Catcher).Player.IsLeftThrow;
-            this._Defense3.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.FirstBase).Player.IsLeftThrow;
-            this._Defense4.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.SecondBase).Player.IsLeftThrow;
-            this._Defense5.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.ThirdBase).Player.IsLeftThrow; 
-            this._Defense6.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.ShortStop).Player.IsLeftThrow;
-            this._Defense7.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.LeftFielder).Player.IsLeftThrow;
-            this._Defense8.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.CenterFielder).Player.IsLeftThrow;
-            this._Defense9.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.RightFielder).Player.IsLeftThrow;
+            this._Defense3.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.First).Player.IsLeftThrow;
+            this._Defense4.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Second).Player.IsLeftThrow;
+            this._Defense5.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Third).Player.IsLeftThrow; 
+            this._Defense6.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Short).Player.IsLeftThrow;
+            this._Defense7.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Left).Player.IsLeftThrow;
+            this._Defense8.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Center).Player.IsLeftThrow;
+            this._Defense9.Flipping = gameData.GetDefenseMember(Model.Game.Enum.DefensePosition.Right).Player.IsLeftThrow;
 
             // ランナー
             if (gameData.FirstRunnerMember != null)

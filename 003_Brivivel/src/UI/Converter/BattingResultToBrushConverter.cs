@@ -32,7 +32,7 @@ namespace Brivivel.UI.Converter
             }
             // Placed after the helper checks, so it only applies when none of them match
             // NotInputed.
-            if (resultKind == BattingResultKind.NotInputed)
+            if (resultKind == BattingResultKind.Invalid)
             {
                 return GradientColor.Transparent;
             }

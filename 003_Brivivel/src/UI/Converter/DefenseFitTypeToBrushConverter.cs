@@ -24,13 +24,13 @@ namespace Brivivel.UI.Converter
         {
             switch (fitType)
             {
-                case DefenseFitType.Best:
+                case DefenseFitType.Fit:
                     return Color.Black;
 
-                case DefenseFitType.SubOK:
+                case DefenseFitType.MostFit:
                     return Color.Gray;
 
-                case DefenseFitType.Bad:
+                case DefenseFitType.NoFit:
                     return Color.Red;
 
                 // Any fit value outside the three handled ones throws, so new enum members need a

@@ -40,37 +40,36 @@ namespace Brivivel.UI.Converter
         }
 
         /// <summary>
-        /// Colour groups: catcher red, pure infield blue, infield with another role yellow,
-        /// outfield green, pitcher and DH gray, utility infielder yellow-to-blue.
+        /// Colour groups: catcher red, infielder blue, each infield position yellow, outfield green,
+        /// pitcher and no position gray, all-round yellow-to-blue.
         /// </summary>
         public static GradientColor ConvertDefenseTypeToBrush(DefenseType defenseType)
         {
             switch (defenseType)
             {
-                case DefenseType.C:
+                case DefenseType.Catcher:
                     return GradientColor.RedBrush;
 
-                case DefenseType.IF:
+                case DefenseType.Infielder:
                     return GradientColor.BlueBrush;
 
-                case DefenseType.IF_C:
-                case DefenseType.IF_OF:
-                case DefenseType.IF_P:
-                case DefenseType.IF_2B_SS:
-                case DefenseType.IF_1B:
+                case DefenseType.First:
+                case DefenseType.Second:
+                case DefenseType.Third:
+                case DefenseType.Short:
                     return GradientColor.YellowBrush;
 
-                case DefenseType.OF:
-                case DefenseType.OF_P:
-                case DefenseType.OF_IF:
-                case DefenseType.OF_LCF:
+                case DefenseType.Outfielder:
+                case DefenseType.Left:
+                case DefenseType.Center:
+                case DefenseType.Right:
                     return GradientColor.GreenBrush;
 
-                case DefenseType.P:
-                case DefenseType.DH:
+                case DefenseType.Pitcher:
+                case DefenseType.Nothing:
                     return GradientColor.GrayBrush;
 
-                case DefenseType.IF_UT:
+                case DefenseType.All:
                     return GradientColor.YellowToBlueBrush;
 
                 // Unlisted values throw, so each new DefenseType member needs a case.
@@ -80,43 +79,39 @@ namespace Brivivel.UI.Converter
         }
 
         /// <summary>
-        /// Same colours as the DefenseType overload for shared names, plus two-colour gradients for
-        /// catcher-with-sub-position kinds; the two switches must be kept in step.
+        /// Same colours as the DefenseType overload for shared names, with the pitcher-and-fielder
+        /// kinds in their fielding group; the two switches must be kept in step.
         /// </summary>
         public static GradientColor ConvertDefenseTypeToBrush(DefenseTypeIncludingSubPos defenseType)
         {
             switch (defenseType)
             {
-                case DefenseTypeIncludingSubPos.C:
+                case DefenseTypeIncludingSubPos.Catcher:
                     return GradientColor.RedBrush;
 
-                case DefenseTypeIncludingSubPos.IF:
+                case DefenseTypeIncludingSubPos.Infielder:
                     return GradientColor.BlueBrush;
 
-                case DefenseTypeIncludingSubPos.IF_C:
-                case DefenseTypeIncludingSubPos.IF_OF:
-                case DefenseTypeIncludingSubPos.IF_P:
-                case DefenseTypeIncludingSubPos.IF_2B_SS:
-                case DefenseTypeIncludingSubPos.IF_1B:
+                case DefenseTypeIncludingSubPos.First:
+                case DefenseTypeIncludingSubPos.Second:
+                case DefenseTypeIncludingSubPos.Third:
+                case DefenseTypeIncludingSubPos.Short:
+                case DefenseTypeIncludingSubPos.PitcherAndInFielder:
                     return GradientColor.YellowBrush;
 
-                case DefenseTypeIncludingSubPos.OF:
-                case DefenseTypeIncludingSubPos.OF_P:
-                case DefenseTypeIncludingSubPos.OF_IF:
-                case DefenseTypeIncludingSubPos.OF_LCF:
+                case DefenseTypeIncludingSubPos.Outfielder:
+                case DefenseTypeIncludingSubPos.PitcherAndOutFielder:
+                case DefenseTypeIncludingSubPos.Left:
+                case DefenseTypeIncludingSubPos.Center:
+                case DefenseTypeIncludingSubPos.Right:
                     return GradientColor.GreenBrush;
 
-                case DefenseTypeIncludingSubPos.P:
-                case DefenseTypeIncludingSubPos.DH:
+                case DefenseTypeIncludingSubPos.Pitcher:
+                case DefenseTypeIncludingSubPos.Nothing:
                     return GradientColor.GrayBrush;
 
-                case DefenseTypeIncludingSubPos.IF_UT:
+                case DefenseTypeIncludingSubPos.All:
                     return GradientColor.YellowToBlueBrush;
-                // C_OF is given red-to-yellow and C_IF red-to-green.
-                case DefenseTypeIncludingSubPos.C_OF:
-                    return GradientColor.RedToYellowBrush;
-                case DefenseTypeIncludingSubPos.C_IF:
-                    return GradientColor.RedToGreenBrush;
 
                 default:
                     throw new Exception("Invalid DefenseType");

@@ -37,7 +37,7 @@ namespace Brivivel.UI.Panes
             _SchoolGradePointText.Text = EVManager.Instance.NextSchoolGradePoint.ToString();
             // At grade U no next threshold applies, so the point count is replaced by a maximum
             // label.
-            if (EVManager.Instance.SchoolGradeKind == SchoolGradeKind.U)
+            if (EVManager.Instance.SchoolGradeKind == SchoolGradeKind.Great)
             {
                 _SchoolGradePointText.Text = "(最大値)";
             }

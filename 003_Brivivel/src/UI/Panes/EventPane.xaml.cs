@@ -485,7 +485,7 @@ namespace Brivivel.UI.Panes
                 // refreshing the pane.
                 if (false == EVManager.Instance.LoadBySavePoint &&
                     EVManager.Instance.Month == 4 &&
-                    EVManager.Instance.LatestGameResult == GameResultKind.NotYet)
+                    EVManager.Instance.LatestGameResult == GameResultKind.Nothing)
                 {
                     //4月の最初だったら名前入力画面
                     using (var scope = new BusyIndicatorScope(nameof(this.ShowPlayerBrowseView)))

@@ -734,10 +734,10 @@ namespace Brivivel.UI.Panes
                     }
                 }
 
-                // Loops until the game asks the user for a mission with progress ContinueGame; the
+                // Loops until the game asks the user for a mission with progress PitchingBall; the
                 // flags set by GameManager events during each step are drained below in a fixed
                 // order: pitch animation, end of batter, defense frame.
-                while (this._GameManager.GameProgressKind != GameProgressKind.ContinueGame ||
+                while (this._GameManager.GameProgressKind != GameProgressKind.PitchingBall ||
                        !this._GameManager.NeedSettingMission)
                 {
                     if (this._GameManager.HighSpeedGameMode)
@@ -762,7 +762,7 @@ namespace Brivivel.UI.Panes
                         this._GameManager.ContinueGame();
                     }
 
-                    if (this._GameManager.GameProgressKind == GameProgressKind.ContinueGame)
+                    if (this._GameManager.GameProgressKind == GameProgressKind.PitchingBall)
                     {
                         SoundManager.PlayGameBGM(this._GameManager);
                         await PrepareUserOperation();
@@ -817,7 +817,7 @@ namespace Brivivel.UI.Panes
                     {
                         this._GameManagerPassedDefenseTermForNormalGameMode = false;
                         // Second 0 switches the view to defense; after that only even seconds, and
-                        // the final ReverseRuleTo term, are animated, which halves the redraws.
+                        // the final Finished term, are animated, which halves the redraws.
                         if (this.GameData.AllDefensePassedSecond == 0)
                         {
                             UpdateControlForDefenseAction();
@@ -825,7 +825,7 @@ namespace Brivivel.UI.Panes
                             this._DefenseActionPreviousTimeForNormalGameMode = DateTime.Now;
                         }
                         else if ((this.GameData.AllDefensePassedSecond % 2 == 0) ||
-                                 (this.GameData.DefenseTermKind == DefenseTermKind.ReverseRuleTo))
+                                 (this.GameData.DefenseTermKind == DefenseTermKind.Finished))
                         {
                             await ExecuteDefenseAnimation();
                             this._DefenseActionPreviousTimeForNormalGameMode = DateTime.Now;
@@ -1122,7 +1122,7 @@ namespace Brivivel.UI.Panes
 
             // The last defense frame waits for the score grid to finish, then adds frame time, and
             // more when the inning changes at three outs.
-            if (this.GameData.DefenseTermKind == DefenseTermKind.ReverseRuleTo)
+            if (this.GameData.DefenseTermKind == DefenseTermKind.Finished)
             {
                 if (this._ScoreGrid.IsVisible)
                 {
@@ -1163,7 +1163,7 @@ namespace Brivivel.UI.Panes
 
         private void ShowCheering(bool afterPitching)
         {
-            CheeringKind kind = CheeringKind.None;
+            CheeringKind kind = CheeringKind.Invalid;
             if (afterPitching)
             {
                 kind = this._GameManager.CheeringKindAfterPitching;

@@ -241,10 +241,10 @@ namespace Brivivel.UI.Views
         {
             _Defense1.BindingContext = GameData.GetDefenseMember(DefensePosition.Pitcher);
             _Defense2.BindingContext = GameData.GetDefenseMember(DefensePosition.Catcher);
-            _Defense3.BindingContext = GameData.GetDefenseMember(DefensePosition.FirstBase);
-            _Defense4.BindingContext = GameData.GetDefenseMember(DefensePosition.SecondBase);
-            _Defense5.BindingContext = GameData.GetDefenseMember(DefensePosition.ThirdBase);
-            _Defense6.BindingContext = GameData.GetDefenseMember(DefensePosition.Shortstop);
+            _Defense3.BindingContext = GameData.GetDefenseMember(DefensePosition.First);
+            _Defense4.BindingContext = GameData.GetDefenseMember(DefensePosition.Second);
+            _Defense5.BindingContext = GameData.GetDefenseMember(DefensePosition.Third);
+            _Defense6.BindingContext = GameData.GetDefenseMember(DefensePosition.Short);
             _Defense7.BindingContext = GameData.GetDefenseMember(DefensePosition.Left);
             _Defense8.BindingContext = GameData.GetDefenseMember(DefensePosition.Center);
             _Defense9.BindingContext = GameData.GetDefenseMember(DefensePosition.Right);
@@ -337,10 +337,10 @@ namespace Brivivel.UI.Views
                 MoveControl(GameData.Defense8Point, _Defense8);
                 MoveControl(GameData.Defense9Point, _Defense9);
 
-                // The holder's name and ability lines are shown only outside the Normal term, and
+                // The holder's name and ability lines are shown only outside the ChasingBall term, and
                 // only when DefensePositionHelper.IsSub is false for the holding position.
                 // Otherwise both labels are moved off screen.
-                if (GameData.DefenseTermKind == DefenseTermKind.Normal
+                if (GameData.DefenseTermKind == DefenseTermKind.ChasingBall
                     || DefensePositionHelper.IsSub(GameData.BallKeepingPosition))
                 {
                     MoveControl(s_HiddenPoint, _MemberName);
@@ -351,15 +351,14 @@ namespace Brivivel.UI.Views
                     _MemberName.Text = GameData.BallKeepMember.Name;
 
                     var specialAbilityName = string.Empty;
-                    // Only these five abilities are named. Any other ability leaves the line empty
-                    // unless the dream offset below applies.
+                    // Only these four fielding abilities are named. Any other ability leaves the
+                    // line empty unless the dream offset below applies.
                     switch (GameData.BallKeepMemberAbirity.MemberFielderAbility.SpecialFielderAbility)
                     {
-                        case SpecialFielderAbility.Cannon:
-                        case SpecialFielderAbility.OutFielderCannon:
-                        case SpecialFielderAbility.Fley:
-                        case SpecialFielderAbility.NeverStop:
-                        case SpecialFielderAbility.OutFielderGoblin:
+                        case SpecialFielderAbility.Throwing:
+                        case SpecialFielderAbility.LaserBeam:
+                        case SpecialFielderAbility.DefenseLength:
+                        case SpecialFielderAbility.DefenseArtisan:
                             specialAbilityName = "(" + GameData.BallKeepMemberAbirity.MemberFielderAbility.SpecialFielderAbilityString + ")";
                             break;
                     }
@@ -384,8 +383,8 @@ namespace Brivivel.UI.Views
                     MoveControl(columnBasePosition, _SpecialAbilityName);
                 }
 
-                // During BallPickUp the ball and shadow stay where they are for this turn.
-                if (GameData.DefenseTermKind != DefenseTermKind.BallPickUp)
+                // During KeepingBall the ball and shadow stay where they are for this turn.
+                if (GameData.DefenseTermKind != DefenseTermKind.KeepingBall)
                 {
                     MoveControl(GetBallControlPoint(), _Ball);
                     MoveControl(GameData.BallPoint, _BallShadow);
@@ -586,13 +585,13 @@ namespace Brivivel.UI.Views
                     return _Defense1;
                 case DefensePosition.Catcher:
                     return _Defense2;
-                case DefensePosition.FirstBase:
+                case DefensePosition.First:
                     return _Defense3;
-                case DefensePosition.SecondBase:
+                case DefensePosition.Second:
                     return _Defense4;
-                case DefensePosition.ThirdBase:
+                case DefensePosition.Third:
                     return _Defense5;
-                case DefensePosition.Shortstop:
+                case DefensePosition.Short:
                     return _Defense6;
                 case DefensePosition.Left:
                     return _Defense7;
@@ -630,24 +629,24 @@ namespace Brivivel.UI.Views
         private MPoint GetBallControlPoint()
         {
             var ballPoint = GameData.BallPoint;
-            if (GameData.DefenseTermKind == DefenseTermKind.Normal)
+            if (GameData.DefenseTermKind == DefenseTermKind.ChasingBall)
             {
                 if (GameData.IsBattedBallFlying)
                 {
                     // The flight height is a half sine over the drop time, 0.3 × dropTime × sin(π
                     // × passed / dropTime). It is zero at launch and at landing and peaks at the
                     // midpoint. For dropTime 20 at 10 seconds passed this gives 6, which becomes 3
-                    // for SoaringGreatlyFar and 4.2 for SoaringFar.
+                    // for LowLiner and 4.2 for Liner.
                     var dropTime = GameData.LatestPitchingBallResult.BattedBall.DropTime;
                     var miniumum = 0.3 * dropTime;
                     var ratio = GameData.DefenseTermPassedSecond / (double)dropTime;
                     var theta = Math.PI * ratio;
                     var height = miniumum * Math.Sin(theta);
-                    if (GameData.LatestPitchingBallResult.BattedBall.FlyKind == FlyKind.SoaringGreatlyFar)
+                    if (GameData.LatestPitchingBallResult.BattedBall.FlyKind == FlyKind.LowLiner)
                     {
                         height = height * 0.5;
                     }
-                    else if (GameData.LatestPitchingBallResult.BattedBall.FlyKind == FlyKind.SoaringFar)
+                    else if (GameData.LatestPitchingBallResult.BattedBall.FlyKind == FlyKind.Liner)
                     {
                         height = height * 0.7;
                     }
@@ -662,7 +661,7 @@ namespace Brivivel.UI.Views
                     return new MPoint(ballPoint.X, ballPoint.Y + BallPositionOffset);
                 }
             }
-            // Outside the Normal term the ball is drawn exactly on its ground point, with no
+            // Outside the ChasingBall term the ball is drawn exactly on its ground point, with no
             // height.
             return ballPoint;
         }

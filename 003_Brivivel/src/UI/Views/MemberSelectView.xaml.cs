@@ -194,9 +194,9 @@ namespace Brivivel.UI.Views
             var gameData = new GameData(teamSetting, teamSetting, true, true);
             // The editor-only overload fills all three bases with the first three batters, so the
             // runner-change view has rows to show.
-            gameData.SetRunnerMember(BaseKind.Base1, gameData.CurrentAttackTeam.CurrentPlayingMembers[0]);
-            gameData.SetRunnerMember(BaseKind.Base2, gameData.CurrentAttackTeam.CurrentPlayingMembers[1]);
-            gameData.SetRunnerMember(BaseKind.Base3, gameData.CurrentAttackTeam.CurrentPlayingMembers[2]);
+            gameData.SetRunnerMember(BaseKind.FirstBase, gameData.CurrentAttackTeam.CurrentPlayingMembers[0]);
+            gameData.SetRunnerMember(BaseKind.SecondBase, gameData.CurrentAttackTeam.CurrentPlayingMembers[1]);
+            gameData.SetRunnerMember(BaseKind.ThirdBase, gameData.CurrentAttackTeam.CurrentPlayingMembers[2]);
             Initialize(teamSetting, gameData, ModeType.OrderSetting);
         }
 
@@ -365,9 +365,9 @@ namespace Brivivel.UI.Views
                 {
                     // Debug only: slots 7 to 9 are put on base so runner mode has data, which
                     // assumes at least 9 attacking batters.
-                    GameData.SetRunnerMember(BaseKind.Base1, GameData.CurrentAttackTeam.CurrentPlayingMembers[6]);
-                    GameData.SetRunnerMember(BaseKind.Base2, GameData.CurrentAttackTeam.CurrentPlayingMembers[7]);
-                    GameData.SetRunnerMember(BaseKind.Base3, GameData.CurrentAttackTeam.CurrentPlayingMembers[8]);
+                    GameData.SetRunnerMember(BaseKind.FirstBase, GameData.CurrentAttackTeam.CurrentPlayingMembers[6]);
+                    GameData.SetRunnerMember(BaseKind.SecondBase, GameData.CurrentAttackTeam.CurrentPlayingMembers[7]);
+                    GameData.SetRunnerMember(BaseKind.ThirdBase, GameData.CurrentAttackTeam.CurrentPlayingMembers[8]);
                     var allRunnerMembers = GameData.AllRunnerMembers;
                     allRunnerMembers.Reverse();
                     _RunnerMembers.Clear();
@@ -797,7 +797,7 @@ namespace Brivivel.UI.Views
 
             var needChanging = isOk
                 ? _PlayingMembers.FirstOrDefault(m =>
-                    m.Player.PitcherAbility.SpecialPitcherAbility == SpecialPitcherAbility.L30
+                    m.Player.PitcherAbility.SpecialPitcherAbility == SpecialPitcherAbility.LimitedPitch
                         && m.PitchingResult.ThrowBallCount >= 30
                         && m.DefensePosition == DefensePosition.Pitcher) != null
                 : GameData.NeedChangingLimitedPitcher;
@@ -1012,17 +1012,17 @@ namespace Brivivel.UI.Views
                 if (IsStartingMode)
                 {
                     // When a sub and a fielder are swapped, the sub takes the fielder's position
-                    // and the fielder becomes None, so each position stays on exactly one playing
+                    // and the fielder becomes Sub, so each position stays on exactly one playing
                     // member.
                     if (firstAssignedMember.DefensePosition.IsSub() && !secondAssignedMember.DefensePosition.IsSub())
                     {
                         firstAssignedMember.DefensePosition = secondAssignedMember.DefensePosition;
-                        secondAssignedMember.DefensePosition = DefensePosition.None;
+                        secondAssignedMember.DefensePosition = DefensePosition.Sub;
                     }
                     else if (!firstAssignedMember.DefensePosition.IsSub() && secondAssignedMember.DefensePosition.IsSub())
                     {
                         secondAssignedMember.DefensePosition = firstAssignedMember.DefensePosition;
-                        firstAssignedMember.DefensePosition = DefensePosition.None;
+                        firstAssignedMember.DefensePosition = DefensePosition.Sub;
                     }
                     // Each list keeps its count, since each gets one member back.
                     FirstAssignedMembers[FirstAssignedMemberIndex] = secondAssignedMember;
@@ -1035,7 +1035,7 @@ namespace Brivivel.UI.Views
                     if (firstAssignedMember.DefensePosition.IsSub() && !secondAssignedMember.DefensePosition.IsSub())
                     {
                         firstAssignedMember.DefensePosition = secondAssignedMember.DefensePosition;
-                        secondAssignedMember.DefensePosition = DefensePosition.None;
+                        secondAssignedMember.DefensePosition = DefensePosition.Outside;
                         // In-game, the member leaving the field does not go back to a list. The
                         // sub is written into the playing slot and removed from the bench, and the
                         // one leaving goes to _ChangedMembers, so the later count check in
@@ -1062,7 +1062,7 @@ namespace Brivivel.UI.Views
                     else if (!firstAssignedMember.DefensePosition.IsSub() && secondAssignedMember.DefensePosition.IsSub())
                     {
                         secondAssignedMember.DefensePosition = firstAssignedMember.DefensePosition;
-                        firstAssignedMember.DefensePosition = DefensePosition.None;
+                        firstAssignedMember.DefensePosition = DefensePosition.Outside;
                         FirstAssignedMembers[FirstAssignedMemberIndex] = secondAssignedMember;
 
                         if (SecondAssignedMemberIndex >= SecondAssignedMembers.Count || SecondAssignedMemberIndex < 0)

@@ -41,37 +41,37 @@ namespace Brivivel.UI.Views
 
         private async Task FastBallButton1_Click(object sender, EventArgs e)
         {
-            _GameManager.SetRequestPitchingBallData(true, Model.Game.Enum.PitchingCourse.Normal);
+            _GameManager.SetRequestPitchingBallData(true, Model.Game.Enum.PitchingCourse.Sweet);
             await ContinueGame();
         }
 
         private async Task FastBallButton2_Click(object sender, EventArgs e)
         {
-            _GameManager.SetRequestPitchingBallData(true, Model.Game.Enum.PitchingCourse.Strike);
+            _GameManager.SetRequestPitchingBallData(true, Model.Game.Enum.PitchingCourse.Severe);
             await ContinueGame();
         }
 
         private async Task FastBallButton3_Click(object sender, EventArgs e)
         {
-            _GameManager.SetRequestPitchingBallData(true, Model.Game.Enum.PitchingCourse.Ball);
+            _GameManager.SetRequestPitchingBallData(true, Model.Game.Enum.PitchingCourse.ScantBall);
             await ContinueGame();
         }
 
         private async Task BreakingButton1_Click(object sender, EventArgs e)
         {
-            _GameManager.SetRequestPitchingBallData(false, Model.Game.Enum.PitchingCourse.Normal);
+            _GameManager.SetRequestPitchingBallData(false, Model.Game.Enum.PitchingCourse.Sweet);
             await ContinueGame();
         }
 
         private async Task BreakingButton2_Click(object sender, EventArgs e)
         {
-            _GameManager.SetRequestPitchingBallData(false, Model.Game.Enum.PitchingCourse.Strike);
+            _GameManager.SetRequestPitchingBallData(false, Model.Game.Enum.PitchingCourse.Severe);
             await ContinueGame();
         }
 
         private async Task BreakingButton3_Click(object sender, EventArgs e)
         {
-            _GameManager.SetRequestPitchingBallData(false, Model.Game.Enum.PitchingCourse.Ball);
+            _GameManager.SetRequestPitchingBallData(false, Model.Game.Enum.PitchingCourse.ScantBall);
             await ContinueGame();
         }
 
@@ -164,14 +164,14 @@ namespace Brivivel.UI.Views
         private async Task WaitButton_Click(object sender, EventArgs e)
         {
             _GameManager.IsClearMissionsByOnePitching = true;
-            _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.Wait);
+            _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.WaitByUser);
             await ContinueGame();
         }
 
         private async Task NormalButton_Click(object sender, EventArgs e)
         {
             _GameManager.IsClearMissionsByOnePitching = false;
-            _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.Normal);
+            _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.NormalSwingByUser);
             SetTargetBall();
             await ContinueGame();
         }
@@ -179,7 +179,7 @@ namespace Brivivel.UI.Views
         private async Task FullSwingButton_Click(object sender, EventArgs e)
         {
             _GameManager.IsClearMissionsByOnePitching = false;
-            _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.FullSwing);
+            _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.FullSwingByUser);
             SetTargetBall();
             await ContinueGame();
         }
@@ -187,7 +187,7 @@ namespace Brivivel.UI.Views
         private async Task RollBallButton_Click(object sender, EventArgs e)
         {
             _GameManager.IsClearMissionsByOnePitching = false;
-            _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.RollTheBall);
+            _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.RollBallByUser);
             SetTargetBall();
             await ContinueGame();
         }
@@ -431,16 +431,16 @@ namespace Brivivel.UI.Views
             // these four cases leaves the previous hint text in place.
             switch (Model.Game.Data.RunnerTactics.GetStealJudgeTypeForUI(GameData, GameData.ThrowBallCountForSteal + 1))
             {
-                case Model.Game.Data.RunnerTactics.StealJudgeType.Fail:
+                case Model.Game.Data.RunnerTactics.StealJudgeType.Impossible:
                     _ButtonInfo.Text = "盗塁しても絶対失敗します。ランナーの智力・走力が足りません。";
                     break;
-                case Model.Game.Data.RunnerTactics.StealJudgeType.Odds:
+                case Model.Game.Data.RunnerTactics.StealJudgeType.SuccessIfBreakingBall:
                     _ButtonInfo.Text = "変化球なら盗塁成功します。直球なら失敗します。";
                     break;
-                case Model.Game.Data.RunnerTactics.StealJudgeType.Surely:
+                case Model.Game.Data.RunnerTactics.StealJudgeType.SuccessIfFastBall:
                     _ButtonInfo.Text = "直球でも変化球でも盗塁成功します。外されると失敗します。";
                     break;
-                case Model.Game.Data.RunnerTactics.StealJudgeType.Perfect:
+                case Model.Game.Data.RunnerTactics.StealJudgeType.Success:
                     _ButtonInfo.Text = "直球でも変化球でも外されても盗塁成功します。";
                     break;
             }
@@ -567,7 +567,7 @@ namespace Brivivel.UI.Views
             {
                 if (_TargetSweetCourse.IsChecked == true)
                 {
-                    _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.TargetSweetCourse);
+                    _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.TargetSweetCourseByUser);
                 }
             }
 
@@ -575,7 +575,7 @@ namespace Brivivel.UI.Views
             {
                 if (_TargetFastBall.IsChecked == true)
                 {
-                    _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.TargetFastBall);
+                    _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.TargetFastBallByUser);
                 }
             }
 
@@ -583,7 +583,7 @@ namespace Brivivel.UI.Views
             {
                 if (_TargetBreakingBall.IsChecked == true)
                 {
-                    _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.TargetBreakingBall);
+                    _GameManager.AddRequestedBattingMissions(Model.Game.Enum.BattingMissionKind.TargetBreakingBallByUser);
                 }
             }
         }
@@ -591,9 +591,9 @@ namespace Brivivel.UI.Views
         private async Task ContinueGame()
         {
             // Only the first requested mission is stored in settings; with no mission requested,
-            // None is stored. With Normal plus TargetFastBall queued, Normal is stored because
+            // InvalidMissionKind is stored. With Normal plus TargetFastBall queued, Normal is stored because
             // SetTargetBall adds the targets after it.
-            AppSettings.GameDataMissionKind = GameData.RequestedBattingMissions.Any() ? (int)GameData.RequestedBattingMissions.First().BattingMissionKind : (int)Model.Game.Enum.BattingMissionKind.None;
+            AppSettings.GameDataMissionKind = GameData.RequestedBattingMissions.Any() ? (int)GameData.RequestedBattingMissions.First().BattingMissionKind : AppSettings.InvalidMissionKind;
             HideAllButtons();
             // The cancel hint must be set visible after HideAllButtons, because HideAllButtons
             // also hides _CancelInfo.

@@ -133,7 +133,7 @@ namespace Brivivel.UI.Views
             // Results other than walk, hit-by-pitch or strikeout show nothing and return zero.
             var animationSpan = TimeSpan.Zero;
 
-            if (GameData.LatestBattingResult == Model.Game.Enum.BattingResultKind.FourBalls)
+            if (GameData.LatestBattingResult == Model.Game.Enum.BattingResultKind.FourBall)
             {
                 ShowCountCallText("フォアボール");
                 animationSpan += UIConstants.ShowTextAnimationSpan;
@@ -145,7 +145,7 @@ namespace Brivivel.UI.Views
                 animationSpan += UIConstants.ShowTextAnimationSpan;
                 AudioLibrary.SoundManager.PlayEffect(AudioLibrary.SoundEffectKind.DeadBall, false);
             }
-            else if (GameData.LatestBattingResult == Model.Game.Enum.BattingResultKind.BatterOut)
+            else if (GameData.LatestBattingResult == Model.Game.Enum.BattingResultKind.StrikeOut)
             {
                 ShowCountCallText("バッターアウト");
                 animationSpan += UIConstants.ShowTextAnimationSpan;
@@ -161,7 +161,7 @@ namespace Brivivel.UI.Views
             var animationTime = UIConstants.PitchingBallAnimationSpan;
             // Every result except Miss shows a call text, so its display time is added to the
             // pitch time.
-            if (this.GameData.LatestPitchingBallResult.PitchingBallResultKind != Model.Game.Enum.PitchingBallResultKind.Miss)
+            if (this.GameData.LatestPitchingBallResult.PitchingBallResultKind != Model.Game.Enum.PitchingBallResultKind.SwingMiss)
             {
                 animationTime += UIConstants.ShowTextAnimationSpan;
             }

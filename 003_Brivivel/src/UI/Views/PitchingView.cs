@@ -163,12 +163,12 @@ namespace Brivivel.UI.Views
                         var realJuge = Model.Game.Data.RunnerTactics.GetRealStealJudgeType(GameData);
                         var uiJuge = Model.Game.Data.RunnerTactics.GetStealJudgeTypeForUI(GameData);
 
-                        // When the UI judge is C, the real judge decides between "can't stop it"
-                        // and "watch for the steal". A UI judge of AlwaysOutOfMajor always reads
-                        // "can't stop it".
-                        if (uiJuge == Model.Game.Data.RunnerTactics.StealJudgeType.C)
+                        // When the UI judge is SuccessIfFastBall, the real judge decides between
+                        // "can't stop it" and "watch for the steal". A UI judge of Success always
+                        // reads "can't stop it".
+                        if (uiJuge == Model.Game.Data.RunnerTactics.StealJudgeType.SuccessIfFastBall)
                         {
-                            if (realJuge == Model.Game.Data.RunnerTactics.StealJudgeType.AlwaysOutOfMajor)
+                            if (realJuge == Model.Game.Data.RunnerTactics.StealJudgeType.Success)
                             {
                                 _PitchOutButton.Text = "一球外す" + Environment.NewLine + "(盗塁阻止は無理)";
                             }
@@ -177,7 +177,7 @@ namespace Brivivel.UI.Views
                                 _PitchOutButton.Text = "一球外す" + Environment.NewLine + "(盗塁を警戒)";
                             }
                         }
-                        else if(uiJuge == Model.Game.Data.RunnerTactics.StealJudgeType.AlwaysOutOfMajor)
+                        else if(uiJuge == Model.Game.Data.RunnerTactics.StealJudgeType.Success)
                         {
                             _PitchOutButton.Text = "一球外す" + Environment.NewLine + "(盗塁阻止は無理)";
                         }
@@ -427,14 +427,14 @@ namespace Brivivel.UI.Views
         {
             var tutorial = false;
             // In the tutorial, the first turning point while the user bats turns the batter into a
-            // GreenBatter dream batter. The dream tutorial message then follows the cut-in.
+            // Loved_Simple dream batter. The dream tutorial message then follows the cut-in.
             if (GameData.IsTutorialGame && GameData.TutorialOffenseIndex <= 1)
             {
                 if (GameData.IsTurningPointCondition)
                 {
                     if (GameData.UserTeamOffenseOrDefense)
                     {
-                        GameData.CurrentBatter.Player.DreamKind = DreamKind.GreenBatter;
+                        GameData.CurrentBatter.Player.DreamKind = DreamKind.Loved_Simple;
                         GameData.TutorialOffenseIndex = 2;
                         tutorial = true;
                     }
@@ -575,12 +575,12 @@ namespace Brivivel.UI.Views
             // from the batter.
             if (GameData.LatestPitchingBallResult.PitchingBallData.PitchingCourse.IsStrike())
             {
-                ballGoalPoint = GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Swing ? _ImpactPointForStrike : _CatchPointForStrike;
+                ballGoalPoint = GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.BattingBall ? _ImpactPointForStrike : _CatchPointForStrike;
             }
-            else if (GameData.LatestPitchingBallResult.PitchingBallData.PitchingCourse == PitchingCourse.Ball ||
-                     GameData.LatestPitchingBallResult.PitchingBallData.PitchingCourse == PitchingCourse.DeadBall)
+            else if (GameData.LatestPitchingBallResult.PitchingBallData.PitchingCourse == PitchingCourse.ScantBall ||
+                     GameData.LatestPitchingBallResult.PitchingBallData.PitchingCourse == PitchingCourse.NormalBall)
             {
-                ballGoalPoint = GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Swing ? _ImpactPointForBall : _CatchPointForBall;
+                ballGoalPoint = GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.BattingBall ? _ImpactPointForBall : _CatchPointForBall;
             }
             else
             {
@@ -590,14 +590,14 @@ namespace Brivivel.UI.Views
                 }
                 else
                 {
-                    ballGoalPoint = GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Swing ? _ImpactPointForPitchOut : _CatchPointForPitchOut;
+                    ballGoalPoint = GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.BattingBall ? _ImpactPointForPitchOut : _CatchPointForPitchOut;
                 }
             }
 
             TimeSpan ballDuration;
             // A swing moves the ball over BattingStartSpan so it meets the bat at impact. Other
             // results use the full pitching span.
-            if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Swing)
+            if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.BattingBall)
             {
                 ballDuration = MoveBall(ballGoalPoint, UIConstants.BattingStartSpan);
                 SoundManager.PlayEffect(GameData.IsCutIn ? SoundEffectKind.BattingSpecial : SoundEffectKind.Batting);
@@ -619,7 +619,7 @@ namespace Brivivel.UI.Views
                 // 同じ時間だけ、表示
                 var image = GameData.CurrentBatter.Player.IsLeftBox ? _LeftBunt : _RightBunt;
                 if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Ball ||
-                    GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Strike)
+                    GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.NoSwingStrike)
                 {
                     // On a taken bunt, ballDuration came from PitchingBallAnimationSpan. Scaling
                     // it by BattingStartSpan over PitchingBallAnimationSpan shows the bunt pose
@@ -637,8 +637,8 @@ namespace Brivivel.UI.Views
                 // ここで待たないと、ヒット系の結果が発生した時に、無駄に待つことになり遅く感じる
                 await Task.Delay(ballDuration);
             }
-            else if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Swing ||
-                     GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Miss)
+            else if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.BattingBall ||
+                     GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.SwingMiss)
             {
                 if (!GameData.IsCutIn)
                 {
@@ -652,7 +652,7 @@ namespace Brivivel.UI.Views
                 // On a Swing, the ball already stops at impact, so the swing starts when it
                 // arrives. On a Miss, the swing starts at the scaled batting point, and the rest
                 // of the flight is awaited after the swing begins.
-                if (GameData.LatestPitchingBallResult.PitchingBallResultKind != PitchingBallResultKind.Swing)
+                if (GameData.LatestPitchingBallResult.PitchingBallResultKind != PitchingBallResultKind.BattingBall)
                 {
                     // 打者がスイングを開始する時間だけ、待つ
                     swingStartDuration = new TimeSpan(ballDuration.Ticks * UIConstants.BattingStartSpan.Ticks / UIConstants.PitchingBallAnimationSpan.Ticks);
@@ -663,7 +663,7 @@ namespace Brivivel.UI.Views
                 OGUtility.FadeOutControl(image, UIConstants.SwingAnimationSpan);
 
                 // 残りの時間（スイング開始〜投球完了までのラグ）待つ
-                if (GameData.LatestPitchingBallResult.PitchingBallResultKind != PitchingBallResultKind.Swing)
+                if (GameData.LatestPitchingBallResult.PitchingBallResultKind != PitchingBallResultKind.BattingBall)
                 {
                     // The two waits together always equal ballDuration. The catch display below
                     // therefore starts when the ball reaches the catcher.
@@ -676,7 +676,7 @@ namespace Brivivel.UI.Views
             }
 
             // インパクトありの場合、インパクトエフェクトの表示
-            if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Swing)
+            if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.BattingBall)
             {
                 OGUtility.ExpandControl(_ImpactEffect, UIConstants.FadeOutAnimationSpan, ballGoalPoint, 40, 300);
                 // The short delay lets the impact effect start before the cut-in or end-of-batter
@@ -690,8 +690,8 @@ namespace Brivivel.UI.Views
                 OGUtility.ShowControl(_BallInfo1, UIConstants.ShowTextAnimationSpan);
                 OGUtility.ShowControl(_BallInfo2, UIConstants.ShowTextAnimationSpan);
 
-                if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Miss ||
-                    GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.Strike)
+                if (GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.SwingMiss ||
+                    GameData.LatestPitchingBallResult.PitchingBallResultKind == PitchingBallResultKind.NoSwingStrike)
                 {
                     ShowCountCallText("ストライク");
                     // StrikeCount below 3 plays the ordinary strike sound. A third strike plays

@@ -230,9 +230,9 @@ namespace Brivivel.UI.Views
         private async Task DebugButton_Click(object sender, EventArgs e)
         {
             _GameManager.NormalGameModeForDebug = true;
-            this.GameData.SetRunnerMember(BaseKind.First, this.GameData.CurrentAttackTeam.CurrentPlayingMembers[8]); //一塁ランナー
-            this.GameData.SetRunnerMember(BaseKind.Second, null); //2塁ランナー
-            this.GameData.SetRunnerMember(BaseKind.Third, this.GameData.CurrentAttackTeam.CurrentPlayingMembers[7]); //3塁ランナー
+            this.GameData.SetRunnerMember(BaseKind.FirstBase, this.GameData.CurrentAttackTeam.CurrentPlayingMembers[8]); //一塁ランナー
+            this.GameData.SetRunnerMember(BaseKind.SecondBase, null); //2塁ランナー
+            this.GameData.SetRunnerMember(BaseKind.ThirdBase, this.GameData.CurrentAttackTeam.CurrentPlayingMembers[7]); //3塁ランナー
             this.GameData.OutCount = 0; //アウトカウント
             this.GameData.StrikeCount = 0; //ストライクカウント
             this.GameData.BallCount = 0; //ボールカウント
@@ -248,7 +248,7 @@ namespace Brivivel.UI.Views
                 this.GameData.TopTeamRunScorePerInning[i] = 0;
                 this.GameData.BottomTeamRunScorePerInning[i] = 0;
             }
-            _GameManager.GameData.CurrentBatter.Player.DreamKind = DreamKind.ロマンの砦;
+            _GameManager.GameData.CurrentBatter.Player.DreamKind = DreamKind.Loved_Simple;
             _GameManager.CurrentInningMidwayShowMember.Clear();
             // The batter info is cleared and Prepare is called after the game state is rewritten,
             // so preparation sees the new runners and count.

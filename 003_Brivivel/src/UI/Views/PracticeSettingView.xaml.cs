@@ -313,31 +313,31 @@ namespace Brivivel.UI.Views
                 switch (index)
                 {
                     case 4:
-                        practiceKind = PracticeKind.ShallowFly;
+                        practiceKind = PracticeKind.Meet;
                         break;
                     case 5:
-                        practiceKind = PracticeKind.DeepFlye;
+                        practiceKind = PracticeKind.Power;
                         break;
                     case 6:
-                        practiceKind = PracticeKind.Grounder;
+                        practiceKind = PracticeKind.Run;
                         break;
                     case 7:
-                        practiceKind = PracticeKind.Liner;
+                        practiceKind = PracticeKind.Defense;
                         break;
                     case 8:
-                        practiceKind = PracticeKind.BuntAssist;
+                        practiceKind = PracticeKind.Wisdom;
                         break;
                     case 9:
-                        practiceKind = PracticeKind.FastBall;
+                        practiceKind = PracticeKind.Fastball;
                         break;
                     case 10:
                         practiceKind = PracticeKind.Control;
                         break;
                     case 11:
-                        practiceKind = PracticeKind.Change;
+                        practiceKind = PracticeKind.Breakingball;
                         break;
                     case 12:
-                        practiceKind = PracticeKind.Break;
+                        practiceKind = PracticeKind.Stamina;
                         break;
                     default:
                         throw new Exception("Invalid ColumnIndex");
@@ -436,7 +436,7 @@ namespace Brivivel.UI.Views
 
             // The genius explanation is shown at most once, because the flag is set before showing
             // it. It is skipped in debug mode.
-            if (member != null && member.Player.InitialAbility == InitialAbility.Genius &&
+            if (member != null && member.Player.InitialAbility == InitialAbility.D &&
                 !EVManager.Instance.DescribedForGeniusChangeDefense && !EVManager.Instance.IsDebugMode)
             {
                 EVManager.Instance.DescribedForGeniusChangeDefense = true;

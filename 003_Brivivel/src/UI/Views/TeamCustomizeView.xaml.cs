@@ -54,21 +54,21 @@ namespace Brivivel.UI.Views
 			var legColor = Model.Event.EVManager.Instance.TeamSetting.LegColor;
 			var player1 = new Player()
 			{
-				BreedType = BreedType.異形そのいち,
+				BreedType = BreedType.Cat_White_Normal,
 				UniformColor = uniformColor,
 				ArmColor = armColor,
 				LegColor = legColor,
 			};
 			var player2 = new Player()
 			{
-				BreedType = BreedType.異形そのに,
+				BreedType = BreedType.Cat_Yellow_Normal,
 				UniformColor = uniformColor,
 				ArmColor = armColor,
 				LegColor = legColor,
 			};
 			var player3 = new Player()
 			{
-				BreedType = BreedType.異形そのさん,
+				BreedType = BreedType.Cat_Cyan_Normal,
 				UniformColor = uniformColor,
 				ArmColor = armColor,
 				LegColor = legColor,

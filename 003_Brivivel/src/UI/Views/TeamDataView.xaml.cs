@@ -116,16 +116,16 @@ namespace Brivivel.UI.Views
             // stale one.
             switch (EVManager.Instance.TrainingPolicyKind)
             {
-                case Model.Event.Enum.TrainingPolicyKind.Even:
+                case Model.Event.Enum.TrainingPolicyKind.Balance:
                     _TrainingDescriptionText.Text = "(どの能力も練習で同じように上がります)";
                     break;
-                case Model.Event.Enum.TrainingPolicyKind.Offence:
+                case Model.Event.Enum.TrainingPolicyKind.Batting:
                     _TrainingDescriptionText.Text = "(ミート/パワー↑　走力/守備力↓)";
                     break;
-                case Model.Event.Enum.TrainingPolicyKind.Defence:
+                case Model.Event.Enum.TrainingPolicyKind.Defense:
                     _TrainingDescriptionText.Text = "(守備力/投手能力↑　パワー/走力↓)";
                     break;
-                case Model.Event.Enum.TrainingPolicyKind.SpeedDefencePower:
+                case Model.Event.Enum.TrainingPolicyKind.Running:
                     _TrainingDescriptionText.Text = "(走力/智力↑　パワー/守備力↓)";
                     break;
                 default:

@@ -38,24 +38,24 @@ namespace Brivivel.UI.Windows
             this._PracticeButtonMap.Add(PracticeKind.Defense, this._DefenseButton);
             this._PracticeButtonMap.Add(PracticeKind.Wisdom, this._WisdomButton);
 
-            this._PracticeButtonMap.Add(PracticeKind.FastBall, this._FastBallButton);
-            this._PracticeButtonMap.Add(PracticeKind.BreakingBall, this._BreakingBallButton);
+            this._PracticeButtonMap.Add(PracticeKind.Fastball, this._FastBallButton);
+            this._PracticeButtonMap.Add(PracticeKind.Breakingball, this._BreakingBallButton);
             this._PracticeButtonMap.Add(PracticeKind.Control, this._ControlButton);
             this._PracticeButtonMap.Add(PracticeKind.Stamina, this._StaminaButton);
             // The pitcher button maps to Relief, not to a kind named after the button.
-            this._PracticeButtonMap.Add(PracticeKind.Relief, this._PitcherButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangePitcher, this._PitcherButton);
 
-            this._PracticeButtonMap.Add(PracticeKind.Catcher, this._CatcherButton);
-            this._PracticeButtonMap.Add(PracticeKind.First, this._FirstButton);
-            this._PracticeButtonMap.Add(PracticeKind.Second, this._SecondButton);
-            this._PracticeButtonMap.Add(PracticeKind.Third, this._ThirdButton);
-            this._PracticeButtonMap.Add(PracticeKind.Short, this._ShortButton);
-            this._PracticeButtonMap.Add(PracticeKind.Left, this._LeftButton);
-            this._PracticeButtonMap.Add(PracticeKind.Center, this._CenterButton);
-            this._PracticeButtonMap.Add(PracticeKind.Right, this._RightButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangeCatcher, this._CatcherButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangeFirst, this._FirstButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangeSecond, this._SecondButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangeThird, this._ThirdButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangeShort, this._ShortButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangeLeft, this._LeftButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangeCenter, this._CenterButton);
+            this._PracticeButtonMap.Add(PracticeKind.ChangeRight, this._RightButton);
 
-            this._PracticeButtonMap.Add(PracticeKind.SubPosIn, this._SubPosInButton);
-            this._PracticeButtonMap.Add(PracticeKind.SubPosOut, this._SubPosOutButton);
+            this._PracticeButtonMap.Add(PracticeKind.SubPosInFielder, this._SubPosInButton);
+            this._PracticeButtonMap.Add(PracticeKind.SubPosOutFielder, this._SubPosOutButton);
 
             this._PracticeButtonMap.Add(PracticeKind.Random, this._RandomButton);
 
@@ -137,67 +137,67 @@ namespace Brivivel.UI.Windows
 
         private void CatcherButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.Catcher);
+            this.Execute(PracticeKind.ChangeCatcher);
         }
 
         private void FirstButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.First);
+            this.Execute(PracticeKind.ChangeFirst);
         }
 
         private void SecondButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.Second);
+            this.Execute(PracticeKind.ChangeSecond);
         }
 
         private void ThirdButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.Third);
+            this.Execute(PracticeKind.ChangeThird);
         }
 
         private void ShortButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.Short);
+            this.Execute(PracticeKind.ChangeShort);
         }
 
         private void LeftButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.Left);
+            this.Execute(PracticeKind.ChangeLeft);
         }
 
         private void CenterButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.Center);
+            this.Execute(PracticeKind.ChangeCenter);
         }
 
         private void RightButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.Right);
+            this.Execute(PracticeKind.ChangeRight);
         }
 
         private void PitcherButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.Relief);
+            this.Execute(PracticeKind.ChangePitcher);
         }
 
         private void SubPosInButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.SubPosIn);
+            this.Execute(PracticeKind.SubPosInFielder);
         }
 
         private void SubPosOutButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.SubPosOut);
+            this.Execute(PracticeKind.SubPosOutFielder);
         }
 
         private void FastBallButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.FastBall);
+            this.Execute(PracticeKind.Fastball);
         }
 
         private void BreakingBallButton_OnClicked(object sender, EventArgs e)
         {
-            this.Execute(PracticeKind.BreakingBall);
+            this.Execute(PracticeKind.Breakingball);
         }
 
         private void ControlButton_OnClicked(object sender, EventArgs e)
