@@ -211,6 +211,11 @@ namespace Model.Game.Enum
         /// <summary>
         /// ゲームに勝利したとき
         /// </summary>
-        Clear
+        Clear,
+
+        /// <summary>
+        /// 投球後に応援を出さず、表示中の応援を消すとき
+        /// </summary>
+        Silent
     }
 }

@@ -7,7 +7,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 
 using Common;
-using Common.Extension;
 
 using Brivivel.Resources.Strings;
 using Brivivel.UI.Controls;
