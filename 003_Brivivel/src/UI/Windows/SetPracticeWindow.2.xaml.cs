@@ -173,10 +173,10 @@ namespace Brivivel.UI.Windows
             this._GradeColumn = new GridTextColumn
             {
                 HeaderText = Translate("TeamDataView_Grade"),
-                RecordFont = (string)GetApplicationResource("Font"),
+                RecordFont = UIUtility.GetFontFamily(),
                 CellTextSize = (double)this.Resources["ViewFontSize"],
                 LineBreakMode = LineBreakMode.TailTruncation,
-                HeaderFont = (string)GetApplicationResource("Font"),
+                HeaderFont = UIUtility.GetFontFamily(),
                 HeaderFontAttribute = FontAttributes.Bold,
                 HeaderCellTextSize = (double)this.Resources["ViewFontSize"],
                 Width = 45,
@@ -304,7 +304,7 @@ namespace Brivivel.UI.Windows
                 HeaderText = Translate(headerKey),
                 IsHidden = isHidden,
                 LineBreakMode = LineBreakMode.TailTruncation,
-                HeaderFont = (string)GetApplicationResource("Font"),
+                HeaderFont = UIUtility.GetFontFamily(),
                 HeaderFontAttribute = FontAttributes.Bold,
                 HeaderCellTextSize = (double)this.Resources["ViewFontSize"],
                 Width = width,
