@@ -13,6 +13,7 @@ namespace Brivivel
     /// <summary>
     /// App.xaml全体的な処理の記述が書かれた基本クラス
     /// </summary>
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class App : Xamarin.Forms.Application
 	{
 		/// <summary>

@@ -7,6 +7,7 @@ using Xamarin.Forms;
 
 namespace Brivivel.UI.Views
 {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class HighSpeedGameView : ContentView, IView
     {
         /// <summary>
