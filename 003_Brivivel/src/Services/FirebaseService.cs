@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Brivivel.Setting;
-using Brivivel.Utilities;
 using Common;
 using Firebase.Database;
 using Firebase.Database.Query;
