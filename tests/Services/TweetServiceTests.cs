@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Services
 {
-    public class TweetServiceTests
+    public class TweetServiceTests : IDisposable
     {
         private readonly string _Folder = Path.Combine(Path.GetTempPath(), "brivivel-twitter-" + Guid.NewGuid().ToString("N"));
 
@@ -15,6 +15,12 @@ namespace Tests.Services
         {
             Environment.SetEnvironmentVariable("BRIVIVEL_TWITTER_DIR", _Folder);
             TweetService.Instance.ClearUserTokes();
+        }
+
+        public void Dispose()
+        {
+            TweetService.Instance.ClearUserTokes();
+            if (Directory.Exists(_Folder)) Directory.Delete(_Folder, true);
         }
 
         [Fact]
