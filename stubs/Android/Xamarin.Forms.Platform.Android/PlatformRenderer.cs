@@ -127,26 +127,34 @@ namespace Xamarin.Forms.Platform.Android
         public IReadOnlyList<ScreenItem> ReadScreen()
         {
             var items = new List<ScreenItem>();
-            if( _Page != null ) this.Read( _Page, SKMatrix.Identity, this.Screen, 1, items );
-            items.AddRange( this.AlertItems().Select( a => a.Item ) );
-            return items;
+            var covers = new List<(SKRect Rect, int Above)>();
+            if( _Page != null ) this.Read( _Page, SKMatrix.Identity, this.Screen, 1, items, covers );
+            // A text under an opaque background drawn later is hidden.
+            var shown = items.Where( ( item, i ) => !covers.Any( c => c.Above > i && c.Rect.Contains( ToRect( item.Bounds ) ) ) ).ToList();
+            shown.AddRange( this.AlertItems().Select( a => a.Item ) );
+            return shown;
         }
 
-        private void Read( VisualElement e, SKMatrix parent, SKRect clip, double opacity, List<ScreenItem> items )
+        private static SKRect ToRect( Rectangle r ) => SKRect.Create( (float)r.X, (float)r.Y, (float)r.Width, (float)r.Height );
+
+        private void Read( VisualElement e, SKMatrix parent, SKRect clip, double opacity, List<ScreenItem> items, List<(SKRect, int)> covers )
         {
             opacity *= e.Opacity;
             if( !e.IsVisible || opacity <= 0 ) return;
             var m = parent.PreConcat( LocalToParent( e ) );
             var rect = m.MapRect( LocalRect( e ) );
+            var opaque = opacity >= 1 && e.BackgroundColor.A >= 1 && e.Rotation % 90 == 0;
             var text = TextOf( e );
             if( text != null )
             {
                 var shown = SKRect.Intersect( rect, clip );
                 if( !shown.IsEmpty && ( text.Length > 0 || e is InputView ) ) items.Add( new ScreenItem( e.GetType().Name, text, rect, e == _Focused ) );
+                if( opaque ) covers.Add( (rect, items.Count) );
                 return;
             }
+            if( opaque ) covers.Add( (rect, items.Count) );
             if( e is ScrollView || ( e is Layout layout && layout.IsClippedToBounds ) ) clip = SKRect.Intersect( clip, rect );
-            foreach( var child in Children( e ) ) this.Read( child, m, clip, opacity, items );
+            foreach( var child in Children( e ) ) this.Read( child, m, clip, opacity, items, covers );
         }
 
         // An alert as Android shows it: a dialog in the middle with its buttons at the bottom right.
