@@ -49,7 +49,7 @@ namespace AndroidLauncher
             var device = new AndroidDevice( Console.Out );
             device.Start( FindMainLauncher( Assembly.LoadFrom( args[ 0 ] ) ) );
             Console.WriteLine( Usage );
-            device.Run( Console.In );
+            device.Run( new StreamReader( Console.OpenStandardInput(), new System.Text.UTF8Encoding( false ) ) );
             return 0;
         }
 
@@ -135,6 +135,7 @@ namespace AndroidLauncher
                 _Shown = screen;
                 _Out.WriteLine( "--- screen ---" );
                 if( screen.Length > 0 ) _Out.WriteLine( screen );
+                _Out.WriteLine();
                 _Out.Flush();
             }
             _LastSeen = screen;
