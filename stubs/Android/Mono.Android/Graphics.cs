@@ -17,7 +17,6 @@ namespace Android.Graphics
         public byte A { get; }
 
         public static Color White => new Color( 255, 255, 255 );
-        public static Color Black => new Color( 0, 0, 0 );
     }
 
     public sealed class Bitmap
@@ -60,7 +59,6 @@ namespace Android.Graphics
             private CompressFormat( SKEncodedImageFormat format ) { this.Format = format; }
             internal SKEncodedImageFormat Format { get; }
             public static CompressFormat Png { get; } = new CompressFormat( SKEncodedImageFormat.Png );
-            public static CompressFormat Jpeg { get; } = new CompressFormat( SKEncodedImageFormat.Jpeg );
         }
     }
 

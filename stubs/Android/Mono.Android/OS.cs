@@ -108,11 +108,6 @@ namespace Android.OS
             }
         }
 
-        internal void Remove( Action action )
-        {
-            lock( _Queue ) _Queue.RemoveAll( m => m.Action == action );
-        }
-
         private bool Next( out Action action )
         {
             lock( _Queue )
@@ -153,8 +148,6 @@ namespace Android.OS
             _Looper.Enqueue( action, delayMillis );
             return true;
         }
-
-        public void RemoveCallbacks( Action action ) => _Looper.Remove( action );
     }
 
     internal sealed class LooperSynchronizationContext : SynchronizationContext

@@ -36,9 +36,7 @@ namespace Android.Views
         }
 
         public MotionEventActions ActionMasked { get; }
-        public MotionEventActions Action => this.ActionMasked;
         public int ActionIndex => 0;
-        public int PointerCount => 1;
         public int GetPointerId( int pointerIndex ) => 0;
         public float GetX( int pointerIndex = 0 ) => _X;
         public float GetY( int pointerIndex = 0 ) => _Y;

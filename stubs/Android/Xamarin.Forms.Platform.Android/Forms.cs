@@ -17,11 +17,8 @@ namespace Xamarin.Forms
     {
         public static bool IsInitialized { get; private set; }
 
-        public static Context Context { get; private set; }
-
         public static void Init( Context activity, Bundle bundle )
         {
-            Context = activity;
             var handler = new Handler( Looper.MainLooper );
             Device.PlatformServices = new AndroidPlatformServices( activity, handler );
             Device.Info = new AndroidDeviceInfo();
@@ -45,8 +42,6 @@ namespace Xamarin.Forms.Platform.Android
     public static class ContextExtensions
     {
         public static double FromPixels( this Context self, double pixels ) => pixels / AndroidDeviceInfo.Density;
-
-        public static double ToPixels( this Context self, double dp ) => dp * AndroidDeviceInfo.Density;
     }
 
     /// <summary>An effect's native side: Container and Control are the element's headless view.</summary>
