@@ -20,14 +20,14 @@ namespace Tests.Model
     /// </summary>
     public class EngineTests
     {
-        private static EVManager NewCareer()
+        internal static EVManager NewCareer()
         {
             var manager = EVManager.Instance.ChangeNewInstance();
             manager.IsScenarioMode = true;
             return manager;
         }
 
-        private static void RunToJuly(EVManager manager)
+        internal static void RunToJuly(EVManager manager)
         {
             while (manager.Month != 7)
             {
@@ -35,7 +35,7 @@ namespace Tests.Model
             }
         }
 
-        private static GameManager PlayToEnd(GameManager gameManager)
+        internal static GameManager PlayToEnd(GameManager gameManager)
         {
             gameManager.HighSpeedGameMode = true;
             for (int i = 0; i < 2000 && !gameManager.GameData.IsEnd; i++)
