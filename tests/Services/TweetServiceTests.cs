@@ -38,6 +38,19 @@ namespace Tests.Services
         }
 
         [Fact]
+        public async Task BugReportReachesTheAuthorWithItsScreenshot()
+        {
+            var png = new byte[] { 0x89, 0x50, 0x4E, 0x47 };
+            Assert.True(await TweetService.Instance.SendDirectMessageForBot("監督\r\n不具合です", png));
+
+            var media = Directory.GetFiles(Path.Combine(_Folder, "media")).Single();
+            Assert.Equal(png, File.ReadAllBytes(media));
+            var message = File.ReadAllText(Directory.GetFiles(Path.Combine(_Folder, "direct_messages")).Single());
+            Assert.Contains("不具合です", message);
+            Assert.Contains("\"MediaId\": " + Path.GetFileName(media), message);
+        }
+
+        [Fact]
         public async Task PinSignInAuthorizesOnlyWithTheIssuedPin()
         {
             var service = TweetService.Instance;
