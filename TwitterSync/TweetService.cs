@@ -19,9 +19,6 @@ namespace TwitterSync
         // ダイレクトメッセージを受け取る作者のアカウント
         private const long AuthorUserId = 0;
 
-        // ティッカーに表示するツイートのハッシュタグ
-        private const string HashTag = "#栄冠にゃいん";
-
         private readonly Tokens _AppTokens = Tokens.Create(ConsumerKey, ConsumerSecret, AppAccessToken, AppAccessTokenSecret);
         private Tokens _UserTokens;
         private OAuth.OAuthSession _Session;
@@ -140,9 +137,9 @@ namespace TwitterSync
         /// <summary>
         /// ハッシュタグの付いたツイートを新しい順に取得する
         /// </summary>
-        public async Task<IEnumerable<Status>> SearchTweets(int count)
+        public async Task<IEnumerable<Status>> SearchTweets(string hashTag, int count)
         {
-            return await (_UserTokens ?? _AppTokens).Search.TweetsAsync(q: HashTag, count: count);
+            return await (_UserTokens ?? _AppTokens).Search.TweetsAsync(q: hashTag, count: count);
         }
     }
 }

@@ -27,11 +27,11 @@ namespace Tests.Services
         public async Task SearchAnswersNewestTaggedPostsFirst()
         {
             var service = TweetService.Instance;
-            Assert.True(await service.PostMultiImageByApp("一勝目\r\n#栄冠にゃいん (a)", new byte[] { 1 }, null));
+            Assert.True(await service.PostMultiImageByApp("一勝目\r\n#テスト (a)", new byte[] { 1 }, null));
             Assert.True(await service.PostMultiImageByApp("タグなし", null, null));
-            Assert.True(await service.PostMultiImageByApp("二勝目\r\n#栄冠にゃいん (b)", new byte[] { 2 }, new byte[] { 3 }));
+            Assert.True(await service.PostMultiImageByApp("二勝目\r\n#テスト (b)", new byte[] { 2 }, new byte[] { 3 }));
 
-            var found = (await service.SearchTweets(10)).ToList();
+            var found = (await service.SearchTweets("#テスト", 10)).ToList();
 
             Assert.Equal(new[] { "二勝目", "一勝目" }, found.Select(s => s.Text.Substring(0, 3)));
             Assert.Equal(3, Directory.GetFiles(Path.Combine(_Folder, "media")).Length);

@@ -33,6 +33,7 @@ namespace Brivivel.UI.Panes
         private const double TimerImmediateInterval = 500D;
         private const double TimerInterval = 60000D;
         private const double GetNotificationInterval = 60D;
+        private const string HashTag = "#栄冠にゃいん";
 
         private PlayerBrowseView _PlayerBrowseView;
         private SystemView _SystemView;
@@ -649,7 +650,7 @@ namespace Brivivel.UI.Panes
                 {
                     return;
                 }
-                var first = (await TweetService.Instance.SearchTweets(10)).FirstOrDefault();
+                var first = (await TweetService.Instance.SearchTweets(HashTag, 10)).FirstOrDefault();
                 if (first == null)
                 {
                     return;
@@ -662,7 +663,7 @@ namespace Brivivel.UI.Panes
                 // The hashtag and everything after it are cut off. An index of 0 cannot occur
                 // because the message always starts with the header, so the check is only against
                 // -1.
-                var index = message.IndexOf("#栄冠にゃいん", StringComparison.Ordinal);
+                var index = message.IndexOf(HashTag, StringComparison.Ordinal);
                 if (index > 0)
                 {
                     message = message.Substring(0, index);
