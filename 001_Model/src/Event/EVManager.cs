@@ -2503,6 +2503,9 @@ namespace Model.Event
 
         public void SetEVManager(EVManager evManager)
         {
+            // The modes belong to the running app, not to the save data: they carry over.
+            evManager.IsScenarioMode = this.IsScenarioMode;
+            evManager.IsDebugMode = this.IsDebugMode;
             EVManager.Instance = evManager;
         }
 
