@@ -29,6 +29,9 @@ namespace AndroidLauncher
         private bool _Resumed;
         private string _Shown;
         private string _LastSeen;
+        // Input lines wait here until the screen has settled, as a user looks before tapping.
+        private readonly System.Collections.Concurrent.ConcurrentQueue<string> _Lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        private DateTime _LastInput;
 
         public AndroidDevice( TextWriter output )
         {
@@ -80,14 +83,11 @@ namespace AndroidLauncher
             var reader = new Thread( () =>
             {
                 string line;
-                while( ( line = input.ReadLine() ) != null )
-                {
-                    var l = line;
-                    _Handler.Post( () => this.Input( l ) );
-                }
-                _Handler.Post( () => this.Input( "quit" ) );
+                while( ( line = input.ReadLine() ) != null ) _Lines.Enqueue( line );
+                _Lines.Enqueue( "quit" );
             } ) { IsBackground = true };
             reader.Start();
+            _LastInput = DateTime.UtcNow;
             _Handler.PostDelayed( this.Watch, 100 );
             Looper.Loop();
         }
@@ -138,7 +138,15 @@ namespace AndroidLauncher
                 _Out.WriteLine();
                 _Out.Flush();
             }
+            // A line is taken once the screen shown has held, or after 2 s where something keeps moving.
+            var settled = screen == _Shown && screen == _LastSeen;
             _LastSeen = screen;
+            if( ( settled || DateTime.UtcNow - _LastInput > TimeSpan.FromSeconds( 2 ) ) && _Lines.TryDequeue( out var line ) )
+            {
+                _LastInput = DateTime.UtcNow;
+                this.Input( line );
+                if( line.Trim() == "quit" ) return;
+            }
             _Handler.PostDelayed( this.Watch, 100 );
         }
 
