@@ -10,67 +10,13 @@ namespace Tests.Start
 {
     public class StartTests
     {
-        // The program as the README starts it: the stand-in device launches MainActivity, prints
-        // the screen and takes input lines. It runs in its own process, on its own app data.
-        private sealed class Program : IDisposable
-        {
-            private readonly Process _Process;
-            private readonly BlockingCollection<string> _Lines = new BlockingCollection<string>();
-            private readonly StreamWriter _Input;
-
-            public Program(string dataHome)
-            {
-                // CodeBase: the test runner may run shadow copies, without the launcher beside them.
-                var app = new Uri(typeof(Brivivel.Droid.MainActivity).Assembly.CodeBase).LocalPath;
-                var folder = Path.GetDirectoryName(app);
-                var info = new ProcessStartInfo("mono", $"\"{Path.Combine(folder, "AndroidLauncher.exe")}\" \"{app}\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                    StandardOutputEncoding = Encoding.UTF8,
-                };
-                info.EnvironmentVariables["XDG_DATA_HOME"] = dataHome;
-                _Process = Process.Start(info);
-                _Input = new StreamWriter(_Process.StandardInput.BaseStream, new UTF8Encoding(false)) { AutoFlush = true };
-                _Process.OutputDataReceived += (s, e) => { if (e.Data != null) _Lines.Add(e.Data); };
-                _Process.BeginOutputReadLine();
-            }
-
-            /// <summary>The first screen printed (a "--- screen ---" line, then one line a text, then an empty line) that shows the text.</summary>
-            public string WaitForScreen(string text)
-            {
-                var screen = new StringBuilder();
-                var end = DateTime.UtcNow.AddMinutes(2);
-                while (_Lines.TryTake(out var line, end - DateTime.UtcNow < TimeSpan.Zero ? TimeSpan.Zero : end - DateTime.UtcNow))
-                {
-                    if (line == "--- screen ---") screen.Clear();
-                    else if (line.Length > 0) screen.AppendLine(line);
-                    else if (screen.ToString().Contains(text)) return screen.ToString();
-                }
-                throw new TimeoutException($"no screen showed {text}; last: {screen}");
-            }
-
-            public void Send(string line) => _Input.WriteLine(line);
-
-            public bool WaitForExit() => _Process.WaitForExit(60000);
-
-            public int ExitCode => _Process.ExitCode;
-
-            public void Dispose()
-            {
-                if (!_Process.HasExited) _Process.Kill();
-                _Process.Dispose();
-            }
-        }
-
         [Fact]
         public void FirstStartShowsTheTitleWhoseStartButtonOpensTheSaveSlotsAndQuitEndsTheProgram()
         {
             var dataHome = Path.Combine(Path.GetTempPath(), "brivivel-start-" + Guid.NewGuid().ToString("N"));
             try
             {
-                using (var program = new Program(dataHome))
+                using (var program = new RunningProgram(dataHome))
                 {
                     var title = program.WaitForScreen("SoundButton \"始めから\"");
                     Assert.Contains("Label \"Version 0.9.16 (ベータ版)\"", title);
