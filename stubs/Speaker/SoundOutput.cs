@@ -1,5 +1,6 @@
 // Stand-in for the device's speaker (the platform's sound output): it takes the sound to play and
-// makes no noise; it keeps what it was last asked to play so a test can see it.
+// makes no noise; it keeps what it was last asked to play so a test can see it, and prints each change of the music
+// as the device's output: "[music] NAME", "[music] NAME (paused)", "[music] none".
 using System.Collections.Generic;
 
 namespace Speaker
@@ -34,23 +35,33 @@ namespace Speaker
         /// <summary>曲を頭から繰り返し鳴らす</summary>
         public static void PlayMusic(string name)
         {
-            lock (_Lock) { Music = name; MusicPaused = false; }
+            lock (_Lock) { Music = name; MusicPaused = false; Print(); }
         }
 
         public static void PauseMusic()
         {
-            lock (_Lock) MusicPaused = Music != null;
+            lock (_Lock) { MusicPaused = Music != null; Print(); }
         }
 
         /// <summary>一時停止した位置から続ける</summary>
         public static void ResumeMusic()
         {
-            lock (_Lock) MusicPaused = false;
+            lock (_Lock) { MusicPaused = false; Print(); }
         }
 
         public static void StopMusic()
         {
-            lock (_Lock) { Music = null; MusicPaused = false; }
+            lock (_Lock) { Music = null; MusicPaused = false; Print(); }
+        }
+
+        private static string _Printed = "none";
+
+        private static void Print()
+        {
+            var state = Music == null ? "none" : MusicPaused ? Music + " (paused)" : Music;
+            if (state == _Printed) return;
+            _Printed = state;
+            System.Console.WriteLine("[music] " + state);
         }
     }
 }

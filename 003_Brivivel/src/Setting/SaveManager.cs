@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Brivivel.Services;
+using Common;
 using Brivivel.UI;
 using Model.Event;
 using Model.Game.Data;
@@ -61,7 +62,10 @@ namespace Brivivel.Setting
         /// </summary>
         public static void CreateEVManager(int slot)
         {
-            EVManager.Instance.ChangeNewInstance().SaveDataNumber = slot;
+            var manager = EVManager.Instance.ChangeNewInstance();
+            manager.SaveDataNumber = slot;
+            // このバージョンで始めたデータか (GameResultView のセーブデータ送信の条件)
+            manager.StartVersion = VersionUtility.CurrentVersion;
         }
 
         /// <summary>

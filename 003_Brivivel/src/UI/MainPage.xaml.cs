@@ -59,6 +59,11 @@ namespace Brivivel.UI
             _SoundButton.State = SoundManager.PlayingSound;
             _DebugModeButton.State = EVManager.Instance.IsDebugMode;
             _ManagerVisibleButton.State = IsManagerVisible;
+            // デバッグモードならデバッグ用のボタンも表示
+            foreach( var button in new[] { _CheeringButton, _DebugModeButton, _MemoryButton, _NoScaleModeButton, _ProfileButton, _EndGameButton, _TestButton, _Test2Button } )
+            {
+                button.IsVisible = EVManager.Instance.IsDebugMode;
+            }
 
             //
             // Timer

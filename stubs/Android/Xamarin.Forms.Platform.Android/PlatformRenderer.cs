@@ -18,8 +18,9 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>A text the screen shows: a label, a button or an entry, with its place in dp.</summary>
     public sealed class ScreenItem
     {
-        internal ScreenItem( string kind, string text, SKRect rect, bool focused = false )
+        internal ScreenItem( string kind, string text, SKRect rect, bool focused = false, bool ticked = false )
         {
+            this.Ticked = ticked;
             this.Kind = kind;
             this.Text = text;
             this.Bounds = new Rectangle( rect.Left, rect.Top, rect.Width, rect.Height );
@@ -30,9 +31,10 @@ namespace Xamarin.Forms.Platform.Android
         public string Text { get; }
         public Rectangle Bounds { get; }
         public bool Focused { get; }
+        public bool Ticked { get; }
 
         public override string ToString() =>
-            $"{this.Kind} \"{this.Text.Replace( "\r\n", "\n" ).Replace( "\n", "\\n" )}\" ({this.Bounds.X:0},{this.Bounds.Y:0} {this.Bounds.Width:0}x{this.Bounds.Height:0}){( this.Focused ? " focused" : "" )}";
+            $"{this.Kind} \"{this.Text.Replace( "\r\n", "\n" ).Replace( "\n", "\\n" )}\" ({this.Bounds.X:0},{this.Bounds.Y:0} {this.Bounds.Width:0}x{this.Bounds.Height:0}){( this.Focused ? " focused" : "" )}{( this.Ticked ? " checked" : "" )}";
     }
 
     public sealed class PlatformRenderer : ViewGroup
@@ -144,11 +146,13 @@ namespace Xamarin.Forms.Platform.Android
             var m = parent.PreConcat( LocalToParent( e ) );
             var rect = m.MapRect( LocalRect( e ) );
             var opaque = opacity >= 1 && e.BackgroundColor.A >= 1 && e.Rotation % 90 == 0;
+            // A view that holds an entry (a window asking for a text) is read through its parts, the entry among them.
             var text = TextOf( e );
+            if( text != null && !( e is InputView ) && HoldsEntry( e ) ) text = null;
             if( text != null )
             {
                 var shown = SKRect.Intersect( rect, clip );
-                if( !shown.IsEmpty && ( text.Length > 0 || e is InputView ) ) items.Add( new ScreenItem( e.GetType().Name, text, rect, e == _Focused ) );
+                if( !shown.IsEmpty && ( text.Length > 0 || e is InputView ) ) items.Add( new ScreenItem( e.GetType().Name, text, rect, e == _Focused, IsTicked( e ) ) );
                 if( opaque ) covers.Add( (rect, items.Count) );
                 return;
             }
@@ -156,6 +160,11 @@ namespace Xamarin.Forms.Platform.Android
             if( e is ScrollView || ( e is Layout layout && layout.IsClippedToBounds ) ) clip = SKRect.Intersect( clip, rect );
             foreach( var child in Children( e ) ) this.Read( child, m, clip, opacity, items, covers );
         }
+
+        // A check box (anything with an IsChecked) that is ticked.
+        private static bool IsTicked( VisualElement e ) => e.GetType().GetProperty( "IsChecked" )?.GetValue( e ) is bool ticked && ticked;
+
+        private static bool HoldsEntry( Element e ) => Children( e ).Any( c => c is InputView || HoldsEntry( c ) );
 
         // An alert as Android shows it: a dialog in the middle with its buttons at the bottom right.
         private IEnumerable<(ScreenItem Item, bool? Accept)> AlertItems()

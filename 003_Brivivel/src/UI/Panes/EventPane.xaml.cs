@@ -718,7 +718,7 @@ namespace Brivivel.UI.Panes
             try
             {
                 var httpClient = new HttpClient();
-                _LatestVersion = await httpClient.GetStringAsync("https://updates.example/androidversion.txt");
+                _LatestVersion = await httpClient.GetStringAsync(Environment.GetEnvironmentVariable("BRIVIVEL_VERSION_URL") ?? "https://updates.example/androidversion.txt");
                 if (!VersionUtility.IsLatestVersion(_LatestVersion))
                 {
                     _NeedsVersionUp = true;

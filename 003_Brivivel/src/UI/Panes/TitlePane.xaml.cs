@@ -45,7 +45,7 @@ namespace Brivivel.UI.Panes
                 HttpClient httpClient = new HttpClient();
                 // Blocks the worker thread until the text arrives; any network or HTTP failure
                 // falls into the empty catch and leaves the update button hidden.
-                _LatestVersion = httpClient.GetStringAsync("https://updates.example/androidversion.txt").Result;
+                _LatestVersion = httpClient.GetStringAsync(Environment.GetEnvironmentVariable("BRIVIVEL_VERSION_URL") ?? "https://updates.example/androidversion.txt").Result;
                 if (VersionUtility.IsLatestVersion(_LatestVersion)) { return; }
                 // Controls may only be touched on the main thread, so the button is shown through
                 // the dispatcher rather than from the worker.

@@ -220,6 +220,7 @@ namespace Brivivel.UI.Views
                     if (_SaveDataTextBoxes[_SaveDataNumber].Text == NoDataText)
                     {
                         UIUtility.ShowMessageWindow(NoDataText, "");
+                        return;
                     }
                     else
                     {
