@@ -42,7 +42,10 @@ namespace MarcTron.Plugin
             OnRewardedVideoAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Plays the loaded video to its end; an ad is shown once, then has to be loaded again.</summary>
+        /// <summary>
+        /// Plays the loaded video to its end; an ad is shown once, then has to be loaded again. As on the device, the
+        /// video plays after the call returns (on the main loop), and its events come then.
+        /// </summary>
         public void ShowRewardedVideo()
         {
             if (!_RewardedVideoLoaded)
@@ -51,6 +54,11 @@ namespace MarcTron.Plugin
             }
 
             _RewardedVideoLoaded = false;
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(this.PlayRewardedVideo);
+        }
+
+        private void PlayRewardedVideo()
+        {
             OnRewardedVideoAdOpened?.Invoke(this, EventArgs.Empty);
             OnRewardedVideoStarted?.Invoke(this, EventArgs.Empty);
             OnRewardedVideoAdCompleted?.Invoke(this, EventArgs.Empty);

@@ -1,5 +1,5 @@
 // Stand-in for the Android device: starts the app's MainLauncher activity in landscape, runs the main loop, prints
-// the screen as text whenever it changes and takes input lines (tap, type, sleep, resume, quit).
+// the screen as text whenever it changes and takes input lines (tap, doubletap, type, sleep, resume, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,7 +17,7 @@ namespace AndroidLauncher
 {
     public sealed class AndroidDevice
     {
-        public const string Usage = "input: tap TEXT | tap X Y | type TEXT | sleep | resume | quit";
+        public const string Usage = "input: tap TEXT | tap X Y | doubletap TEXT | type TEXT | sleep | resume | quit";
 
         // The screen in dp, landscape: the app's pages are drawn for 420x240 at twice that size.
         private const int LongSide = 840;
@@ -176,9 +176,13 @@ namespace AndroidLauncher
                     if( !this.Renderer.TypeText( argument ) ) this.Say( "no entry has the focus" );
                     break;
                 case "tap" when _Resumed:
-                    this.Tap( argument );
+                    this.Tap( argument, 1 );
+                    break;
+                case "doubletap" when _Resumed:
+                    this.Tap( argument, 2 );
                     break;
                 case "tap":
+                case "doubletap":
                 case "type":
                     this.Say( "the screen is off (resume)" );
                     break;
@@ -197,23 +201,23 @@ namespace AndroidLauncher
             _Resumed = false;
         }
 
-        private void Tap( string argument )
+        private void Tap( string argument, int count )
         {
             var xy = argument.Split( new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries );
-            if( xy.Length == 2 && float.TryParse( xy[ 0 ], NumberStyles.Float, CultureInfo.InvariantCulture, out var x )
-                && float.TryParse( xy[ 1 ], NumberStyles.Float, CultureInfo.InvariantCulture, out var y ) )
+            if( !( xy.Length == 2 && float.TryParse( xy[ 0 ], NumberStyles.Float, CultureInfo.InvariantCulture, out var x )
+                && float.TryParse( xy[ 1 ], NumberStyles.Float, CultureInfo.InvariantCulture, out var y ) ) )
             {
-                this.TapAt( x, y );
-                return;
+                var items = this.ReadScreen();
+                var item = items.LastOrDefault( i => i.Text == argument ) ?? items.LastOrDefault( i => i.Text.Contains( argument ) );
+                if( item == null )
+                {
+                    this.Say( $"no visible text \"{argument}\"" );
+                    return;
+                }
+                x = (float)item.Bounds.Center.X;
+                y = (float)item.Bounds.Center.Y;
             }
-            var items = this.ReadScreen();
-            var item = items.LastOrDefault( i => i.Text == argument ) ?? items.LastOrDefault( i => i.Text.Contains( argument ) );
-            if( item == null )
-            {
-                this.Say( $"no visible text \"{argument}\"" );
-                return;
-            }
-            this.TapAt( (float)item.Bounds.Center.X, (float)item.Bounds.Center.Y );
+            for( var i = 0; i < count; i++ ) this.TapAt( x, y );
         }
 
         /// <summary>A finger down and up at a point in dp.</summary>

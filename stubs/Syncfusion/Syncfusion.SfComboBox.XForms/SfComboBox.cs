@@ -44,7 +44,7 @@ namespace Syncfusion.XForms.ComboBox
 
         private readonly Label _Indicator = new Label { Text = "▼", FontSize = 14d, VerticalTextAlignment = TextAlignment.Center };
 
-        private readonly StackLayout _DropDown = new StackLayout { IsVisible = false, Spacing = 0 };
+        private readonly StackLayout _DropDown = new StackLayout { Spacing = 0, BackgroundColor = Color.White, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start };
 
         public SfComboBox()
         {
@@ -52,7 +52,7 @@ namespace Syncfusion.XForms.ComboBox
             var tap = new TapGestureRecognizer();
             tap.Tapped += (sender, e) => ToggleDropDown();
             box.GestureRecognizers.Add(tap);
-            Content = new StackLayout { Spacing = 0, Children = { box, _DropDown } };
+            Content = box;
         }
 
         /// <summary>The entries to choose from; read each time the drop-down opens.</summary>
@@ -115,15 +115,41 @@ namespace Syncfusion.XForms.ComboBox
         /// <summary>Raised on every change of SelectedItem, from a tap or from code.</summary>
         public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
 
-        /// <summary>Opens the drop-down with one entry per item of ComboBoxSource, or closes it.</summary>
+        /// <summary>
+        /// Opens the drop-down with one entry per item of ComboBoxSource, or closes it. As the real control's pop-up, the
+        /// list opens over the page, below the box: in the outermost grid around it that is drawn at the box's scale.
+        /// </summary>
         public void ToggleDropDown()
         {
             _DropDown.Children.Clear();
-            _DropDown.IsVisible = !_DropDown.IsVisible;
-            if (!_DropDown.IsVisible || ComboBoxSource == null)
+            if (_DropDown.Parent is Grid open)
+            {
+                open.Children.Remove(_DropDown);
+                return;
+            }
+
+            Grid host = null;
+            double x = 0, y = 0, hostX = 0, hostY = 0;
+            for (VisualElement e = this; e.Parent is VisualElement parent && e.Scale == 1; e = parent)
+            {
+                x += e.X + e.TranslationX;
+                y += e.Y + e.TranslationY;
+                if (parent is Grid grid)
+                {
+                    (host, hostX, hostY) = (grid, x, y);
+                }
+            }
+
+            if (host == null || ComboBoxSource == null)
             {
                 return;
             }
+
+            _DropDown.Margin = new Thickness(hostX, hostY + Height, 0, 0);
+            _DropDown.WidthRequest = Width;
+            Grid.SetRowSpan(_DropDown, Math.Max(1, host.RowDefinitions.Count));
+            Grid.SetColumnSpan(_DropDown, Math.Max(1, host.ColumnDefinitions.Count));
+            host.Children.Add(_DropDown);
 
             foreach (string item in ComboBoxSource)
             {
