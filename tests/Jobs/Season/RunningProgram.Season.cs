@@ -76,8 +76,8 @@ namespace Tests.Start
             for (var i = 0; i < most; i++)
             {
                 this.Send("tap " + target);
-                string screen;
-                while ((screen = this.NextScreen(TimeSpan.FromSeconds(1))) != null)
+                // The screens the tap brings up come at once, then one after another while something moves.
+                for (var screen = this.NextScreen(TimeSpan.FromSeconds(1)); screen != null; screen = this.NextScreen(TimeSpan.FromMilliseconds(300)))
                 {
                     if (shows(screen)) return screen;
                 }

@@ -173,20 +173,23 @@ namespace Tests.Jobs.Season
                     Assert.NotEqual(Freshmen(before), Freshmen(after));
                 }
 
-                // In debug mode each tap on the hidden button resets at once.
+                // In debug mode each tap on the hidden button resets at once; from the second year on only the
+                // freshmen are made again.
                 Directory.Delete(home, true);
-                RunningProgram.SetProperties(home, new Dictionary<string, object> { ["IsDebugMode"] = true, ["ShownPersonalInformationAgreement"] = true });
+                RunningProgram.SaveCareer(home, ev => ev.Month = 3, new Dictionary<string, object> { ["IsDebugMode"] = true });
                 using (var program = new RunningProgram(home))
                 {
-                    program.WaitForScreen("SoundButton \"始めから\"");
-                    program.Tap("始めから", "Label \"チーム設定\"");
-                    program.Tap("OK", "新入生(野手)");
+                    program.Tap("翌月へ", "成長レポート");
+                    program.TapUntil(ReportPanel, "新入生(野手)");
                     var before = program.Tap("150 52", "Label \"ミート\"");
+                    var seniors = RunningProgram.SavedCareer(home).TeamSetting.AllDefaultTeamMembers.Where(m => m.Player.Grade > 1).Select(m => m.Name).ToList();
                     program.Tap("85 415", "新入生リセット成功です！");
-                    program.Tap("OK", "Label \"チーム設定\"");
                     program.Tap("OK", "新入生(野手)");
                     var after = program.Tap("150 52", "Label \"ミート\"");
                     Assert.NotEqual(Freshmen(before), Freshmen(after));
+                    program.Tap("OK", "2年目の春が来た。");
+                    AnswerStory(program, s => Option(s, 0), "が主将に決まった！");
+                    Assert.Equal(seniors, RunningProgram.SavedCareer(home).TeamSetting.AllDefaultTeamMembers.Where(m => m.Player.Grade > 1).Select(m => m.Name).ToList());
                 }
             });
         }
