@@ -205,14 +205,11 @@ namespace Tests.Jobs.Title
         [Fact]
         public void J02_ANewerVersionOnTheVersionServerIsNoticedOnTheSeasonScreenAndTheTitle()
         {
-            var port = ((Func<int>)(() =>
-            {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                var p = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-                return p;
-            }))();
+            // The version server: a free port on this machine.
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
             var latest = "0.9.17";
             var asked = new SemaphoreSlim(0);
             using (var server = new HttpListener())
