@@ -17,19 +17,26 @@ namespace Tests.Start
 
         /// <summary>
         /// Starts the program with its version check pointed at versionUrl (by default a closed port on this machine:
-        /// offline), so no run reaches the URL the code names.
+        /// offline), so no run reaches the URL the code names, and the local Twitter and Firebase replacements in its
+        /// data folder (whatever folders the test process has set for them).
         /// </summary>
         public static RunningProgram Start(string dataHome, string versionUrl = "http://127.0.0.1:9/androidversion.txt")
         {
-            var old = Environment.GetEnvironmentVariable("BRIVIVEL_VERSION_URL");
-            Environment.SetEnvironmentVariable("BRIVIVEL_VERSION_URL", versionUrl);
+            var settings = new Dictionary<string, string>
+            {
+                ["BRIVIVEL_VERSION_URL"] = versionUrl,
+                ["BRIVIVEL_TWITTER_DIR"] = null,
+                ["BRIVIVEL_FIREBASE_DIR"] = null,
+            };
+            var old = settings.Keys.ToDictionary(k => k, Environment.GetEnvironmentVariable);
+            foreach (var setting in settings) Environment.SetEnvironmentVariable(setting.Key, setting.Value);
             try
             {
                 return new RunningProgram(dataHome);
             }
             finally
             {
-                Environment.SetEnvironmentVariable("BRIVIVEL_VERSION_URL", old);
+                foreach (var setting in old) Environment.SetEnvironmentVariable(setting.Key, setting.Value);
             }
         }
 
