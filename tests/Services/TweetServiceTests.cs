@@ -20,6 +20,7 @@ namespace Tests.Services
         public void Dispose()
         {
             TweetService.Instance.ClearUserTokes();
+            Environment.SetEnvironmentVariable("BRIVIVEL_TWITTER_DIR", null);
             if (Directory.Exists(_Folder)) Directory.Delete(_Folder, true);
         }
 

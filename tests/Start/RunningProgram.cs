@@ -27,6 +27,9 @@ namespace Tests.Start
                 StandardOutputEncoding = Encoding.UTF8,
             };
             info.EnvironmentVariables["XDG_DATA_HOME"] = dataHome;
+            // No run reaches the version URL the code names: offline, unless a test points it at a server of its own.
+            if (info.EnvironmentVariables["BRIVIVEL_VERSION_URL"] == null)
+                info.EnvironmentVariables["BRIVIVEL_VERSION_URL"] = "http://127.0.0.1:9/androidversion.txt";
             _Process = Process.Start(info);
             _Input = new StreamWriter(_Process.StandardInput.BaseStream, new UTF8Encoding(false)) { AutoFlush = true };
             _Process.OutputDataReceived += (s, e) => { if (e.Data != null) _Lines.Add(e.Data); };

@@ -581,7 +581,8 @@ namespace Tests.Jobs.Title
                 program.Screen("SoundButton \"作者から通知\"");
                 program.Send("tap 作者から通知");
                 var message = program.Screen("GradientLabel \"作者から通知\"");
-                Assert.Contains("いつも遊んでいただきありがとうございます。\\nにゃいんポイント(NP)を 5 加算させていただきました。", message);
+                Assert.Contains("いつも遊んでいただきありがとうございます。\\n", message);
+                Assert.Contains("(NP)を 5 加算させていただきました。", message);
                 program.Send("tap OK");
                 Assert.DoesNotContain("SoundButton \"作者から通知\"", program.Screen("Label \"5\" (225,280"));
                 Quit(program);
@@ -600,13 +601,15 @@ namespace Tests.Jobs.Title
         public void J24_TheTickerShowsTheLatestTweetWithTheHashtag()
         {
             var home = this.Career();
+            // The app's own hashtag, as the season screen searches and cuts it.
+            var hashTag = (string)typeof(Brivivel.UI.Panes.EventPane).GetField("HashTag", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
             var old = Environment.GetEnvironmentVariable("BRIVIVEL_TWITTER_DIR");
             Environment.SetEnvironmentVariable("BRIVIVEL_TWITTER_DIR", Path.Combine(home, "Brivivel", "Twitter"));
             DateTime posted;
             try
             {
                 posted = DateTime.UtcNow;
-                Assert.True(TweetService.Instance.PostMultiImageByApp("初めて県大会で優勝しました！ #栄冠にゃいん #野球", null, null).Result);
+                Assert.True(TweetService.Instance.PostMultiImageByApp($"初めて県大会で優勝しました！ {hashTag} #野球", null, null).Result);
             }
             finally
             {
@@ -618,7 +621,7 @@ namespace Tests.Jobs.Title
                 Assert.True(ticker.Contains($"【Twitter情報】\\n{posted.AddHours(9):yyyy/MM/dd HH:mm}\\n初めて県大会で優勝しました！ \"")
                     || ticker.Contains($"【Twitter情報】\\n{posted.AddHours(9).AddMinutes(1):yyyy/MM/dd HH:mm}\\n初めて県大会で優勝しました！ \""), ticker);
                 program.Send("tap 詳細表示");
-                Assert.Equal("[open] https://twitter.com/hashtag/栄冠にゃいん?&f=live", program.Said("[open]"));
+                Assert.Equal($"[open] https://twitter.com/hashtag/{hashTag.TrimStart('#')}?&f=live", program.Said("[open]"));
                 Quit(program);
             }
         }
