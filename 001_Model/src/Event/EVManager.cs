@@ -1219,6 +1219,12 @@ namespace Model.Event
                     bottomTeam = this.UserKoshienSetting.CurrentBottomTeam.TeamSetting;
                 }
             }
+            else if (this.IsScenarioMode)
+            {
+                // A resumed match plays on the team saved with it, which holds the match so far:
+                // the career takes that team, so the match's records and exp reach the season.
+                this.TeamSetting = gameData.UserTeamSetting;
+            }
 
             var gameManager = new GameManager(topTeam, bottomTeam, userTeamIsTop, this.IsScenarioMode, gameData);
             gameManager.GameData.GameDataId = this.GameDataId;

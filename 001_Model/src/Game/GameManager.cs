@@ -2775,7 +2775,7 @@ namespace Model.Game
                 }
 
                 var sub = this.GameData.CurrentAttackTeam.GetSubPitcher();
-                var current = new GameMemberAbility(this.GameData.CurrentPitcher, this.GameData);
+                var current = new GameMemberAbility(targetMember, this.GameData);
                 var nextMember = new GameMemberAbility(sub, this.GameData);
                 // A pitcher is replaced only if the best sub is no more than 3 worse.
                 if (current.PitcherTotalConsideringStamina - nextMember.PitcherTotalConsideringStamina > 3)
