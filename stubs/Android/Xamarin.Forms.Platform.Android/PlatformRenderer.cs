@@ -42,6 +42,8 @@ namespace Xamarin.Forms.Platform.Android
         private InputView _Focused;
         private VisualElement _Pressed;
         private bool _PressedByTouchEffect;
+        private View _LastTapped;
+        private DateTime _LastTapTime;
 
         internal PlatformRenderer( Activity activity, Application application ) : base( activity )
         {
@@ -121,6 +123,8 @@ namespace Xamarin.Forms.Platform.Android
             return property == null ? null : (string)property.GetValue( e ) ?? string.Empty;
         }
 
+        private static bool HoldsInput( Element e ) => ( (IElementController)e ).LogicalChildren.Any( c => c is InputView || HoldsInput( c ) );
+
         // ---- the screen as text ----
 
         /// <summary>The visible labels, buttons and entries (any element with a Text), then an open alert.</summary>
@@ -144,12 +148,14 @@ namespace Xamarin.Forms.Platform.Android
             var m = parent.PreConcat( LocalToParent( e ) );
             var rect = m.MapRect( LocalRect( e ) );
             var opaque = opacity >= 1 && e.BackgroundColor.A >= 1 && e.Rotation % 90 == 0;
-            var text = TextOf( e );
+            // A window that holds an entry shows its parts (the entry among them), not its own Text.
+            var text = HoldsInput( e ) ? null : TextOf( e );
             if( text != null )
             {
+                // An opaque background covers the texts drawn before it, not its own.
+                if( opaque ) covers.Add( (rect, items.Count) );
                 var shown = SKRect.Intersect( rect, clip );
                 if( !shown.IsEmpty && ( text.Length > 0 || e is InputView ) ) items.Add( new ScreenItem( e.GetType().Name, text, rect, e == _Focused ) );
-                if( opaque ) covers.Add( (rect, items.Count) );
                 return;
             }
             if( opaque ) covers.Add( (rect, items.Count) );
@@ -292,7 +298,13 @@ namespace Xamarin.Forms.Platform.Android
                     this.Focus( input );
                     break;
                 case View view:
-                    foreach( var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().Where( t => t.NumberOfTapsRequired == 1 ).ToList() ) tap.SendTapped( view );
+                    // On a view that takes double taps, a second tap within Android's double-tap timeout (300 ms) is one.
+                    var recognizers = view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+                    var taps = view == _LastTapped && DateTime.UtcNow - _LastTapTime < TimeSpan.FromMilliseconds( 300 )
+                        && recognizers.Any( t => t.NumberOfTapsRequired == 2 ) ? 2 : 1;
+                    _LastTapped = taps == 1 ? view : null;
+                    _LastTapTime = DateTime.UtcNow;
+                    foreach( var tap in recognizers.Where( t => t.NumberOfTapsRequired == taps ) ) tap.SendTapped( view );
                     break;
             }
         }

@@ -42,6 +42,19 @@ namespace Brivivel.UI.Panes
                 _SchoolGradePointText.Text = "(最大値)";
             }
 
+            // Story text plays only on a normal refresh, not right after loading from a save
+            // point, so a loaded game does not replay it. It comes before the labels below, as
+            // the story may start the month's cup (the tutorial match).
+            if (!EVManager.Instance.LoadBySavePoint && updateStoryTextView)
+            {
+                List<string> texts = StoryTextCreator.GetTexts();
+                if (texts.Count > 0)
+                {
+                    SetCurrentView(_StoryTextView);
+                    CurrentStoryTextView.SetStoryText(texts);
+                }
+            }
+
             _TimeStatus.Text = EVManager.Instance.YearAndMonth;
             if (EVManager.Instance.IsEasyMode)
             {
@@ -58,18 +71,6 @@ namespace Brivivel.UI.Panes
                 _NextButton.Text = "翌月へ";
                 // A single space instead of an empty string, so the label keeps its text.
                 _CupStatus.Text = " ";
-            }
-
-            // Story text plays only on a normal refresh, not right after loading from a save
-            // point, so a loaded game does not replay it.
-            if (!EVManager.Instance.LoadBySavePoint && updateStoryTextView)
-            {
-                List<string> texts = StoryTextCreator.GetTexts();
-                if (texts.Count > 0)
-                {
-                    SetCurrentView(_StoryTextView);
-                    CurrentStoryTextView.SetStoryText(texts);
-                }
             }
 
             UpdateButton();
