@@ -51,12 +51,13 @@ namespace Brivivel.UI
             //
             SoundManager.PlayedLater += SoundManagerOnPlayedLater;
             SoundManager.PlayingSound = AppSettings.PlayingSound;
-            GameManager.AlwaysHighSpeedGameMode = false;
+            GameManager.AlwaysHighSpeedGameMode = AppSettings.AlwaysHighSpeedGameMode;
             GameManager.ShowCheeringMessage = true;
             EVManager.Instance.IsDebugMode = AppSettings.IsDebugMode;
             IsManagerVisible = AppSettings.IsManagerVisible;
 
             _SoundButton.State = SoundManager.PlayingSound;
+            _HighSpeedModeButton.State = GameManager.AlwaysHighSpeedGameMode;
             _DebugModeButton.State = EVManager.Instance.IsDebugMode;
             _ManagerVisibleButton.State = IsManagerVisible;
 
