@@ -58,7 +58,7 @@ namespace Tests.Jobs.Season
         }
 
         private static string Option(string screen, int index) =>
-            Regex.Matches(screen, "SoundButton \"([^\"]+)\" \\(240,").Cast<Match>().ElementAt(index).Groups[1].Value;
+            Regex.Matches(screen, "SoundButton \"([^\"]+)\" \\(240,").Cast<System.Text.RegularExpressions.Match>().ElementAt(index).Groups[1].Value;
 
         // The freshmen list and the abilities of the one selected.
         private static string Freshmen(string screen) =>
