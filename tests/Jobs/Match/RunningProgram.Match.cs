@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using System.Text;
 using System.Text.RegularExpressions;
 using Model.Event;
-using Model.Event.Enum;
 
 namespace Tests.Start
 {
@@ -19,31 +16,12 @@ namespace Tests.Start
         /// this device before) whose first captain is chosen, run to July's summer preliminary, then
         /// changed by <paramref name="change"/>.
         /// </summary>
-        public static EVManager SaveCareerAtSummerPreliminary(string dataHome, Action<EVManager> change = null)
-        {
-            var setting = (SystemSetting)Activator.CreateInstance(typeof(SystemSetting), true);
-            setting.PlayedTutorialGame = true;
-            WriteDataFile(Path.Combine(dataHome, "Brivivel", "SystemSetting.xml"), setting.Save());
-
-            var manager = EVManager.Instance.ChangeNewInstance();
-            manager.IsScenarioMode = true;
-            manager.ExecuteSelectEvent(SelectEventKind.NextCaptain, 0);
-            while (!manager.IsActiveCup) manager.Run();
-            change?.Invoke(manager);
-            WriteDataFile(Path.Combine(dataHome, "Brivivel", "SaveData1.xml"), manager.Save());
-            using (var stream = new MemoryStream())
+        public static EVManager SaveCareerAtSummerPreliminary(string dataHome, Action<EVManager> change = null) =>
+            SaveCareer(dataHome, manager =>
             {
-                new DataContractSerializer(typeof(Dictionary<string, object>)).WriteObject(stream, new Dictionary<string, object> { ["LoadDataNo"] = 1 });
-                WriteDataFile(Path.Combine(dataHome, "BrivivelDroid", "PropertyStore.forms"), stream.ToArray());
-            }
-            return manager;
-        }
-
-        private static void WriteDataFile(string path, byte[] bytes)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, bytes);
-        }
+                while (!manager.IsActiveCup) manager.Run();
+                change?.Invoke(manager);
+            });
 
         public string WaitForScreen(Func<string, bool> shows, TimeSpan wait)
         {
