@@ -79,7 +79,8 @@ namespace Tests.Model
             var captain = manager.MembersForStoryText[1];
             Assert.Same(captain, manager.TeamSetting.CaptainMember);
             Assert.Contains(after, t => t.Contains(captain.Name));
-            Assert.DoesNotContain(StoryTextCreator.GetTexts(), t => t.StartsWith("★選択肢:"));
+            // A month's lines, its choice included, are told once.
+            Assert.Empty(StoryTextCreator.GetTexts());
 
             // May: the training policy, once a season.
             manager.Month = 5;
@@ -108,6 +109,7 @@ namespace Tests.Model
                     m.Player.InitialAbility = m.IsPitcher == pitcher ? InitialAbility.E : InitialAbility.D;
                 }
 
+                manager.TeamSetting.StoryToldYearAndMonth = null;
                 (kind, after) = Answer(StoryTextCreator.GetTexts(), 0);
                 Assert.Equal(pitcher ? SelectEventKind.ReliefExpert : SelectEventKind.SuperSub, kind);
                 var expected = pitcher ? SpecialPitcherAbility.SoulPitch.GetStringValue() : SpecialFielderAbility.PinchHitter.GetStringValue();

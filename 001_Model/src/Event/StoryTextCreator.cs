@@ -25,7 +25,7 @@ namespace Model.Event
         private const string MemberImageClearKey = "★メンバ画像クリア:";
 
         /// <summary>
-        /// 今月の文章を取得する（選択イベントがあれば最後に付く）
+        /// 今月の文章を取得する（選択イベントがあれば最後に付く。今月の分は初回だけ）
         /// </summary>
         public static List<string> GetTexts()
         {
@@ -40,6 +40,13 @@ namespace Model.Event
                 ev.SchoolGradeChanged = null;
             }
 
+            // A month's lines, its choice included, are told once; the career keeps the month told.
+            if (ev.TeamSetting.StoryToldYearAndMonth == ev.YearAndMonth)
+            {
+                return texts;
+            }
+
+            ev.TeamSetting.StoryToldYearAndMonth = ev.YearAndMonth;
             switch (ev.Month)
             {
                 case 4:

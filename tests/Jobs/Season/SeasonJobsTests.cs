@@ -245,6 +245,24 @@ namespace Tests.Jobs.Season
                     Assert.True(player.FielderAbility.SpecialFielderAbility == SpecialFielderAbility.PinchHitter
                                 || player.PitcherAbility.SpecialPitcherAbility == SpecialPitcherAbility.SoulPitch);
                 }
+
+                // A month's lines are told once: July's not again after the match's report (the
+                // match ended at once by the debug tools' 終).
+                Directory.Delete(home, true);
+                RunningProgram.SaveCareer(home, ev => ev.Month = 6, new Dictionary<string, object> { ["IsDebugMode"] = true });
+                using (var program = new RunningProgram(home))
+                {
+                    program.Tap("翌月へ", "成長レポート");
+                    program.TapUntil(ReportPanel, "夏の予選が始まった。");
+                    program.TapUntil(StoryBox, RunningProgram.StoryClosed);
+                    program.Tap("試合へ", "GradientText \"VS\"");
+                    program.Tap("440 300", "スタメン");
+                    program.Send("tap OK");
+                    program.Tap("終", "Label \"敗北\"");
+                    program.Tap("OK", "成長レポート");
+                    var season = program.TapUntil(ReportPanel, s => !s.Contains("成長レポート"));
+                    Assert.True(RunningProgram.StoryClosed(season), season);
+                }
             });
         }
 
