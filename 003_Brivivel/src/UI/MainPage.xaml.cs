@@ -51,13 +51,12 @@ namespace Brivivel.UI
             //
             SoundManager.PlayedLater += SoundManagerOnPlayedLater;
             SoundManager.PlayingSound = AppSettings.PlayingSound;
-            GameManager.AlwaysHighSpeedGameMode = AppSettings.AlwaysHighSpeedGameMode;
+            GameManager.AlwaysHighSpeedGameMode = false;
             GameManager.ShowCheeringMessage = true;
             EVManager.Instance.IsDebugMode = AppSettings.IsDebugMode;
             IsManagerVisible = AppSettings.IsManagerVisible;
 
             _SoundButton.State = SoundManager.PlayingSound;
-            _HighSpeedModeButton.State = GameManager.AlwaysHighSpeedGameMode;
             _DebugModeButton.State = EVManager.Instance.IsDebugMode;
             _ManagerVisibleButton.State = IsManagerVisible;
             // デバッグモードならデバッグ用のボタンも表示

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Model.Event;
+using Model.Event.Enum;
 using Model.Game.Data;
 using Model.Game.Enum;
 using Tests.Start;
@@ -42,54 +43,66 @@ namespace Tests.Jobs.Match
             starter.ClearRemainingStamina();
         }
 
+        // The strong team's match in high speed (高 tapped on the season screen), to its result screen.
+        private static string PlayToTheResult(RunningProgram program)
+        {
+            program.Wait("SoundButton \"試合へ\"");
+            program.Send("tap 高");
+            program.GoToMatch(out _);
+            return program.WaitForScreen(s => s.Contains("Label \"勝利\"") || s.Contains("おめでとうございます！"), TimeSpan.FromMinutes(3));
+        }
+
         [Fact]
-        public void J30_J31_J32_TheHighSpeedModeKeptAcrossARestartPlaysTheMatchToItsResultTheFirstWinIsTweetedAndRecorded()
+        public void J30_HighSpeedComesByItselfWhenNothingIsAtStakeAndTheButtonKeepsItToTheEnd()
         {
             Run(home =>
             {
-                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, StrongTeam);
+                // Not the first win: no tweet covers the result.
+                RunningProgram.SaveCareerAtSummerPreliminary(home, manager =>
+                {
+                    StrongTeam(manager);
+                    manager.Win = 1;
+                });
                 using (var program = new RunningProgram(home))
                 {
-                    program.Wait("SoundButton \"試合へ\"");
-                    program.Send("tap 高");
-                    program.Send("quit");
-                    Assert.True(program.WaitForExit());
-                }
+                    program.GoToMatch(out _);
+                    // The first inning at bat is played by the user; left to itself, the match goes on
+                    // to the high-speed board once nothing is at stake.
+                    var screen = program.Wait("SoundButton \"待て\"");
+                    while (!screen.Contains("Label \"攻撃中\""))
+                    {
+                        if (screen.Contains("SoundButton \"おまかせ\"")) program.Send("tap おまかせ");
+                        screen = program.WaitForScreen(s => s.Contains("SoundButton \"おまかせ\"") || s.Contains("Label \"攻撃中\""), TimeSpan.FromMinutes(2));
+                    }
 
+                    // 高 keeps it there: no decision is asked again before the result.
+                    program.Send("tap 高");
+                    var end = program.WaitForScreen(s => s.Contains("Label \"勝利\"") || s.Contains("SoundButton \"おまかせ\""), TimeSpan.FromMinutes(3));
+                    Assert.Contains("Label \"勝利\"", end);
+                }
+            });
+        }
+
+        [Fact]
+        public void J31_TheResultShowsEachTeamsRecordsInBattingOrderAndGoesIntoTheSeason()
+        {
+            Run(home =>
+            {
+                // Not the first win: in high speed it brings no tweet.
+                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, manager =>
+                {
+                    StrongTeam(manager);
+                    manager.Win = 1;
+                });
                 using (var program = new RunningProgram(home))
                 {
-                    program.GoToMatch(out var card);
-                    Assert.Contains("GradientLabel \"夏の予選 1回戦\"", card);
-                    // The two line-ups of the high-speed board, the batting side marked.
-                    program.Wait("Label \"攻撃中\"");
-                    // The strong team wins. When a hit of its took the lead (as mostly), the first win
-                    // is offered as a tweet over the result screen; a lead taken otherwise (a wild
-                    // pitch...) gives none.
-                    var result = program.WaitForScreen(s => s.Contains("Label \"勝利\"") || s.Contains("初勝利おめでとうございます！"), TimeSpan.FromMinutes(3));
-                    string tweet = null;
-                    try
-                    {
-                        tweet = result.Contains("初勝利") ? result : program.WaitForScreen(s => s.Contains("初勝利おめでとうございます！"), TimeSpan.FromSeconds(5));
-                    }
-                    catch (TimeoutException)
-                    {
-                    }
-                    if (tweet != null)
-                    {
-                        Assert.Contains($"{career.TeamName}\\n1年目 夏の予選 1回戦", tweet);
-                        result = program.Do("tap OK(送信)", "Label \"勝利\"");
-                        var np = Path.Combine(home, "Brivivel", "SystemSetting.xml");
-                        for (var i = 0; i < 100 && !File.ReadAllText(np).Contains("<NP>2</NP>"); i++) System.Threading.Thread.Sleep(100);
-                        Assert.Contains("<NP>2</NP>", File.ReadAllText(np));
-                        var twitter = Path.Combine(home, "Brivivel", "Twitter");
-                        Assert.Contains("初勝利！", File.ReadAllText(Directory.GetFiles(Path.Combine(twitter, "statuses")).Single()));
-                        Assert.NotEmpty(Directory.GetFiles(Path.Combine(twitter, "media")));
-                    }
+                    var result = PlayToTheResult(program);
                     Assert.Contains($"Label \"{career.TeamName}\"", result);
 
-                    // Both teams' records page by page, then the result goes into the season.
+                    // Both teams' records page by page, the batters by their place in the order.
                     var fielders = program.Do("tap 進む", "Label \"野手成績\"");
                     Assert.Contains($"Label \"{career.TeamName}\"", fielders);
+                    for (var order = 1; order <= 9; order++) Assert.Contains($"GradientLabel \"{order}\" (45,{82 + 28 * order} ", fielders);
                     program.Do("tap 進む", "Label \"投手成績\"");
                     var report = program.Do("tap OK", "GradientLabel \"成長レポート\"");
                     Assert.Contains("獲得経験値（1ヶ月の練習を100%とした場合の比率）", report);
@@ -99,15 +112,157 @@ namespace Tests.Jobs.Match
                     Assert.True(program.WaitForExit());
                 }
 
-                Assert.Equal(1, EVManager.Instance.GetEVManager(File.ReadAllBytes(Path.Combine(home, "Brivivel", "SaveData1.xml"))).Win);
+                Assert.Equal(2, RunningProgram.SavedCareer(home).Win);
+            });
+        }
+
+        [Fact]
+        public void J32_TheFirstWinIsOfferedAsATweetThatBringsNP()
+        {
+            Run(home =>
+            {
+                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, StrongTeam);
+                using (var program = new RunningProgram(home))
+                {
+                    var tweet = PlayToTheResult(program);
+                    if (!tweet.Contains("おめでとうございます！")) tweet = program.WaitForScreen(s => s.Contains("おめでとうございます！"), TimeSpan.FromSeconds(10));
+                    Assert.Contains("初勝利おめでとうございます！", tweet);
+                    Assert.Contains($"{career.TeamName}\\n1年目 夏の予選 1回戦", tweet);
+                    program.Do("tap OK(送信)", "Label \"勝利\"");
+                    var np = Path.Combine(home, "Brivivel", "SystemSetting.xml");
+                    for (var i = 0; i < 100 && !File.ReadAllText(np).Contains("<NP>2</NP>"); i++) System.Threading.Thread.Sleep(100);
+                    Assert.Contains("<NP>2</NP>", File.ReadAllText(np));
+                    var twitter = Path.Combine(home, "Brivivel", "Twitter");
+                    Assert.Contains("初勝利！", File.ReadAllText(Directory.GetFiles(Path.Combine(twitter, "statuses")).Single()));
+                    Assert.NotEmpty(Directory.GetFiles(Path.Combine(twitter, "media")));
+                }
+            });
+        }
+
+        [Fact]
+        public void J33_ASummerKoshienSemiFinalWonTodayOffersNoSending()
+        {
+            Run(home =>
+            {
+                // The offer is gated to EventConstants.SendSaveDataLimit (2020-03-31); the gate stays.
+                RunningProgram.SaveCareerAtSummerPreliminary(home, manager =>
+                {
+                    StrongTeam(manager);
+                    manager.Win = 1;
+                    manager.Month = 8;
+                    manager.CurrentCup = CupKind.SummerKoshien;
+                    manager.GameRound = 4;
+                });
+                using (var program = new RunningProgram(home))
+                {
+                    Assert.Contains("Label \"1年目 夏の甲子園 準決勝\"", PlayToTheResult(program));
+                    program.Do("tap OK", "GradientLabel \"成長レポート\"");
+                    Assert.False(program.Saw(s => s.Contains("なんと素晴らしいプレイ！")));
+                    program.Send("quit");
+                    Assert.True(program.WaitForExit());
+                }
+
+                Assert.Contains("<NP>0</NP>", File.ReadAllText(Path.Combine(home, "Brivivel", "SystemSetting.xml")));
+                Assert.False(File.Exists(Path.Combine(home, "Brivivel", "Firebase", "database.json"))
+                             && File.ReadAllText(Path.Combine(home, "Brivivel", "Firebase", "database.json")).Contains("EVRecords"));
             });
         }
 
         // The count lamps of the pitching screen: balls, strikes, outs.
         private static string Count(string screen) => string.Join(" ", new[] { 149, 179, 209 }.Select(y => Regex.Match(screen, $"Label \"(\\d+)\" \\(99,{y} ").Groups[1].Value));
 
+        // The batter of the pitching screen: his place in the order and his position.
+        private static string Batter(string screen) => Regex.Match(screen, "Label \"\\d番 [^\"]*\"").Value;
+
         [Fact]
-        public void J25_J27_J28_J29_FromTheMatchUpCardToBattingInstructionsTheCaptainsCutInAPinchHitterAndTheSkipTap()
+        public void J25_TheMatchUpCardShowsTheRoundAndTheUserSchoolBattingFirst()
+        {
+            Run(home =>
+            {
+                var career = RunningProgram.SaveCareerAtSummerPreliminary(home);
+                using (var program = new RunningProgram(home))
+                {
+                    program.GoToMatch(out var card);
+                    Assert.Contains("GradientLabel \"夏の予選 1回戦\"", card);
+                    Assert.Contains($"GradientLabel \"{career.TeamName}\" (40,44", card);
+                    Assert.Contains("GradientLabel \"先攻\" (40,0", card);
+                    var batting = program.Wait("SoundButton \"待て\"");
+                    Assert.Contains("Label \"1表\"", batting);
+                    Assert.Equal("0 0 0", Count(batting));
+                }
+            });
+        }
+
+        [Fact]
+        public void J27_WaitLetsOnePitchGoBy()
+        {
+            Run(home =>
+            {
+                RunningProgram.SaveCareerAtSummerPreliminary(home);
+                using (var program = new RunningProgram(home))
+                {
+                    program.GoToMatch(out _);
+                    program.Wait("SoundButton \"待て\"");
+                    program.Send("tap 待て");
+                    // A ball or a strike (or a dead ball, the next batter).
+                    var next = program.WaitForScreen(s => s.Contains("SoundButton \"待て\"") && (Count(s) != "0 0 0" || s.Contains("Label \"2番")), TimeSpan.FromMinutes(1));
+                    Assert.Contains(Count(next), new[] { "1 0 0", "0 1 0", "0 0 0" });
+                    // With no runner the steal button carries no judgement (it is off).
+                    Assert.Contains("SoundButton \"盗塁\" (", next);
+                    // The pitches were called over the plate.
+                    Assert.True(program.Saw(s => Regex.IsMatch(s, "GradientText \"(ストライク|ボール|ファウル)[^\"]*\" \\(240,180 ")) || next.Contains("Label \"2番"), "the call");
+                }
+            });
+        }
+
+        [Fact]
+        public void J28_TimeBringsInAReliefPitcherAndAPinchHitter()
+        {
+            Run(home =>
+            {
+                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, WildStarter);
+                var names = career.TeamSetting.AllDefaultTeamMembers.Select(m => m.Name).ToList();
+                using (var program = new RunningProgram(home))
+                {
+                    program.GoToMatch(out _);
+                    string relief = null, pinchHitter = null;
+                    var explained = false;
+                    while (relief == null || pinchHitter == null)
+                    {
+                        var screen = program.WaitForScreen(s => s.Contains("SoundButton \"直球\\n厳しいコース\"") || s.Contains("SoundButton \"待て\""), TimeSpan.FromMinutes(2));
+                        var fielding = screen.Contains("SoundButton \"直球\\n厳しいコース\"");
+                        if (fielding ? relief != null : pinchHitter != null)
+                        {
+                            program.Send("tap おまかせ");
+                            program.WaitForScreen(s => !s.Contains("SoundButton \"おまかせ\""), TimeSpan.FromMinutes(1));
+                            continue;
+                        }
+
+                        // Time: 投手変更 when fielding, 代打 at bat; the first of the list (the pitcher, the
+                        // batter) changes places with the bench's first.
+                        var change = fielding ? "投手変更" : "代打";
+                        program.Do("tap タイム", $"SoundButton \"{change}\"");
+                        program.Do("tap " + change, "SoundButton \"キャンセル\"");
+                        // The first touch on a member list explains it (once on a device).
+                        if (!explained)
+                        {
+                            program.Do("tap 160 54", "[オーダー設定]の画面です。");
+                            program.Do("tap OK", "SoundButton \"キャンセル\"");
+                            explained = true;
+                        }
+                        foreach (var point in new[] { "160 54", "160 54", "430 54", "430 54" }) program.Send("tap " + point);
+                        var banner = fielding ? "投手交代" : "代打";
+                        var name = Regex.Match(program.Do("tap OK", $"Label \"{banner}\""), $"Label \"{banner}\" [^\n]*\nLabel \"([^\"]+)\"").Groups[1].Value;
+                        Assert.Contains(name, names);
+                        if (fielding) relief = name;
+                        else pinchHitter = name;
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void J29_TheCaptainsCutInAndATapThatSkipsToTheNextDecision()
         {
             Run(home =>
             {
@@ -116,58 +271,43 @@ namespace Tests.Jobs.Match
                 {
                     foreach (var member in manager.TeamSetting.AllDefaultTeamMembers) member.Player.IsCaptain = member == manager.TeamSetting.DefaultGameMembers[0];
                 });
-                var names = career.TeamSetting.AllDefaultTeamMembers.Select(m => m.Name).ToList();
                 using (var program = new RunningProgram(home))
                 {
-                    // J25: the first round's card, the user's school batting first on the left.
-                    program.GoToMatch(out var card);
-                    Assert.Contains("GradientLabel \"夏の予選 1回戦\"", card);
-                    Assert.Contains($"GradientLabel \"{career.TeamName}\" (40,44", card);
-                    Assert.Contains("GradientLabel \"先攻\" (40,0", card);
-                    var batting = program.Wait("SoundButton \"待て\"");
-                    Assert.Contains("Label \"1表\"", batting);
-                    Assert.Equal("0 0 0", Count(batting));
+                    program.GoToMatch(out _);
+                    program.Wait("SoundButton \"待て\"");
 
-                    // J27: 待て lets one pitch go by: a ball or a strike (or a dead ball, the next batter).
-                    program.Send("tap 待て");
-                    var next = program.WaitForScreen(s => s.Contains("SoundButton \"待て\"") && (Count(s) != "0 0 0" || s.Contains("Label \"2番")), TimeSpan.FromMinutes(1));
-                    Assert.Contains(Count(next), new[] { "1 0 0", "0 1 0", "0 0 0" });
-                    // With no runner the steal button carries no judgement (it is off).
-                    Assert.Contains("SoundButton \"盗塁\" (", next);
-
-                    // J29: the captain's power-up shows him in a cut-in and lifts the batter.
+                    // The captain's power-up shows him in a cut-in and lifts the batter.
                     var captain = career.TeamSetting.CaptainMember.Name;
                     program.Send("tap キャプテン");
                     var lifted = program.WaitForScreen(s => s.Contains("SoundButton \"待て\"") && !s.Contains("SoundButton \"キャプテン\""), TimeSpan.FromMinutes(1));
                     Assert.True(program.Saw(s => s.Contains($"Label \"{captain}\\n「")), "the captain's cut-in");
                     Assert.Matches("Label \"(ミート|パワー|走力|守備力|智力)\\+\\d", lifted);
 
-                    // J28: time, a pinch hitter from the bench onto the current batter.
-                    program.Do("tap タイム", "SoundButton \"代打\"");
-                    program.Do("tap 代打", "GradientLabel \"現在の打者\"");
-                    // The first touch on a member list explains it (once on a device).
-                    program.Do("tap 160 54", "[オーダー設定]の画面です。");
-                    program.Do("tap OK", "GradientLabel \"現在の打者\"");
-                    foreach (var point in new[] { "160 54", "160 54", "430 54", "430 54" }) program.Send("tap " + point);
-                    var banner = program.Do("tap OK", "Label \"代打\"");
-                    var hitter = Regex.Match(banner, "Label \"代打\" [^\n]*\nLabel \"([^\"]+)\"").Groups[1].Value;
-                    Assert.Contains(hitter, names);
-                    Assert.NotEqual(captain, hitter);
-
-                    // J29: おまかせ plays on by itself; a tap on the field during the play gives the
-                    // decision back (when the at-bat ends first, the next one asks anyway).
-                    program.Wait("SoundButton \"おまかせ\"");
-                    program.Send("tap おまかせ");
-                    var play = program.WaitForScreen(s => s.Contains("画面をタップすると次の指示までとばします") || s.Contains("SoundButton \"おまかせ\""), TimeSpan.FromMinutes(2));
-                    if (!play.Contains("SoundButton \"おまかせ\""))
+                    // おまかせ plays the at-bat on by itself; a tap on the field during a pitch gives the
+                    // decision back after it, to the same batter unless the pitch ended his at-bat.
+                    for (var tries = 0; ; tries++)
                     {
+                        Assert.True(tries < 8, "no tap gave the decision back within an at-bat");
+                        var before = program.Wait("SoundButton \"おまかせ\"");
+                        program.Send("tap おまかせ");
+                        program.Wait("画面をタップすると次の指示までとばします");
                         program.Send("tap 440 150");
-                        program.Wait("SoundButton \"おまかせ\"");
+                        if (Batter(program.Wait("SoundButton \"おまかせ\"")) == Batter(before)) break;
                     }
-                    // The pitches were called over the plate.
-                    Assert.True(program.Saw(s => Regex.IsMatch(s, "GradientText \"(ストライク|ボール|ファウル)[^\"]*\" \\(240,180 ")), "the calls");
                 }
             });
+        }
+
+        // In the second round of the first season the user's school bats last; its starter is wild
+        // but tireless, so the first inning soon brings a pinch, which the match lets the user play.
+        private static void WildStarter(EVManager manager)
+        {
+            manager.GameRound = 2;
+            var starter = manager.TeamSetting.DefaultGameMembers.Take(9).Single(m => m.DefensePosition == DefensePosition.Pitcher);
+            var pitching = starter.Player.PitcherAbility;
+            pitching.Control = pitching.Fastball = pitching.Breakingball = 1;
+            pitching.Stamina = 20;
+            starter.ClearRemainingStamina();
         }
 
         [Fact]
@@ -175,19 +315,7 @@ namespace Tests.Jobs.Match
         {
             Run(home =>
             {
-                // In the second round of the first season the user's school bats last; its starter
-                // is wild but tireless, so the first inning soon brings a pinch, which the match lets the user
-                // play (the rest runs in high speed).
-                RunningProgram.SaveCareerAtSummerPreliminary(home, manager =>
-                {
-                    manager.GameRound = 2;
-                    var starter = manager.TeamSetting.DefaultGameMembers.Take(9).Single(m => m.DefensePosition == DefensePosition.Pitcher);
-                    var pitching = starter.Player.PitcherAbility;
-                    pitching.Control = pitching.Fastball = pitching.Breakingball = 1;
-                    // He is not worn out (and replaced) before the pinch comes.
-                    pitching.Stamina = 20;
-                    starter.ClearRemainingStamina();
-                });
+                RunningProgram.SaveCareerAtSummerPreliminary(home, WildStarter);
                 using (var program = new RunningProgram(home))
                 {
                     program.GoToMatch(out var card);

@@ -468,10 +468,9 @@ namespace Tests.Jobs.Title
             using (var program = RunningProgram.Start(home))
             {
                 EndThePracticeMatch(program);
-                // The growth report, then the month's story again.
+                // The growth report; the month's story, told before the match, is not told again.
                 program.Send("tap 400 200");
-                program.Screen("(50,330 780x140)");
-                ReadStory(program);
+                Assert.DoesNotContain("(50,330 780x140)", program.Screen("年目", "成長レポート"));
                 program.Send("tap セーブ");
                 program.Screen("セーブしました。");
                 program.Send("tap OK");
@@ -624,14 +623,6 @@ namespace Tests.Jobs.Title
                 Assert.Equal($"[open] https://twitter.com/hashtag/{hashTag.TrimStart('#')}?&f=live", program.Said("[open]"));
                 Quit(program);
             }
-        }
-
-        [Fact]
-        public void J33_ACareerBegunInThisVersionPassesTheVersionPartOfTheSendOffersGate()
-        {
-            // The offer also needs today <= EventConstants.SendSaveDataLimit (2020-03-31), a gate that stays closed.
-            var save = File.ReadAllText(Path.Combine(_Career.Folder, "Brivivel", "SaveData3.xml"));
-            Assert.Contains("<StartVersion>0.9.16</StartVersion>", save);
         }
 
         [Fact]

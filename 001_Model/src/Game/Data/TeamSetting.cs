@@ -56,6 +56,10 @@ namespace Model.Game.Data
         [DataMember]
         public int SeasonCount { get; set; }
 
+        /// <summary> ストーリーを語り終えた年月(「○年目 ○月」) </summary>
+        [DataMember]
+        public string StoryToldYearAndMonth { get; set; }
+
         [DataMember]
         public ColorKind UniformColor { get; set; }
 
@@ -210,6 +214,7 @@ namespace Model.Game.Data
             var index = this.CurrentGameMembers.IndexOf(outMember);
             this.CurrentGameMembers[index] = inMember;
             this.CurrentChangedMembers.Add(outMember);
+            outMember.OrderNumber = index + 1;
 
             inMember.DefensePosition = outMember.DefensePosition;
             inMember.IsMidway = true;
@@ -221,6 +226,7 @@ namespace Model.Game.Data
             else
             {
                 inMember.ChangedDefense = true;
+                inMember.IsRelief = inMember.IsCurrentPitcher;
             }
         }
 

@@ -123,12 +123,12 @@ namespace Model.Game.Enum
         HomerunWhenWinningPoint,
 
         /// <summary>
-        /// 走往成功(最終回、同点からのサヨナラ)
+        /// 走往成功(9回以降、同点からの勝ち越し。表裏どちらでも)
         /// </summary>
         SuccessAndRunWhenLastInning,
 
         /// <summary>
-        /// 走往成功(最終回、同点からのサヨナラ)ホームランによる
+        /// 走往成功(9回以降、同点からの勝ち越し。表裏どちらでも)ホームランによる
         /// </summary>
         HomerunAndRunWhenLastInning,
 

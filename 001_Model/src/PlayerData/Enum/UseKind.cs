@@ -17,6 +17,5 @@ namespace Model.PlayerData.Enum
 		Runner,				// 走順固定
 		Defense,			// 主守備固定
 		NoChangeForPitcher,	// 投手である事以外の変更なし
-		TakePitcher,		// 投手交代で降板
 	}
 }

@@ -925,7 +925,7 @@ namespace Brivivel.UI.Panes
 
                 if (changedPitcher)
                 {
-                    this.GameData.CurrentPitcher.UseKind = UseKind.TakePitcher;
+                    this.GameData.CurrentPitcher.UseKind = UseKind.NoChangeForPitcher;
                 }
 
                 // Clears offense-substitution marks on the user team before the defense menu

@@ -516,6 +516,13 @@ namespace Brivivel.UI.Views
                     obs?.Clear();
                     foreach (var gameMember in teamSetting.CurrentPlayedMembers)
                     {
+                        // The order column: the batting slot, which a member who left kept from TeamSetting.ChangeMember.
+                        var order = teamSetting.CurrentPlayingMembers.IndexOf(gameMember);
+                        if (order >= 0)
+                        {
+                            gameMember.OrderNumber = order + 1;
+                        }
+
                         obs?.Add(gameMember);
                     }
                 }
