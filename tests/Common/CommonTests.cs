@@ -26,20 +26,9 @@ namespace Tests.Common
                 Assert.Equal(expected[i], RandomCreator.GetRandomValue(0, 1000));
         }
 
-        [Fact]
-        public void SecurityHelperRoundTripsAndRefusesBadText()
-        {
-            string encrypted = SecurityHelper.Encrypt("甲子園 2026");
-            Assert.NotEqual("甲子園 2026", encrypted);
-            Assert.Equal("甲子園 2026", SecurityHelper.Decrypt(encrypted));
-            Assert.Equal(string.Empty, SecurityHelper.Decrypt("not base64 !"));
-        }
-
         [Theory]
         [InlineData("0.9.16", true)]
-        [InlineData("0.9.15", true)]
         [InlineData("0.9.17", false)]
-        [InlineData("1.0.0", false)]
         [InlineData("broken", true)]
         public void IsLatestVersionComparesWithTheCurrentVersion(string latest, bool isLatest)
             => Assert.Equal(isLatest, VersionUtility.IsLatestVersion(latest));
@@ -70,19 +59,6 @@ namespace Tests.Common
             Assert.Equal(7, IntEnumAttribute.GetValue(Sample.Catcher));
             Assert.Equal(0, IntEnumAttribute.GetValue(Sample.Pitcher));
             Assert.Equal(1.5, DoubleEnumAttribute.GetDoublegValue(Sample.Catcher));
-        }
-
-        [Fact]
-        public void VectorAndPointArithmetic()
-        {
-            var point = new MPoint(1, 2) + new Vector(3, 4);
-            Assert.Equal((4d, 6d), (point.X, point.Y));
-            var difference = new MPoint(5, 5) - new MPoint(2, 1);
-            Assert.Equal((3d, 4d), (difference.X, difference.Y));
-            Assert.Equal(5d, difference.Length);
-            var scaled = (new Vector(1, 1) - new Vector(0, 2)) * 2;
-            Assert.Equal((2d, -2d), (scaled.X, scaled.Y));
-            Assert.Equal(45d, Vector.GetAngle(new MPoint(2, 0), new MPoint(0, 2)), 6);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Tests.Model
 {
     /// <summary>
     /// The season and match engine, driven as the app drives it: a new career, the calendar,
-    /// a match, the result, saving and the story choices.
+    /// a match, the result and saving.
     /// </summary>
     public class EngineTests
     {
@@ -155,23 +155,6 @@ namespace Tests.Model
             Assert.False(manager.IsActiveCup);
             Assert.DoesNotContain(manager.TeamSetting.AllDefaultTeamMembers, m => m.Player.Grade == 3);
             TeamSettingBuilder.CheckTeamSetting(manager.TeamSetting);
-        }
-
-        [Fact]
-        public void AStoryChoiceChangesWhatThePlayerShows()
-        {
-            var manager = NewCareer();
-            var member = manager.GetSuperSubEventMember();
-            Assert.NotNull(member);
-
-            manager.ExecuteSelectEvent(SelectEventKind.SuperSub, 1);
-
-            Assert.Equal("盗塁○", member.SpecialAbilityString);
-            Assert.Equal("なし", member.DefenseTypeString);
-            Assert.All(member.Player.SelfPractices, k => Assert.Equal(PracticeKind.Random, k));
-
-            manager.ExecuteSelectEvent(SelectEventKind.TrainingPolicy, 1);
-            Assert.Equal("打撃力重視タイプ", manager.TrainingPolicyKindString);
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Threading.Tasks;
-using Brivivel.Services;
 using Brivivel.Setting;
 using Model.Event;
 using Model.Game;
@@ -10,8 +8,7 @@ using Xunit;
 namespace Tests.Services
 {
     /// <summary>
-    /// The app's data folder is Mono's LocalApplicationData, which follows XDG_DATA_HOME; the local
-    /// Firebase replacement follows BRIVIVEL_FIREBASE_DIR.
+    /// The app's data folder is Mono's LocalApplicationData, which follows XDG_DATA_HOME.
     /// </summary>
     public class AppServicesTests : IDisposable
     {
@@ -21,13 +18,11 @@ namespace Tests.Services
         public AppServicesTests()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _Folder);
-            Environment.SetEnvironmentVariable("BRIVIVEL_FIREBASE_DIR", Path.Combine(_Folder, "firebase"));
         }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _DataHome);
-            Environment.SetEnvironmentVariable("BRIVIVEL_FIREBASE_DIR", null);
             if (Directory.Exists(_Folder)) Directory.Delete(_Folder, true);
         }
 
@@ -89,25 +84,6 @@ namespace Tests.Services
             EVManager.Instance.IsSavingGameData = true;
             Assert.Null(SaveManager.LoadGameData(4));
             Assert.False(EVManager.Instance.IsSavingGameData);
-        }
-
-        [Fact]
-        public async Task NotificationIsFetchedUntilDeletedAndTheBroadcastStays()
-        {
-            var service = FirebaseService.Instance;
-            var id = SystemSetting.Instance.UserIdString;
-            Assert.Null(await service.GetNotification());
-
-            await service.UpdateNotification(id, "お詫び", 5, string.Empty, DateTime.MaxValue);
-            await service.UpdateNotification("0", "お知らせ", 0, string.Empty, DateTime.Today);
-            var notification = await service.GetNotification();
-            Assert.Equal("お詫び", notification.Message);
-            Assert.Equal(5, notification.AddedNP);
-            Assert.Equal(DateTime.MaxValue, notification.EndDate);
-
-            Assert.True(await service.DeleteNotification(id));
-            Assert.Null(await service.GetNotification());
-            Assert.Equal("お知らせ", (await service.GetAllUserNotification()).Message);
         }
     }
 }

@@ -54,8 +54,6 @@ namespace Tests.Start
 
         public bool WaitForExit() => _Process.WaitForExit(60000);
 
-        public int ExitCode => _Process.ExitCode;
-
         public void Dispose()
         {
             if (!_Process.HasExited) _Process.Kill();

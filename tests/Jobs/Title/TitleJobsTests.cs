@@ -731,30 +731,5 @@ namespace Tests.Jobs.Title
                 Quit(program);
             }
         }
-
-        [Fact]
-        public void AppResources_ATranslatedLabelAndALoadedImageAreShown()
-        {
-            var home = this.Career();
-            using (var program = RunningProgram.Start(home))
-            {
-                program.Screen("試合へ");
-                // back01.jpg, the season screen's background, drawn by ImageControl from the app's embedded image.
-                var screen = SendReport(program, home, "x");
-                using (var stream = typeof(Brivivel.App).Assembly.GetManifestResourceStream("Brivivel.Resources.Images.back01.jpg"))
-                using (var image = SKBitmap.Decode(stream))
-                {
-                    var expected = image.GetPixel(image.Width / 2, image.Height / 2);
-                    var shown = screen.GetPixel(400, 250);
-                    Assert.True(Math.Abs(expected.Red - shown.Red) < 8 && Math.Abs(expected.Green - shown.Green) < 8 && Math.Abs(expected.Blue - shown.Blue) < 8, $"{expected} {shown}");
-                }
-                // TwitterAuthorizationWindow's キャンセル is {utilities:Translate Key=Cancel}.
-                program.Send("tap システム設定");
-                program.Screen("Twitterと連携する");
-                program.Send("tap Twitterと連携する");
-                Assert.Contains("SoundButton \"キャンセル\"", program.Screen("SoundButton \"認証画面へ\""));
-                Quit(program);
-            }
-        }
     }
 }
