@@ -39,7 +39,10 @@ namespace AudioLibrary
             {
                 lock (_Lock)
                 {
-                    if (_PlayingSound == value) return;
+                    if (_PlayingSound == value)
+                    {
+                        return;
+                    }
                     _PlayingSound = value;
                     if (!value)
                     {
@@ -60,7 +63,10 @@ namespace AudioLibrary
         /// <param name="later">PlayedLaterの受け手に任せて後で鳴らすか(falseはすぐ鳴らす)</param>
         public static void PlayEffect(SoundEffectKind kind, bool later = true)
         {
-            if (!_PlayingSound) return;
+            if (!_PlayingSound)
+            {
+                return;
+            }
 
             var playedLater = later ? PlayedLater : null;
             if (playedLater != null)
@@ -80,8 +86,14 @@ namespace AudioLibrary
         {
             lock (_Lock)
             {
-                if (_CurrentBGM == kind) return;
-                if (kind == SoundBGMKind.CutIn) _BGMBeforeCutIn = _CurrentBGM;
+                if (_CurrentBGM == kind)
+                {
+                    return;
+                }
+                if (kind == SoundBGMKind.CutIn)
+                {
+                    _BGMBeforeCutIn = _CurrentBGM;
+                }
                 ChangeBGM(kind);
             }
         }
@@ -111,7 +123,10 @@ namespace AudioLibrary
 
         public static void StopBGM()
         {
-            lock (_Lock) ChangeBGM(null);
+            lock (_Lock)
+            {
+                ChangeBGM(null);
+            }
         }
 
         /// <summary>
@@ -121,7 +136,10 @@ namespace AudioLibrary
         {
             lock (_Lock)
             {
-                if (_CurrentBGM == SoundBGMKind.CutIn) ChangeBGM(_BGMBeforeCutIn);
+                if (_CurrentBGM == SoundBGMKind.CutIn)
+                {
+                    ChangeBGM(_BGMBeforeCutIn);
+                }
             }
         }
 
@@ -132,8 +150,14 @@ namespace AudioLibrary
         {
             lock (_Lock)
             {
-                if (_CurrentBGM == SoundBGMKind.Tension) ChangeBGM(_GameBGM);
-                if (_BGMBeforeCutIn == SoundBGMKind.Tension) _BGMBeforeCutIn = _GameBGM;
+                if (_CurrentBGM == SoundBGMKind.Tension)
+                {
+                    ChangeBGM(_GameBGM);
+                }
+                if (_BGMBeforeCutIn == SoundBGMKind.Tension)
+                {
+                    _BGMBeforeCutIn = _GameBGM;
+                }
             }
         }
 
@@ -141,7 +165,10 @@ namespace AudioLibrary
         {
             lock (_Lock)
             {
-                if (_Paused) return;
+                if (_Paused)
+                {
+                    return;
+                }
                 _Paused = true;
                 _PausedBGM = _PlayingSound ? _CurrentBGM : null;
                 SoundOutput.PauseMusic();
@@ -155,9 +182,15 @@ namespace AudioLibrary
         {
             lock (_Lock)
             {
-                if (!_Paused) return;
+                if (!_Paused)
+                {
+                    return;
+                }
                 _Paused = false;
-                if (!_PlayingSound) return;
+                if (!_PlayingSound)
+                {
+                    return;
+                }
                 if (_CurrentBGM == null)
                 {
                     SoundOutput.StopMusic();
@@ -176,7 +209,10 @@ namespace AudioLibrary
         private static void ChangeBGM(SoundBGMKind? kind)
         {
             _CurrentBGM = kind;
-            if (!_PlayingSound || _Paused) return;
+            if (!_PlayingSound || _Paused)
+            {
+                return;
+            }
             if (kind == null)
             {
                 SoundOutput.StopMusic();

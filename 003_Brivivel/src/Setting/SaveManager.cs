@@ -119,7 +119,10 @@ namespace Brivivel.Setting
         /// </summary>
         public static void SaveEVManagerBeforeGame()
         {
-            lock (_Lock) _GameData = null;
+            lock (_Lock)
+            {
+                _GameData = null;
+            }
             EVManager.Instance.IsSavingGameData = true;
             AutoSaveEVManager();
         }
@@ -137,12 +140,18 @@ namespace Brivivel.Setting
             {
                 var path = GetGameDataPath(slot);
                 _Writing.Wait();
-                if (File.Exists(path)) data = GameData.Load(File.ReadAllBytes(path));
+                if (File.Exists(path))
+                {
+                    data = GameData.Load(File.ReadAllBytes(path));
+                }
             }
             catch
             {
             }
-            lock (_Lock) _GameData = data;
+            lock (_Lock)
+            {
+                _GameData = data;
+            }
             if (data == null)
             {
                 EVManager.Instance.IsSavingGameData = false;
