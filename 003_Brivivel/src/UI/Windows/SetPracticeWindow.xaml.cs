@@ -42,7 +42,6 @@ namespace Brivivel.UI.Windows
             this._PracticeButtonMap.Add(PracticeKind.Breakingball, this._BreakingBallButton);
             this._PracticeButtonMap.Add(PracticeKind.Control, this._ControlButton);
             this._PracticeButtonMap.Add(PracticeKind.Stamina, this._StaminaButton);
-            // The pitcher button maps to Relief, not to a kind named after the button.
             this._PracticeButtonMap.Add(PracticeKind.ChangePitcher, this._PitcherButton);
 
             this._PracticeButtonMap.Add(PracticeKind.ChangeCatcher, this._CatcherButton);
