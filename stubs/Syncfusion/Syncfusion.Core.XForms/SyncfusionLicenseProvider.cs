@@ -1,13 +1,10 @@
-// Stand-in for Syncfusion.Licensing.SyncfusionLicenseProvider: keeps the registered licence key; nothing here checks it.
+// A plain stand-in for Syncfusion.Licensing.SyncfusionLicenseProvider: it keeps no key and validates nothing.
 namespace Syncfusion.Licensing
 {
     public static class SyncfusionLicenseProvider
     {
-        public static string LicenseKey { get; private set; }
-
         public static void RegisterLicense(string licenseKey)
         {
-            LicenseKey = licenseKey;
         }
     }
 }
