@@ -17,7 +17,7 @@ namespace AndroidLauncher
 {
     public sealed class AndroidDevice
     {
-        public const string Usage = "input: tap TEXT | tap X Y | doubletap TEXT | type TEXT | sleep | resume | quit";
+        public const string Usage = "input: tap TEXT | tap X Y | doubletap TEXT | doubletap X Y | type TEXT | sleep | resume | quit";
 
         // The screen in dp, landscape: the app's pages are drawn for 420x240 at twice that size.
         private const int LongSide = 840;
