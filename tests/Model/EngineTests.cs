@@ -124,6 +124,29 @@ namespace Tests.Model
         }
 
         [Fact]
+        public void ASubstituteTakesTheSlotHeReplacesAndOnlyOneOnTheMoundIsARelief()
+        {
+            var manager = NewCareer();
+            RunToJuly(manager);
+            var user = manager.CreateGameManager(null).GameData.UserTeamSetting;
+            var pitcher = user.CurrentPlayingPitcher;
+            var batter = user.CurrentPlayingMembers.First(m => m != pitcher);
+            var hitter = user.CurrentSubMembers.First(m => !m.IsPitcher);
+            var relief = user.CurrentSubMembers.First(m => m.IsPitcher);
+
+            // As the time menu's changes are replayed: a pinch hitter, then a pitcher for the one on the mound.
+            user.ChangeMember(batter, hitter, true, 1);
+            user.ChangeMember(pitcher, relief, false, 1);
+
+            Assert.False(hitter.IsRelief);
+            Assert.True(relief.IsRelief);
+            Assert.Same(relief, user.CurrentPlayingPitcher);
+            // The members who left keep their place in the order for the result's order column.
+            Assert.Equal(user.CurrentPlayingMembers.IndexOf(hitter) + 1, batter.OrderNumber);
+            Assert.Equal(user.CurrentPlayingMembers.IndexOf(relief) + 1, pitcher.OrderNumber);
+        }
+
+        [Fact]
         public void AGameSavedMidwayGoesOnAfterLoading()
         {
             var manager = NewCareer();

@@ -216,47 +216,25 @@ namespace Tests.Jobs.Match
         }
 
         [Fact]
-        public void J28_TimeBringsInAReliefPitcherAndAPinchHitter()
+        public void J28_TimeBringsInAPinchHitter()
         {
             Run(home =>
             {
-                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, WildStarter);
+                var career = RunningProgram.SaveCareerAtSummerPreliminary(home);
                 var names = career.TeamSetting.AllDefaultTeamMembers.Select(m => m.Name).ToList();
                 using (var program = new RunningProgram(home))
                 {
                     program.GoToMatch(out _);
-                    string relief = null, pinchHitter = null;
-                    var explained = false;
-                    while (relief == null || pinchHitter == null)
-                    {
-                        var screen = program.WaitForScreen(s => s.Contains("SoundButton \"直球\\n厳しいコース\"") || s.Contains("SoundButton \"待て\""), TimeSpan.FromMinutes(2));
-                        var fielding = screen.Contains("SoundButton \"直球\\n厳しいコース\"");
-                        if (fielding ? relief != null : pinchHitter != null)
-                        {
-                            program.Send("tap おまかせ");
-                            program.WaitForScreen(s => !s.Contains("SoundButton \"おまかせ\""), TimeSpan.FromMinutes(1));
-                            continue;
-                        }
-
-                        // Time: 投手変更 when fielding, 代打 at bat; the first of the list (the pitcher, the
-                        // batter) changes places with the bench's first.
-                        var change = fielding ? "投手変更" : "代打";
-                        program.Do("tap タイム", $"SoundButton \"{change}\"");
-                        program.Do("tap " + change, "SoundButton \"キャンセル\"");
-                        // The first touch on a member list explains it (once on a device).
-                        if (!explained)
-                        {
-                            program.Do("tap 160 54", "[オーダー設定]の画面です。");
-                            program.Do("tap OK", "SoundButton \"キャンセル\"");
-                            explained = true;
-                        }
-                        foreach (var point in new[] { "160 54", "160 54", "430 54", "430 54" }) program.Send("tap " + point);
-                        var banner = fielding ? "投手交代" : "代打";
-                        var name = Regex.Match(program.Do("tap OK", $"Label \"{banner}\""), $"Label \"{banner}\" [^\n]*\nLabel \"([^\"]+)\"").Groups[1].Value;
-                        Assert.Contains(name, names);
-                        if (fielding) relief = name;
-                        else pinchHitter = name;
-                    }
+                    program.Wait("SoundButton \"待て\"");
+                    program.Do("tap タイム", "SoundButton \"代打\"");
+                    program.Do("tap 代打", "GradientLabel \"現在の打者\"");
+                    // The first touch on a member list explains it (once on a device).
+                    program.Do("tap 160 54", "[オーダー設定]の画面です。");
+                    program.Do("tap OK", "GradientLabel \"現在の打者\"");
+                    // The current batter (the first of the list) changes places with the bench's first.
+                    foreach (var point in new[] { "160 54", "160 54", "430 54", "430 54" }) program.Send("tap " + point);
+                    var banner = program.Do("tap OK", "Label \"代打\"");
+                    Assert.Contains(Regex.Match(banner, "Label \"代打\" [^\n]*\nLabel \"([^\"]+)\"").Groups[1].Value, names);
                 }
             });
         }
