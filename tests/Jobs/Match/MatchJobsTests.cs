@@ -43,6 +43,13 @@ namespace Tests.Jobs.Match
             starter.ClearRemainingStamina();
         }
 
+        // The strong team, its first win behind it: a win in high speed brings no tweet over the result.
+        private static void StrongTeamPastItsFirstWin(EVManager manager)
+        {
+            StrongTeam(manager);
+            manager.Win = 1;
+        }
+
         // The strong team's match in high speed (高 tapped on the season screen), to its result screen.
         private static string PlayToTheResult(RunningProgram program)
         {
@@ -57,12 +64,7 @@ namespace Tests.Jobs.Match
         {
             Run(home =>
             {
-                // Not the first win: no tweet covers the result.
-                RunningProgram.SaveCareerAtSummerPreliminary(home, manager =>
-                {
-                    StrongTeam(manager);
-                    manager.Win = 1;
-                });
+                RunningProgram.SaveCareerAtSummerPreliminary(home, StrongTeamPastItsFirstWin);
                 using (var program = new RunningProgram(home))
                 {
                     program.GoToMatch(out _);
@@ -88,12 +90,7 @@ namespace Tests.Jobs.Match
         {
             Run(home =>
             {
-                // Not the first win: in high speed it brings no tweet.
-                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, manager =>
-                {
-                    StrongTeam(manager);
-                    manager.Win = 1;
-                });
+                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, StrongTeamPastItsFirstWin);
                 using (var program = new RunningProgram(home))
                 {
                     var result = PlayToTheResult(program);
@@ -147,8 +144,7 @@ namespace Tests.Jobs.Match
                 // The offer is gated to EventConstants.SendSaveDataLimit (2020-03-31); the gate stays.
                 RunningProgram.SaveCareerAtSummerPreliminary(home, manager =>
                 {
-                    StrongTeam(manager);
-                    manager.Win = 1;
+                    StrongTeamPastItsFirstWin(manager);
                     manager.Month = 8;
                     manager.CurrentCup = CupKind.SummerKoshien;
                     manager.GameRound = 4;
