@@ -180,6 +180,7 @@ namespace Model.Game.Data
         private int _OrderNumber;
 
         /// <summary> 打順(画面用 1〜9、控えは0、ベンチ外は-1) </summary>
+        [DataMember]
         public int OrderNumber
         {
             get { return this._OrderNumber; }

@@ -108,7 +108,7 @@ namespace Model.Game.Enum
         SuccessAndRunWhenTie,
 
         /// <summary>
-        /// 走塁死(ゲームがうちのサヨナラ勝ちのとき)
+        /// 走塁死(9回以降、同点からの勝ち越し。表裏どちらでも)
         /// </summary>
         OutAndRunWhenWinningPoint,
 
