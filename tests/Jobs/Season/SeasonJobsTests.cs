@@ -247,7 +247,7 @@ namespace Tests.Jobs.Season
                 }
 
                 // A month's lines are told once: July's not again after the match's report (the
-                // match ended at once by the debug tools' 終).
+                // match ended at once by the debug tools' 終, tapped on the line-up).
                 Directory.Delete(home, true);
                 RunningProgram.SaveCareer(home, ev => ev.Month = 6, new Dictionary<string, object> { ["IsDebugMode"] = true });
                 using (var program = new RunningProgram(home))
@@ -257,8 +257,8 @@ namespace Tests.Jobs.Season
                     program.TapUntil(StoryBox, RunningProgram.StoryClosed);
                     program.Tap("試合へ", "GradientText \"VS\"");
                     program.Tap("440 300", "スタメン");
-                    program.Send("tap OK");
-                    program.Tap("終", "Label \"敗北\"");
+                    program.Send("tap 終");
+                    program.Tap("OK", "Label \"敗北\"");
                     program.Tap("OK", "成長レポート");
                     var season = program.TapUntil(ReportPanel, s => !s.Contains("成長レポート"));
                     Assert.True(RunningProgram.StoryClosed(season), season);

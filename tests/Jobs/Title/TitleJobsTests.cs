@@ -446,7 +446,11 @@ namespace Tests.Jobs.Title
             }
         }
 
-        /// <summary>Debug mode's 終 ends the practice match (a loss); the result's OK goes back to the season screen.</summary>
+        /// <summary>
+        /// Debug mode's 終, tapped on the line-up, ends the practice match (a loss) as soon as OK starts it; in the running
+        /// match it would race the high-speed play to its end. The result's OK goes back to the season screen and its
+        /// growth report.
+        /// </summary>
         private static void EndThePracticeMatch(RunningProgram program)
         {
             program.Screen("試合へ");
@@ -454,11 +458,11 @@ namespace Tests.Jobs.Title
             program.Screen("GradientText \"VS\"");
             program.Send("tap 400 300");
             program.Screen("スタメン");
-            program.Send("tap OK");
             program.Send("tap 終");
+            program.Send("tap OK");
             program.Screen("Label \"敗北\"");
             program.Send("tap OK");
-            program.Screen("SoundButton \"翌月へ\"");
+            program.Screen("GradientLabel \"成長レポート\"");
         }
 
         [Fact]
@@ -468,9 +472,16 @@ namespace Tests.Jobs.Title
             using (var program = RunningProgram.Start(home))
             {
                 EndThePracticeMatch(program);
-                // The growth report; the month's story, told before the match, is not told again.
-                program.Send("tap 400 200");
-                Assert.DoesNotContain("(50,330 780x140)", program.Screen("年目", "成長レポート"));
+                // The growth report, a tap a page (a rise in ability adds one); the month's story, told before the match,
+                // is not told again.
+                string season;
+                do
+                {
+                    program.Send("tap 400 200");
+                    season = program.Screen("年目");
+                }
+                while (season.Contains("成長レポート"));
+                Assert.DoesNotContain("(50,330 780x140)", season);
                 program.Send("tap セーブ");
                 program.Screen("セーブしました。");
                 program.Send("tap OK");
