@@ -148,6 +148,9 @@ namespace Tests.Jobs.Match
                     manager.Month = 8;
                     manager.CurrentCup = CupKind.SummerKoshien;
                     manager.GameRound = 4;
+                    // Replayed after a draw against a first-round school, so that the strong team wins it.
+                    manager.IsReMatch = true;
+                    manager.MatchUpTeamNumbers.Add(TeamNumber.s003);
                 });
                 using (var program = new RunningProgram(home))
                 {
