@@ -474,13 +474,7 @@ namespace Tests.Jobs.Title
                 EndThePracticeMatch(program);
                 // The growth report, a tap a page (a rise in ability adds one); the month's story, told before the match,
                 // is not told again.
-                string season;
-                do
-                {
-                    program.Send("tap 400 200");
-                    season = program.Screen("年目");
-                }
-                while (season.Contains("成長レポート"));
+                var season = program.TapUntil("400 200", s => !s.Contains("成長レポート"));
                 Assert.DoesNotContain("(50,330 780x140)", season);
                 program.Send("tap セーブ");
                 program.Screen("セーブしました。");
