@@ -116,24 +116,40 @@ namespace Tests.Jobs.Match
         [Fact]
         public void J32_TheFirstWinIsOfferedAsATweetThatBringsNP()
         {
-            Run(home =>
+            // The tweet tells of the batter whose play took the lead. A lead taken on a pitch that ends
+            // no at-bat, a wild pitch say, tells of none (about one first win in eight): such a match
+            // is played again in a new career.
+            for (var attempt = 1; ; attempt++)
             {
-                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, StrongTeam);
-                using (var program = new RunningProgram(home))
+                var offered = false;
+                Run(home =>
                 {
-                    var tweet = PlayToTheResult(program);
-                    if (!tweet.Contains("おめでとうございます！")) tweet = program.WaitForScreen(s => s.Contains("おめでとうございます！"), TimeSpan.FromSeconds(10));
-                    Assert.Contains("初勝利おめでとうございます！", tweet);
-                    Assert.Contains($"{career.TeamName}\\n1年目 夏の予選 1回戦", tweet);
-                    program.Do("tap OK(送信)", "Label \"勝利\"");
-                    var np = Path.Combine(home, "Brivivel", "SystemSetting.xml");
-                    for (var i = 0; i < 100 && !File.ReadAllText(np).Contains("<NP>2</NP>"); i++) System.Threading.Thread.Sleep(100);
-                    Assert.Contains("<NP>2</NP>", File.ReadAllText(np));
-                    var twitter = Path.Combine(home, "Brivivel", "Twitter");
-                    Assert.Contains("初勝利！", File.ReadAllText(Directory.GetFiles(Path.Combine(twitter, "statuses")).Single()));
-                    Assert.NotEmpty(Directory.GetFiles(Path.Combine(twitter, "media")));
-                }
-            });
+                    var career = RunningProgram.SaveCareerAtSummerPreliminary(home, StrongTeam);
+                    using (var program = new RunningProgram(home))
+                    {
+                        var tweet = PlayToTheResult(program);
+                        try
+                        {
+                            if (!tweet.Contains("おめでとうございます！")) tweet = program.WaitForScreen(s => s.Contains("おめでとうございます！"), TimeSpan.FromSeconds(10));
+                        }
+                        catch (TimeoutException) when (attempt < 4)
+                        {
+                            return;
+                        }
+                        offered = true;
+                        Assert.Contains("初勝利おめでとうございます！", tweet);
+                        Assert.Contains($"{career.TeamName}\\n1年目 夏の予選 1回戦", tweet);
+                        program.Do("tap OK(送信)", "Label \"勝利\"");
+                        var np = Path.Combine(home, "Brivivel", "SystemSetting.xml");
+                        for (var i = 0; i < 100 && !File.ReadAllText(np).Contains("<NP>2</NP>"); i++) System.Threading.Thread.Sleep(100);
+                        Assert.Contains("<NP>2</NP>", File.ReadAllText(np));
+                        var twitter = Path.Combine(home, "Brivivel", "Twitter");
+                        Assert.Contains("初勝利！", File.ReadAllText(Directory.GetFiles(Path.Combine(twitter, "statuses")).Single()));
+                        Assert.NotEmpty(Directory.GetFiles(Path.Combine(twitter, "media")));
+                    }
+                });
+                if (offered) return;
+            }
         }
 
         [Fact]
