@@ -28,6 +28,19 @@ namespace Tests.Jobs.Match
             }
         }
 
+        // Runs the job in a new career until its match brings what the job looks for (the job
+        // returns true); by chance, a match may bring none.
+        private static void RunUntilTheMatchBringsIt(Func<string, bool> job)
+        {
+            for (var attempt = 0; attempt < 4; attempt++)
+            {
+                var brought = false;
+                Run(home => brought = job(home));
+                if (brought) return;
+            }
+            Assert.True(false, "four matches in new careers did not bring it");
+        }
+
         // A team far above the first round's opponent: every fielder at the top of the scale and
         // a starting pitcher who lasts the match.
         private static void StrongTeam(EVManager manager)
@@ -116,40 +129,34 @@ namespace Tests.Jobs.Match
         [Fact]
         public void J32_TheFirstWinIsOfferedAsATweetThatBringsNP()
         {
-            // The tweet tells of the batter whose play took the lead. A lead taken on a pitch that ends
-            // no at-bat, a wild pitch say, tells of none (about one first win in eight): such a match
-            // is played again in a new career.
-            for (var attempt = 1; ; attempt++)
+            RunUntilTheMatchBringsIt(home =>
             {
-                var offered = false;
-                Run(home =>
+                var career = RunningProgram.SaveCareerAtSummerPreliminary(home, StrongTeam);
+                using (var program = new RunningProgram(home))
                 {
-                    var career = RunningProgram.SaveCareerAtSummerPreliminary(home, StrongTeam);
-                    using (var program = new RunningProgram(home))
+                    var tweet = PlayToTheResult(program);
+                    // The tweet tells of the batter whose play took the lead. A lead taken on a pitch
+                    // that ends no at-bat, a wild pitch say, tells of none (about one first win in eight).
+                    try
                     {
-                        var tweet = PlayToTheResult(program);
-                        try
-                        {
-                            if (!tweet.Contains("おめでとうございます！")) tweet = program.WaitForScreen(s => s.Contains("おめでとうございます！"), TimeSpan.FromSeconds(10));
-                        }
-                        catch (TimeoutException) when (attempt < 4)
-                        {
-                            return;
-                        }
-                        offered = true;
-                        Assert.Contains("初勝利おめでとうございます！", tweet);
-                        Assert.Contains($"{career.TeamName}\\n1年目 夏の予選 1回戦", tweet);
-                        program.Do("tap OK(送信)", "Label \"勝利\"");
-                        var np = Path.Combine(home, "Brivivel", "SystemSetting.xml");
-                        for (var i = 0; i < 100 && !File.ReadAllText(np).Contains("<NP>2</NP>"); i++) System.Threading.Thread.Sleep(100);
-                        Assert.Contains("<NP>2</NP>", File.ReadAllText(np));
-                        var twitter = Path.Combine(home, "Brivivel", "Twitter");
-                        Assert.Contains("初勝利！", File.ReadAllText(Directory.GetFiles(Path.Combine(twitter, "statuses")).Single()));
-                        Assert.NotEmpty(Directory.GetFiles(Path.Combine(twitter, "media")));
+                        if (!tweet.Contains("おめでとうございます！")) tweet = program.WaitForScreen(s => s.Contains("おめでとうございます！"), TimeSpan.FromSeconds(10));
                     }
-                });
-                if (offered) return;
-            }
+                    catch (TimeoutException)
+                    {
+                        return false;
+                    }
+                    Assert.Contains("初勝利おめでとうございます！", tweet);
+                    Assert.Contains($"{career.TeamName}\\n1年目 夏の予選 1回戦", tweet);
+                    program.Do("tap OK(送信)", "Label \"勝利\"");
+                    var np = Path.Combine(home, "Brivivel", "SystemSetting.xml");
+                    for (var i = 0; i < 100 && !File.ReadAllText(np).Contains("<NP>2</NP>"); i++) System.Threading.Thread.Sleep(100);
+                    Assert.Contains("<NP>2</NP>", File.ReadAllText(np));
+                    var twitter = Path.Combine(home, "Brivivel", "Twitter");
+                    Assert.Contains("初勝利！", File.ReadAllText(Directory.GetFiles(Path.Combine(twitter, "statuses")).Single()));
+                    Assert.NotEmpty(Directory.GetFiles(Path.Combine(twitter, "media")));
+                    return true;
+                }
+            });
         }
 
         [Fact]
@@ -292,7 +299,7 @@ namespace Tests.Jobs.Match
         }
 
         // In the second round of the first season the user's school bats last; its starter is wild
-        // but tireless, so the first inning soon brings a pinch, which the match lets the user play.
+        // but tireless, so a pinch soon comes, which the match lets the user play.
         private static void WildStarter(EVManager manager)
         {
             manager.GameRound = 2;
@@ -306,7 +313,7 @@ namespace Tests.Jobs.Match
         [Fact]
         public void J26_InAPinchTheDefensiveShiftAndAPitchAreGiven()
         {
-            Run(home =>
+            RunUntilTheMatchBringsIt(home =>
             {
                 RunningProgram.SaveCareerAtSummerPreliminary(home, WildStarter);
                 using (var program = new RunningProgram(home))
@@ -316,7 +323,9 @@ namespace Tests.Jobs.Match
                     string fielding = null;
                     while (fielding == null)
                     {
-                        var screen = program.WaitForScreen(s => s.Contains("SoundButton \"直球\\n厳しいコース\"") || s.Contains("SoundButton \"待て\""), TimeSpan.FromMinutes(2));
+                        var screen = program.WaitForScreen(s => s.Contains("SoundButton \"直球\\n厳しいコース\"") || s.Contains("SoundButton \"待て\"") || s.Contains("SoundButton \"進む\""), TimeSpan.FromMinutes(2));
+                        // The pinch rules weigh the runners against the lead: about one match in ten ends with none.
+                        if (screen.Contains("SoundButton \"進む\"")) return false;
                         if (screen.Contains("SoundButton \"待て\""))
                         {
                             // Batting: the batter is left to himself.
@@ -333,6 +342,7 @@ namespace Tests.Jobs.Match
                     var next = program.WaitForScreen(s => s.Contains("SoundButton \"直球\\n厳しいコース\"") || s.Contains("SoundButton \"待て\""), TimeSpan.FromMinutes(2));
                     // The count moved on, or the pitch ended the at-bat.
                     Assert.True(Count(next) != Count(fielding) || Regex.Match(next, "Label \"\\d番").Value != Regex.Match(fielding, "Label \"\\d番").Value, next);
+                    return true;
                 }
             });
         }
