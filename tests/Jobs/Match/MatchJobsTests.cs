@@ -38,7 +38,7 @@ namespace Tests.Jobs.Match
                 Run(home => brought = job(home));
                 if (brought) return;
             }
-            Assert.True(false, "four matches in new careers did not bring it");
+            Assert.Fail("four matches in new careers did not bring it");
         }
 
         // A team far above the first round's opponent: every fielder at the top of the scale and
