@@ -229,10 +229,11 @@ namespace Tests.Jobs.Match
                     // A ball or a strike (or a dead ball, the next batter).
                     var next = program.WaitForScreen(s => s.Contains("SoundButton \"待て\"") && (Count(s) != "0 0 0" || s.Contains("Label \"2番")), TimeSpan.FromMinutes(1));
                     Assert.Contains(Count(next), new[] { "1 0 0", "0 1 0", "0 0 0" });
-                    // With no runner the steal button carries no judgement (it is off).
-                    Assert.Contains("SoundButton \"盗塁\" (", next);
-                    // The pitches were called over the plate.
-                    Assert.True(program.Saw(s => Regex.IsMatch(s, "GradientText \"(ストライク|ボール|ファウル)[^\"]*\" \\(240,180 ")) || next.Contains("Label \"2番"), "the call");
+                    // With no runner the steal button carries no judgement (it is off); a dead ball puts one on first.
+                    if (!next.Contains("Label \"2番")) Assert.Contains("SoundButton \"盗塁\" (", next);
+                    // The pitch was called over the plate as the count shows (a dead ball is called a ball); the
+                    // call can also come and go between two printed screens.
+                    Assert.False(program.Saw(s => s.Contains($"GradientText \"{(Count(next) == "0 1 0" ? "ボール" : "ストライク")}\" (240,180 ")), "the call");
                 }
             });
         }
@@ -320,13 +321,21 @@ namespace Tests.Jobs.Match
                 {
                     program.GoToMatch(out var card);
                     Assert.Contains("GradientLabel \"後攻\" (40,0", card);
+                    // What the match asks of the user next: a pitch, a batter's play, the tired starter's menu, or its result.
+                    bool Asks(string s) => s.Contains("SoundButton \"直球\\n厳しいコース\"") || s.Contains("SoundButton \"待て\"") || s.Contains("GradientLabel \"出場選手\"") || s.Contains("SoundButton \"進む\"");
                     string fielding = null;
                     while (fielding == null)
                     {
-                        var screen = program.WaitForScreen(s => s.Contains("SoundButton \"直球\\n厳しいコース\"") || s.Contains("SoundButton \"待て\"") || s.Contains("SoundButton \"進む\""), TimeSpan.FromMinutes(2));
+                        var screen = program.WaitForScreen(Asks, TimeSpan.FromMinutes(2));
                         // The pinch rules weigh the runners against the lead: about one match in ten ends with none.
                         if (screen.Contains("SoundButton \"進む\"")) return false;
-                        if (screen.Contains("SoundButton \"待て\""))
+                        if (screen.Contains("GradientLabel \"出場選手\""))
+                        {
+                            // The starter tired: the match opens the member menu by itself, and the user keeps him.
+                            program.Send("tap キャンセル");
+                            program.WaitForScreen(s => !s.Contains("GradientLabel \"出場選手\""), TimeSpan.FromMinutes(1));
+                        }
+                        else if (screen.Contains("SoundButton \"待て\""))
                         {
                             // Batting: the batter is left to himself.
                             program.Send("tap おまかせ");
@@ -339,8 +348,8 @@ namespace Tests.Jobs.Match
                     program.TapItem(fielding, "SfCheckBox \"外野前進\"", 20);
                     var shifted = program.Wait("Label \"外野前進\"");
                     program.TapItem(shifted, "SoundButton \"直球\\n厳しいコース\"");
-                    var next = program.WaitForScreen(s => s.Contains("SoundButton \"直球\\n厳しいコース\"") || s.Contains("SoundButton \"待て\""), TimeSpan.FromMinutes(2));
-                    // The count moved on, or the pitch ended the at-bat.
+                    var next = program.WaitForScreen(Asks, TimeSpan.FromMinutes(2));
+                    // The count moved on, or the pitch ended the at-bat (the tired starter's menu comes only then) or the match.
                     Assert.True(Count(next) != Count(fielding) || Regex.Match(next, "Label \"\\d番").Value != Regex.Match(fielding, "Label \"\\d番").Value, next);
                     return true;
                 }
