@@ -792,7 +792,7 @@ namespace Model.Game.Data
 
         public static int GetRandamRoundValue(double abilityErrorValue)
         {
-            if (Math.Floor(abilityErrorValue) - abilityErrorValue > 0.1)
+            if (abilityErrorValue - Math.Floor(abilityErrorValue) > 0.1)
             {
                 if (RandomCreator.GetBool())
                 {
