@@ -1403,7 +1403,7 @@ namespace Model.Game
                     //大失投
                     controlMissLevel = 5;
                     // A big mistake always drifts toward the middle.
-                    npcBall = false;
+                    npcBall = true;
                 }
                 else
                 {
