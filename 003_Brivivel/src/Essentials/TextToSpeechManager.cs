@@ -53,8 +53,8 @@ namespace Brivivel.Essentials
         private bool isBusy;
 
         /// <summary>
-        /// Starts two batches of the same three phrases; isBusy is cleared by whichever batch
-        /// finishes first.
+        /// Starts two batches of the same three phrases; isBusy is cleared once both batches
+        /// have finished.
         /// </summary>
         public void SpeakMultiple()
         {
@@ -62,16 +62,16 @@ namespace Brivivel.Essentials
 
             // Runs on the thread pool and speaks each phrase only after the previous one
             // completes.
-            System.Threading.Tasks.Task.Run(async () =>
+            var sequential = System.Threading.Tasks.Task.Run(async () =>
             {
                 await TextToSpeech.SpeakAsync("Hello World 1");
                 await TextToSpeech.SpeakAsync("Hello World 2");
                 await TextToSpeech.SpeakAsync("Hello World 3");
-                isBusy = false;
             });
 
             // Starts all three phrases at once without waiting for one another.
             System.Threading.Tasks.Task.WhenAll(
+                sequential,
                 TextToSpeech.SpeakAsync("Hello World 1"),
                 TextToSpeech.SpeakAsync("Hello World 2"),
                 TextToSpeech.SpeakAsync("Hello World 3"))
