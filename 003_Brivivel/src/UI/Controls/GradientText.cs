@@ -18,7 +18,15 @@ namespace Brivivel.UI.Controls
                     nameof(Text),
                     typeof(string),
                     typeof(GradientText),
-                    string.Empty);
+                    string.Empty,
+                    propertyChanged: (bindable, oldValue, newValue) => {
+                        // Before Initialized the value is only stored; after that, the surface is
+                        // redrawn.
+                        var control = (GradientText)bindable;
+                        if (control.Initialized) {
+                            control.InvalidateSurface();
+                        }
+                    });
 
         public static readonly BindableProperty FontSizeProperty =
                 BindableProperty.Create(
@@ -79,17 +87,7 @@ namespace Brivivel.UI.Controls
         public string Text
         {
             get => (string)this.GetValue(TextProperty);
-            set
-            {
-                this.SetValue(TextProperty, value);
-
-                // Before Initialized the value is only stored; after that, the surface is redrawn.
-                if (!this.Initialized) {
-                    return;
-                }
-
-                this.InvalidateSurface();
-            }
+            set => this.SetValue(TextProperty, value);
         }
 
         public float FontSize
