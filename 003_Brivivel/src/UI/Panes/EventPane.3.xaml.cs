@@ -233,7 +233,7 @@ namespace Brivivel.UI.Panes
             _NextButton.AsyncClicked += NextButton_Click;
             _NextButton.IsHalf = true;
             _NextButton.Style = buttonStyle;
-            _LayoutRoot.Children.Add(_NextButton);
+            _ButtonPanel.Children.Add(_NextButton);
 
             _CurrentCobwebChart.Opacity = 0.9;
             _CurrentCobwebChart.Scale = 0.28;
