@@ -604,7 +604,7 @@ namespace Brivivel.UI.Panes
                 }
                 // Broadcast notifications are fetched at most once per GetNotificationInterval
                 // seconds, independent of how often the timer fires.
-                if ((DateTime.Now - _GotAllUserNotificationTime).TotalSeconds >= GetNotificationInterval)
+                if (_Notification == null && (DateTime.Now - _GotAllUserNotificationTime).TotalSeconds >= GetNotificationInterval)
                 {
                     _GotAllUserNotificationTime = DateTime.Now;
                     _Notification = await FirebaseService.Instance.GetAllUserNotification();
@@ -683,7 +683,11 @@ namespace Brivivel.UI.Panes
             {
                 // Any failure in the checks below backs the next attempt off to three minutes
                 // instead of one. The finally block still restarts the timer.
-                _Timer.Interval = 180000D;
+                var timer = _Timer;
+                if (timer != null)
+                {
+                    timer.Interval = 180000D;
+                }
             }
             finally
             {
@@ -691,7 +695,7 @@ namespace Brivivel.UI.Panes
                 // Every path out of the handler, including the early returns, restarts the timer.
                 // The only other ways it stops are SetCurrentView opening a child view and
                 // ClosePane.
-                _Timer.Start();
+                _Timer?.Start();
             }
         }
 
