@@ -223,11 +223,11 @@ namespace Brivivel.UI.Views
             // Announcement sounds play only on the first second of the defense.
             if (GameData.AllDefensePassedSecond == 1)
             {
-                if (GameData.RemainingDropTime >= 20)
+                if (GameData.RemainingDropTime > 80)
                 {
                     SoundManager.PlayEffect(SoundEffectKind.HighFlyAnnounce);
                 }
-                else if (GameData.RemainingDropTime > 80)
+                else if (GameData.RemainingDropTime >= 20)
                 {
                     SoundManager.PlayEffect(SoundEffectKind.LowFlyAnnounce);
                 }
