@@ -294,7 +294,7 @@ namespace Brivivel.UI.Views
         /// <param name="e">イベント引数。</param>
         private async Task OKButton_Click(object sender, EventArgs e)
         {
-            // While this flag is set, the button only shows the send dialog. Its NG choice clears
+            // While this flag is set, the button only shows the send dialog. Either choice clears
             // the flag, so the next press goes on to record the result.
             if (this._NeedSendingSaveData)
             {
@@ -604,6 +604,7 @@ namespace Brivivel.UI.Views
                     // The upload runs on a background task and is not awaited. The dialog callback
                     // returns right away.
                     Task.Factory.StartNew(() => SaveManager.SendSaveData(true));
+                    this._NeedSendingSaveData = false;
                 },
                 "NG",
                 () => this._NeedSendingSaveData = false);
