@@ -204,7 +204,7 @@ namespace Brivivel.UI.Views
             }
         }
 
-        private void Execute(bool isEasyMode = false)
+        private async void Execute(bool isEasyMode = false)
         {
             if (_SaveDataNumber == 0)
             {
@@ -233,6 +233,10 @@ namespace Brivivel.UI.Views
                     {
                         var mes = "始めからプレイすると選択しているセーブデータは消えてしまいます。" + Environment.NewLine +
                                   "よろしいですか？";
+                        if (!await Application.Current.MainPage.DisplayAlert("", mes, "はい", "いいえ"))
+                        {
+                            return;
+                        }
                     }
 
 
