@@ -19,6 +19,8 @@ namespace Brivivel.UI.Views
     {
         private readonly List<string> _Texts = new List<string>();
 
+        private bool _KeepHead;
+
         public StoryTextView()
         {
             InitializeComponent();
@@ -163,8 +165,8 @@ namespace Brivivel.UI.Views
 
             // A directive handler may already have removed the head and closed the view via
             // ShowNextText, leaving the list empty; this guard keeps RemoveAt(0) from throwing in
-            // that case.
-            if (_Texts.Count == 0) return;
+            // that case. When called from ShowNextText the head is left for the outermost call.
+            if (_Texts.Count == 0 || _KeepHead) return;
             _Texts.RemoveAt(0);
 
             if (!IsVisible) IsVisible = true;
@@ -275,9 +277,12 @@ namespace Brivivel.UI.Views
                 return;
             }
 
-            // Plain text is assumed here; a directive immediately following another directive is
-            // displayed verbatim rather than executed.
-            _StoryText.Text = _Texts[0];
+            // A directive immediately following another directive is executed in turn; the line
+            // left at the head is the one shown.
+            var keepHead = _KeepHead;
+            _KeepHead = true;
+            UpdateText();
+            _KeepHead = keepHead;
         }
     }
 }
