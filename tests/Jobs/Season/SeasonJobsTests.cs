@@ -280,7 +280,8 @@ namespace Tests.Jobs.Season
                     Assert.Contains("Label \"1年目 5月\"", may);
                     AnswerStory(program, s => "守備力重視タイプ", "育成方針を「守備力重視タイプ」にした。");
                     program.Tap("チームデータ", "Label \"守備力重視タイプ\"");
-                    program.Tap("OK", "SoundButton \"翌月へ\"");
+                    // The button closes the side bar's column, clear of the chart.
+                    Assert.Contains("SoundButton \"翌月へ\" (580,366 ", program.Tap("OK", "SoundButton \"翌月へ\""));
 
                     program.Tap("翌月へ", "成長レポート");
                     program.TapUntil(ReportPanel, "Label \"1年目 6月\"");

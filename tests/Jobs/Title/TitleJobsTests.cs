@@ -300,6 +300,18 @@ namespace Tests.Jobs.Title
                 var slots = program.Screen("ロードするセーブデータ").Split('\n');
                 Assert.Matches("^GradientLabel \"\\[No.2\\]  \\S+高校 1年目 4月 弱小 \" \\(45,80 ", slots.Single(l => l.Contains("[No.")));
                 Assert.Equal(4, slots.Count(l => l.StartsWith("GradientLabel \"データがありません。\"")));
+                // A new game on the slot asks first, and いいえ keeps the game there.
+                program.Send("tap キャンセル");
+                program.Screen("始めから", "ロードするセーブデータ");
+                program.Send("tap 始めから");
+                program.Screen("ダウンロードしていただき、ありがとうございます。");
+                program.Send("tap OK");
+                program.Screen("[No.2]", "ダウンロードしていただき");
+                program.Send("tap 400 100");
+                program.Send("tap ノーマルモードで開始");
+                program.Screen("Alert \"始めからプレイすると選択しているセーブデータは消えてしまいます。");
+                program.Send("tap いいえ");
+                Assert.DoesNotContain("チーム設定", program.Screen("[No.2]", "Alert"));
                 Quit(program);
             }
         }
