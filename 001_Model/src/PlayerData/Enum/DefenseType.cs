@@ -6,7 +6,7 @@ using Common;
 
 namespace Model.PlayerData.Enum
 {
-#if DEFENSETYPE_REPEAT // the enum is built from DefenseType.2.cs (Invalid = 0 ... Nothing = 13); this repeat stays out of the build
+#if DEFENSETYPE_REPEAT // the enum is built from DefenseType.Enum.cs (Invalid = 0 ... Nothing = 13); this repeat stays out of the build
     /// <summary>
     /// DefenseTypeに割り当てられているenum
     /// </summary>

@@ -69,7 +69,7 @@ namespace Brivivel.UI.Views
         #endregion
 
         #region コンストラクタ
-#if false // repeat of the constructor in GameResultView.3.xaml.cs, which also sets up the batting list template
+#if false // repeat of the constructor in GameResultView.BattingTemplate.xaml.cs, which also sets up the batting list template
         /// <summary>
         /// <see cref="GameResultView"/>クラスの新しいインスタンスを生成します。
         /// </summary>

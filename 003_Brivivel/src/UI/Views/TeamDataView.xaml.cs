@@ -64,7 +64,7 @@ namespace Brivivel.UI.Views
         /// <summary>
         /// コンストラクタ
         /// </summary>
-#if false // repeat of the constructor in TeamDataView.3.xaml.cs, beside its code-built InitializeComponent
+#if false // repeat of the constructor in TeamDataView.Layout.xaml.cs, beside its code-built InitializeComponent
         public TeamDataView()
         {
             InitializeComponent();

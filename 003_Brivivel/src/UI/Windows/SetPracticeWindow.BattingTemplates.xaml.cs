@@ -13,7 +13,7 @@ namespace Brivivel.UI.Windows {
 			return CreateAbilityCellTemplate("Power", "SelfPracticingPower");
 		}
 
-#if false // repeat of CreateAbilityCellTemplate in SetPracticeWindow.5.xaml.cs (same lookup: own resources, then the application)
+#if false // repeat of CreateAbilityCellTemplate in SetPracticeWindow.FieldingTemplates.xaml.cs (same lookup: own resources, then the application)
 		private DataTemplate CreateAbilityCellTemplate(string abilityPath, string selfPracticePath) {
 			// The factory runs once per cell, so each cell gets its own bindings.
 			return new DataTemplate(() => {

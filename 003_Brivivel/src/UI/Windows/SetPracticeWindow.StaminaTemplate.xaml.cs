@@ -31,7 +31,7 @@ namespace Brivivel.UI.Windows
             });
         }
 
-#if false // repeat of FindConverter in SetPracticeWindow.5.xaml.cs
+#if false // repeat of FindConverter in SetPracticeWindow.FieldingTemplates.xaml.cs
         /// <summary>
         /// Page resources win over application resources. Returns null when the key is missing or
         /// holds a non-converter, and the binding then passes values through unconverted.

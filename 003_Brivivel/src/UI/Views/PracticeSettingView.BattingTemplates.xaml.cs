@@ -22,7 +22,7 @@ namespace Brivivel.UI.Views
             return CreateAbilityCellTemplate("Power", "SelfPracticingPower");
         }
 
-#if false // repeat of CreateAbilityCellTemplate in PracticeSettingView.5.xaml.cs (which also finds resources up the parent chain)
+#if false // repeat of CreateAbilityCellTemplate in PracticeSettingView.WisdomAndFastballTemplates.xaml.cs (which also finds resources up the parent chain)
         /// <summary>
         /// Builds a template shared by the Meet and Power columns; abilityPath names both the
         /// displayed value and the parameter passed to the background converter, so one template
