@@ -458,7 +458,7 @@ namespace Model.Game
 			this.SetBattingResultByOut(defensePosition);
 			this.GameData.SetOutRunner(runnerStatus.RunnerNumber);
 			this.GameData.GetDefenseMember(defensePosition).AddOutCount(isAssistOut);
-			this.SetFiniPlayPosition();
+			this.SetFinePlayPosition();
 
 			this.JudgedSafeOrOut?.Invoke(false);
 
@@ -718,7 +718,7 @@ namespace Model.Game
 			this.ShowCheeringMessage?.Invoke(cheeringKind);
 		}
 
-		private void SetFiniPlayPosition()
+		private void SetFinePlayPosition()
 		{
 			if (this.GameData.FinePlayPosition == DefensePosition.Sub)
 			{
@@ -1647,9 +1647,9 @@ namespace Model.Game
 
 			runnerStatus.RemainingTimeToNextBase -= 1;
 
-			MPoint isctargetPoint = Data.GameData.GetBasePoint(runnerStatus.TargetBase);
+			MPoint targetPoint = Data.GameData.GetBasePoint(runnerStatus.TargetBase);
 			MPoint before = Data.GameData.GetBasePoint(runnerStatus.FromBase);
-			Vector way = isctargetPoint - before;
+			Vector way = targetPoint - before;
 			// The runner's position is interpolated linearly along the leg by the fraction of that
 			// leg's time already used.
 			double currentWayRatio = (double)(runnerStatus.AllTimeForBaseDistance - runnerStatus.RemainingTimeToNextBase) / (double)runnerStatus.AllTimeForBaseDistance;

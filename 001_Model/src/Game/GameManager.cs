@@ -247,9 +247,9 @@ namespace Model.Game
             this.ReflectedFence?.Invoke();
         }
 
-        private void DefenseActionManager_JudgedSafeOrOut(bool arg1)
+        private void DefenseActionManager_JudgedSafeOrOut(bool isSafe)
         {
-            this.JudgedSafeOrOut?.Invoke(arg1);
+            this.JudgedSafeOrOut?.Invoke(isSafe);
         }
 
         private void DefenseActionManager_AddedRunScore()
@@ -819,18 +819,18 @@ namespace Model.Game
             // This is the catch success percent passed to JudgByRandom. For example, Defense 10
             // gives 18 + 1 = 19 before the course deductions. NormalBall then subtracts one eighth
             // of GetLowerValue, and WildPitchBall subtracts one quarter of it.
-            var pitchMissPercent = (18.0 + (catcherAbility.Defense / 10.0));
+            var catchSuccessPercent = (18.0 + (catcherAbility.Defense / 10.0));
             if (actualBall.PitchingCourse == PitchingCourse.NormalBall)
             {
-                pitchMissPercent -= GameMemberAbility.GetLowerValue(catcherAbility.Defense, 20.0) / 8.0;
+                catchSuccessPercent -= GameMemberAbility.GetLowerValue(catcherAbility.Defense, 20.0) / 8.0;
             }
             else if (actualBall.PitchingCourse == PitchingCourse.WildPitchBall)
             {
-                pitchMissPercent -= GameMemberAbility.GetLowerValue(catcherAbility.Defense, 20.0) / 4.0;
+                catchSuccessPercent -= GameMemberAbility.GetLowerValue(catcherAbility.Defense, 20.0) / 4.0;
             }
             int missCatchModifyValue;
             // JudgByRandom returns true on success, so a failed judgement is the miss.
-            var passBallOccur = !catcherAbility.JudgByRandom(pitchMissPercent, out missCatchModifyValue);
+            var passBallOccur = !catcherAbility.JudgByRandom(catchSuccessPercent, out missCatchModifyValue);
             if (passBallOccur)
             {
                 // A new BattedBall replaces the old one. The ball goes backwards, between -190 and
@@ -2404,8 +2404,8 @@ namespace Model.Game
             // with the highest pitcher total is used.
             if (this.GameData.NeedChangingLimitedPitcher)
             {
-                var sore = this.GameData.CurrentDefenseTeam.GetSubPitcher();
-                return sore ?? this.GameData.CurrentDefenseTeam.CurrentSubMembers.OrderByDescending(m => m.PitcherTotal).FirstOrDefault();
+                var subPitcher = this.GameData.CurrentDefenseTeam.GetSubPitcher();
+                return subPitcher ?? this.GameData.CurrentDefenseTeam.CurrentSubMembers.OrderByDescending(m => m.PitcherTotal).FirstOrDefault();
             }
 
             if (this.GameData.BallCount > 0 || this.GameData.StrikeCount > 0)
@@ -2852,26 +2852,25 @@ namespace Model.Game
                 }
             }
 
-            // runnerRisky true means high-speed mode. Each rule below turns normal viewing on or
-            // off, and the last rule applied wins.
-            var runnerRisky = true;
+            // Each rule below turns normal viewing on or off, and the last rule applied wins.
+            var highSpeedMode = true;
 
             if (this.GameData.CurrentInning == 1 && this.GameData.ExistUserTeam && this.GameData.UserTeamOffenseOrDefense && !hardGameHandicap && this.GameData.RunScoreDeltaForUser < 3)
             {
-                runnerRisky = false;
+                highSpeedMode = false;
             }
 
             if (this.GameData.IsLastInning)
             {
                 if (this.GameData.ExistUserTeam)
                 {
-                    runnerRisky = false;
+                    highSpeedMode = false;
                 }
                 else
                 {
                     if (!this.GameData.IsCurrentInningTop || this.GameData.RunScoreDelta != 0 || this.GameData.AllRunnerMembers.Count != 0)
                     {
-                        runnerRisky = false;
+                        highSpeedMode = false;
                     }
                 }
             }
@@ -2935,7 +2934,7 @@ namespace Model.Game
                     {
                         if (this.GameData.CurrentInning == 1)
                         {
-                            runnerRisky = false;
+                            highSpeedMode = false;
                         }
                     }
                 }
@@ -2950,25 +2949,25 @@ namespace Model.Game
                     {
                         if (this.GameData.RunScoreDeltaForAttackTeam <= 0 && runner >= 2 && !hardGameHandicap)
                         {
-                            runnerRisky = false; //盛り上がるシーン
+                            highSpeedMode = false; //盛り上がるシーン
                         }
                     }
                     else if (this.GameData.CurrentInning <= 6)
                     {
                         if (this.GameData.RunScoreDeltaForAttackTeam >= -2 && this.GameData.RunScoreDeltaForAttackTeam <= 1)
                         {
-                            runnerRisky = false; //接戦
+                            highSpeedMode = false; //接戦
                         }
                         else if ((this.GameData.RunScoreDeltaForAttackTeam <= -3 || this.GameData.RunScoreDeltaForAttackTeam == 2) && runner >= 2)
                         {
-                            runnerRisky = false; //ビハインド
+                            highSpeedMode = false; //ビハインド
                         }
                     }
                     else
                     {
                         if (this.GameData.RunScoreDeltaForAttackTeam <= 2)
                         {
-                            runnerRisky = false; //ビハインド
+                            highSpeedMode = false; //ビハインド
                         }
                     }
                 }
@@ -2998,7 +2997,7 @@ namespace Model.Game
                     }
                     if (runner > delta)
                     {
-                        runnerRisky = false; //ビハインド
+                        highSpeedMode = false; //ビハインド
                     }
                 }
                 else
@@ -3010,18 +3009,18 @@ namespace Model.Game
                         {
                             if (this.GameData.RunScoreDeltaForAttackTeam >= -2 && this.GameData.RunScoreDeltaForAttackTeam <= 1)
                             {
-                                runnerRisky = false; //接戦
+                                highSpeedMode = false; //接戦
                             }
                             else if ((this.GameData.RunScoreDeltaForAttackTeam <= -3 || this.GameData.RunScoreDeltaForAttackTeam == 2) && runner >= 2)
                             {
-                                runnerRisky = false; //ビハインド
+                                highSpeedMode = false; //ビハインド
                             }
                         }
                         else
                         {
                             if (this.GameData.RunScoreDeltaForAttackTeam <= 2)
                             {
-                                runnerRisky = false; //ビハインド
+                                highSpeedMode = false; //ビハインド
                             }
                         }
                     }
@@ -3031,7 +3030,7 @@ namespace Model.Game
             if (this.GameData.ExistUserTeam && this.GameData.UserTeamOffenseOrDefense && this.GameData.UserTeamRunScore <= 1 && this.GameData.RunScoreDeltaForUser <= 0 && this.GameData.CurrentInning >= 7)
             {
                 //ユーザー攻撃0-1点リードビハインド
-                runnerRisky = false;
+                highSpeedMode = false;
             }
 
             //解説が発生しない条件
@@ -3050,7 +3049,7 @@ namespace Model.Game
                 // the special-batter rules and the debug setting below can override it.
                 if (margin <= -6 && this.GameData.CurrentInning < 9 || margin >= 5) //大差なら
                 {
-                    runnerRisky = true; //接戦になるまで見ない(その条件を下に手で書いてしまうと保守管理が効かないのでこの場所に配置。判断理由が不明瞭なのが悩みどころではある
+                    highSpeedMode = true; //接戦になるまで見ない(その条件を下に手で書いてしまうと保守管理が効かないのでこの場所に配置。判断理由が不明瞭なのが悩みどころではある
                 }
             }
             else
@@ -3062,35 +3061,35 @@ namespace Model.Game
                 }
                 if (Math.Abs(margin) >= 5) //大差なら
                 {
-                    runnerRisky = true; //いろいろゲーム中で接戦になるまで見ない(その条件を下に手で書いてしまうと保守管理が効かないのでこの場所に配置。判断理由が不明瞭なのが悩みどころではある
+                    highSpeedMode = true; //いろいろゲーム中で接戦になるまで見ない(その条件を下に手で書いてしまうと保守管理が効かないのでこの場所に配置。判断理由が不明瞭なのが悩みどころではある
                 }
             }
 
             if (this.GameData.CurrentInning >= 9 && this.GameData.IsCurrentInningTop && this.GameData.RunScoreDeltaForAttackTeam >= 5)
             {
-                runnerRisky = true;
+                highSpeedMode = true;
             }
 
             //満塁
             if (this.GameData.CurrentBatter.Player.FielderAbility.SpecialFielderAbility == SpecialFielderAbility.FullBase && this.GameData.AllRunnerMembers.Count == 3)
             {
-                runnerRisky = false;
+                highSpeedMode = false;
             }
 
             //代打の神様
             if (this.GameData.CurrentBatter.Player.FielderAbility.SpecialFielderAbility == SpecialFielderAbility.PinchHitterGod && this.GameData.CurrentBatter.IsPinchHitter)
             {
-                runnerRisky = false;
+                highSpeedMode = false;
             }
 
             //ゲーム中のデバッグ指定
             if (this.NormalGameModeForDebug)
             {
-                runnerRisky = false;
+                highSpeedMode = false;
             }
 
             // IsTurningPoint is only set in normal mode.
-            this.HighSpeedGameMode = runnerRisky;
+            this.HighSpeedGameMode = highSpeedMode;
 
 
             if (this.HighSpeedGameMode)

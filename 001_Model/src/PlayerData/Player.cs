@@ -108,7 +108,7 @@ namespace Model.PlayerData
         public DreamKind DreamKind { get; set; }
 
         /// <summary> 将来の夢の種類 </summary>
-        public DreamKindType DreamKindType => DreamKindTypeHelper.GetDreamKindTyp(this.DreamKind);
+        public DreamKindType DreamKindType => DreamKindTypeHelper.GetDreamKindType(this.DreamKind);
 
         /// <summary> 将来の夢の文字列 </summary>
         public string DreamString => this.DreamKind.GetStringValue();

@@ -167,10 +167,10 @@ namespace Model.Game.Data
                 // メッセージリスト
                 var reservationMessages = new List<CheeringMessage>();
 
-                var tacticalMessagere = GetTacticalMessage(afterPitching, gameData, offenseOrDefense, cheeringMembers);
-                if (tacticalMessagere != null)
+                var tacticalMessage = GetTacticalMessage(afterPitching, gameData, offenseOrDefense, cheeringMembers);
+                if (tacticalMessage != null)
                 {
-                    reservationMessages.Add(tacticalMessagere);
+                    reservationMessages.Add(tacticalMessage);
                 }
 
                 int maxMessageCount = GetMaxMessageCount(cheeringKind, offenseOrDefense);

@@ -1371,45 +1371,45 @@ namespace Model.Game.Data {
                 return;
             }
 
-            var boseType = string.Empty;
+            var scoringPlay = string.Empty;
             if(BattingResultKindHelper.IsHomeRun(this.LatestBattingResult)) {
                 // RBI values outside 1 to 4 leave the home-run label empty.
                 switch(this.LatestRibby) {
                     case 1:
-                        boseType = "ソロホームラン";
+                        scoringPlay = "ソロホームラン";
                         break;
                     case 2:
-                        boseType = "ツーランホームラン";
+                        scoringPlay = "ツーランホームラン";
                         break;
                     case 3:
-                        boseType = "スリーランホームラン";
+                        scoringPlay = "スリーランホームラン";
                         break;
                     case 4:
-                        boseType = "満塁ホームラン";
+                        scoringPlay = "満塁ホームラン";
                         break;
                 }
             } else if(BattingResultKindHelper.IsHit(this.LatestBattingResult)) {
                 switch(this.LatestRibby) {
                     case 2:
-                        boseType = "2点";
+                        scoringPlay = "2点";
                         break;
                     case 3:
-                        boseType = "走者一掃の";
+                        scoringPlay = "走者一掃の";
                         break;
                 }
                 if(BattingResultKindHelper.IsThreeBaseHit(this.LatestBattingResult)) {
-                    boseType += "タイムリースリーベースヒット";
+                    scoringPlay += "タイムリースリーベースヒット";
                 } else if(BattingResultKindHelper.IsTwoBaseHit(this.LatestBattingResult)) {
-                    boseType += "タイムリーツーベースヒット";
+                    scoringPlay += "タイムリーツーベースヒット";
                 } else {
-                    boseType += "タイムリーヒット";
+                    scoringPlay += "タイムリーヒット";
                 }
             } else if(this.LatestBattingResult == BattingResultKind.SacrificeBunt) {
-                boseType = "スクイズ";
+                scoringPlay = "スクイズ";
             } else if(this.LatestBattingResult == BattingResultKind.SacrificeFly) {
-                boseType = "犠牲フライ";
+                scoringPlay = "犠牲フライ";
             } else {
-                boseType = "なんやかんやで得点";
+                scoringPlay = "なんやかんやで得点";
             }
 
             string endPhrase = "劇的勝利！";
@@ -1428,7 +1428,7 @@ namespace Model.Game.Data {
                                                                                 , EVManager.Instance.CurrentCupOrUserKoshienInfo
                                                                                 , this.CurrentSituation
                                                                                 , turningPointMessage
-                                                                                , boseType
+                                                                                , scoringPlay
                                                                                 , endPhrase
                                                                                 , SystemSetting.Instance.NP + SystemSetting.Instance.TweetNP
                                                                                 , hashtag);

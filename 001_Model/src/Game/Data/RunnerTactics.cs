@@ -48,7 +48,7 @@ namespace Model.Game.Data
                    TryStealPerRunner(1, gameData, out judgeType, gameData.ThrowBallCountForSteal);
         }
 
-        public static string GetSetalJudgeString(GameData gameData)
+        public static string GetStealJudgeString(GameData gameData)
         {
             // The label looks one pitch ahead, grading the situation at the next pitch rather than
             // the current one.

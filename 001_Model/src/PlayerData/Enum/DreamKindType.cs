@@ -26,7 +26,7 @@ namespace Model.PlayerData.Enum
         /// </summary>
         /// <param name="dreamKind">夢のパターン</param>
         /// <returns>夢タイプ</returns>
-        public static DreamKindType GetDreamKindTyp(DreamKind dreamKind)
+        public static DreamKindType GetDreamKindType(DreamKind dreamKind)
         {
             //一般職
             if ((int)dreamKind < 100)

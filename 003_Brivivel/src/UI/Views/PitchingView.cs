@@ -53,7 +53,7 @@ namespace Brivivel.UI.Views
                     {
                         // The judge text and the "rate up soon" note are built only while stealing
                         // is possible. Otherwise the button falls back to the plain label.
-                        var judeBalls = Model.Game.Data.RunnerTactics.GetSetalJudgeString(GameData);
+                        var judeBalls = Model.Game.Data.RunnerTactics.GetStealJudgeString(GameData);
                         _StealButton.Text = "盗塁" + judeBalls;
 
                         if (Model.Game.Data.RunnerTactics.GetStealJudgeTypeChangeNearFuture(GameData))
@@ -481,12 +481,12 @@ namespace Brivivel.UI.Views
 
             TimeSpan duration;
             var strikeXFixValue = -23d;
-            var pitchYOffsetValue = -50d;
-            var yPitchYOffsetValueForCatcher = GameData.CurrentPitcher.Player.IsLeftThrow ? 10 : 0;
+            var pitchOutXFixValue = -50d;
+            var leftThrowXFixValueForCatcher = GameData.CurrentPitcher.Player.IsLeftThrow ? 10 : 0;
 
             var ballXFixValue = -30d;
-            var pitchYOffsetValueForCatcher = -60d;
-            var deadBallYOffsetValue = 50;
+            var pitchOutXFixValueForCatcher = -60d;
+            var deadBallXFixValue = 50;
 
             // Offsets are written for a right-handed batter and mirrored for a left-handed box.
             // For example, the ball impact offset of -23 becomes +23. A left-handed pitcher then
@@ -494,25 +494,25 @@ namespace Brivivel.UI.Views
             if (GameData.CurrentBatter.Player.IsLeftBox)
             {
                 strikeXFixValue *= -1;
-                pitchYOffsetValue *= -1;
+                pitchOutXFixValue *= -1;
                 ballXFixValue *= -1;
-                pitchYOffsetValueForCatcher *= -1;
-                deadBallYOffsetValue *= -1;
+                pitchOutXFixValueForCatcher *= -1;
+                deadBallXFixValue *= -1;
                 if (GameData.CurrentPitcher.Player.IsLeftThrow)
                 {
                     ballXFixValue += 10;
-                    pitchYOffsetValueForCatcher += 15;
+                    pitchOutXFixValueForCatcher += 15;
                 }
             }
 
             _ImpactPointForBall = new Point(_ImpactPointForStrike.X + strikeXFixValue, _ImpactPointForStrike.Y);
-            _ImpactPointForPitchOut = new Point(_ImpactPointForStrike.X + pitchYOffsetValue, _ImpactPointForStrike.Y);
+            _ImpactPointForPitchOut = new Point(_ImpactPointForStrike.X + pitchOutXFixValue, _ImpactPointForStrike.Y);
             // Every catch point is derived from this one. The catcher's point is shifted by 10 for
             // a left-handed pitcher before the ball and pitch-out offsets are added.
-            _CatchPointForStrike = new Point(_CatcherPoint.X + yPitchYOffsetValueForCatcher, _CatcherPoint.Y); // 投球アニメーションにおいて、このポイントに届くようにしている
+            _CatchPointForStrike = new Point(_CatcherPoint.X + leftThrowXFixValueForCatcher, _CatcherPoint.Y); // 投球アニメーションにおいて、このポイントに届くようにしている
             _CatchPointForBall = new Point(_CatchPointForStrike.X + ballXFixValue, _CatchPointForStrike.Y);
-            _CatchPointForPitchOut = new Point(_CatchPointForStrike.X + pitchYOffsetValueForCatcher, _CatchPointForStrike.Y);
-            _CatchPointForDeadBall = new Point(_ImpactPointForStrike.X + deadBallYOffsetValue, _ImpactPointForStrike.Y); // 打者からX軸で遠ざかってもらうポイント
+            _CatchPointForPitchOut = new Point(_CatchPointForStrike.X + pitchOutXFixValueForCatcher, _CatchPointForStrike.Y);
+            _CatchPointForDeadBall = new Point(_ImpactPointForStrike.X + deadBallXFixValue, _ImpactPointForStrike.Y); // 打者からX軸で遠ざかってもらうポイント
 
             duration = GetAnimationTimeSpan();
 
