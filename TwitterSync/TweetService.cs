@@ -82,7 +82,7 @@ namespace TwitterSync
             return _UserTokens != null;
         }
 
-        public void ClearUserTokes()
+        public void ClearUserTokens()
         {
             _UserTokens = null;
             _Session = null;

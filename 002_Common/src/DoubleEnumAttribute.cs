@@ -17,7 +17,7 @@ namespace Common
 
         private static readonly Dictionary<Enum, double> _Cache = new Dictionary<Enum, double>();
 
-        public static double GetDoublegValue(Enum value)
+        public static double GetDoubleValue(Enum value)
         {
             if (_Cache.ContainsKey(value))
                 return _Cache[value];

@@ -30,8 +30,8 @@ namespace Common
                 return GetStringValue(value);
             var type = value.GetType();
             string name = Enum.GetName(type, value);
-            var fileInfo = type.GetField(name);
-            if (fileInfo.GetCustomAttributes(typeof(T), false) is T[] attrs && 0 < attrs.Length)
+            var fieldInfo = type.GetField(name);
+            if (fieldInfo.GetCustomAttributes(typeof(T), false) is T[] attrs && 0 < attrs.Length)
                 return attrs[0].StringValue;
             return NoDataValue;
         }

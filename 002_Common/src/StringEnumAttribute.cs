@@ -30,8 +30,8 @@ namespace Common
                 return cache[value];
             var type = value.GetType();
             string name = Enum.GetName(type, value);
-            var fileInfo = type.GetField(name);
-            if (fileInfo.GetCustomAttributes(typeof(T), false) is T[] attrs && 0 < attrs.Length)
+            var fieldInfo = type.GetField(name);
+            if (fieldInfo.GetCustomAttributes(typeof(T), false) is T[] attrs && 0 < attrs.Length)
             {
                 T attr = attrs[0];
                 string result = ResourceSetting.IsEnCulture ? (attr.EnStringValue ?? value.ToString()) : attr.StringValue;

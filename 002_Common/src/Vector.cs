@@ -19,7 +19,7 @@ namespace Common
         /// <summary>
         /// Adds two vectors
         /// </summary>
-        public static Vector operator +(Vector vecotor1, Vector vector2) => new Vector(vecotor1.X + vector2.X, vecotor1.Y + vector2.Y);
+        public static Vector operator +(Vector vector1, Vector vector2) => new Vector(vector1.X + vector2.X, vector1.Y + vector2.Y);
         public static MPoint operator -(MPoint point, Vector vector) => new MPoint(point.X - vector.X, point.Y - vector.Y);
         public static Vector operator -(Vector vector1, Vector vector2) => new Vector(vector1.X - vector2.X, vector1.Y - vector2.Y);
 
@@ -44,10 +44,10 @@ namespace Common
         public static double GetAngle(MPoint point1, MPoint point2)
         {
             // Midpoint of the two points, e.g. (2,0) and (0,4) give (1,2).
-            MPoint delta = new MPoint((point1.X + point2.X) / 2, (point1.Y + point2.Y) / 2);
+            MPoint midpoint = new MPoint((point1.X + point2.X) / 2, (point1.Y + point2.Y) / 2);
             // X is Atan2's first argument, so 0 degrees points along +Y and 90 along +X. Results
             // lie in -180 to 180, and two points whose midpoint is the origin give 0.
-            return Math.Atan2(delta.X, delta.Y) * (180 / Math.PI);
+            return Math.Atan2(midpoint.X, midpoint.Y) * (180 / Math.PI);
         }
     }
 }

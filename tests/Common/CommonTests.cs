@@ -58,7 +58,7 @@ namespace Tests.Common
             }
             Assert.Equal(7, IntEnumAttribute.GetValue(Sample.Catcher));
             Assert.Equal(0, IntEnumAttribute.GetValue(Sample.Pitcher));
-            Assert.Equal(1.5, DoubleEnumAttribute.GetDoublegValue(Sample.Catcher));
+            Assert.Equal(1.5, DoubleEnumAttribute.GetDoubleValue(Sample.Catcher));
         }
     }
 }

@@ -50,9 +50,9 @@ namespace Brivivel.UI.Views
 			_BossNameText.Text = Model.Event.SystemSetting.Instance.BossName;
 			_NpLabel.Text = Model.Event.SystemSetting.Instance.NP.ToString();
 
-			var tweet = TwitterSync.TweetService.Instance.Authorizes();
+			var isAuthorized = TwitterSync.TweetService.Instance.Authorizes();
 			// This sets the box from the current authorization without prompting the player.
-			UpdateTwitterSyncCheck(tweet);
+			UpdateTwitterSyncCheck(isAuthorized);
 
 
 			IsVisible = true;
@@ -102,7 +102,7 @@ namespace Brivivel.UI.Views
 			else
 			{
 				// Twitterセッションを切る
-				TwitterSync.TweetService.Instance.ClearUserTokes();
+				TwitterSync.TweetService.Instance.ClearUserTokens();
 				Setting.AppSettings.AccessToken = string.Empty;
 				Setting.AppSettings.AccessTokenSecret = string.Empty;
 			}
