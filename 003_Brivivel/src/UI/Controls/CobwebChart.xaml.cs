@@ -70,14 +70,14 @@ namespace Brivivel.UI.Controls
             {
                 if(showSchoolGradeForCom)//相手の場合は差をだし
                 {
-                    var org = teamSetting.SchoolGradeKindByTotal;
+                    var opponentGrade = teamSetting.SchoolGradeKindByTotal;
                     string gap = "";
                     // The comparison depends on the declared order of the grade kind values.
-                    if(EVManager.Instance.SchoolGradeKind == org)
+                    if(EVManager.Instance.SchoolGradeKind == opponentGrade)
                     {
                         gap = App.GetString("SchoolGradeKind_Same");
                     }
-                    else if(EVManager.Instance.SchoolGradeKind < org)
+                    else if(EVManager.Instance.SchoolGradeKind < opponentGrade)
                     {
                         gap = App.GetString("SchoolGradeKind_Over");
                     }
@@ -85,7 +85,7 @@ namespace Brivivel.UI.Controls
                     {
                         gap = App.GetString("SchoolGradeKind_Under");
                     }
-                    _SchoolGradeText.Text = org.GetStringValue() + gap;
+                    _SchoolGradeText.Text = opponentGrade.GetStringValue() + gap;
                     _SchoolGradeText.IsVisible = true;
                 }
                 else

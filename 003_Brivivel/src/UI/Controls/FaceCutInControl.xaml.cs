@@ -81,7 +81,7 @@ namespace Brivivel.UI.Controls
             // before any text, so reuse always rebinds.
             _FaceImage.BindingContext = member;
 
-            string kizuki = "";
+            string word = "";
 
             // The spoken line follows the specific DreamKind, while the caption below follows the
             // broader DreamKindType. The two can come from different groupings.
@@ -91,79 +91,79 @@ namespace Brivivel.UI.Controls
                     // s_NewLine is a line break plus an ideographic space, so the second line of
                     // the quote sits one full-width character in, under the text after the opening
                     // bracket.
-                    kizuki = "ここで打てばモテモテのはず！" + s_NewLine + "モテようとする意思は何よりも強い！";
+                    word = "ここで打てばモテモテのはず！" + s_NewLine + "モテようとする意思は何よりも強い！";
                     break;
 
                 case DreamKind.Loved_Atetennoyo:
-                    kizuki = "ここで打てばモテモテになって" + s_NewLine + "女子にあててんのよって言われるはずだ！";
+                    word = "ここで打てばモテモテになって" + s_NewLine + "女子にあててんのよって言われるはずだ！";
                     break;
 
                 case DreamKind.Loved_Tsundere:
-                    kizuki = "ここで打ってモテモテになって" + s_NewLine + "女子に勘違いしないでよねって言われたい！";
+                    word = "ここで打ってモテモテになって" + s_NewLine + "女子に勘違いしないでよねって言われたい！";
                     break;
 
                 case DreamKind.Loved_Beach:
-                    kizuki = "女子と浜辺で捕まえてごらんなさいがしたい！" + s_NewLine + "だからここで打ってモテモテになる！";
+                    word = "女子と浜辺で捕まえてごらんなさいがしたい！" + s_NewLine + "だからここで打ってモテモテになる！";
                     break;
 
                 case DreamKind.Loved_Stationery:
-                    kizuki = "ここで打ってヒーローになったら" + s_NewLine + "女子と文房具を貸し借りできるはずだ！";
+                    word = "ここで打ってヒーローになったら" + s_NewLine + "女子と文房具を貸し借りできるはずだ！";
                     break;
 
                 case DreamKind.Loved_Pool:
-                    kizuki = "女子と一緒にプールに行きたい！" + s_NewLine + "だからここで打ってモテモテになる！";
+                    word = "女子と一緒にプールに行きたい！" + s_NewLine + "だからここで打ってモテモテになる！";
                     break;
 
                 case DreamKind.Loved_PiggybackRide:
-                    kizuki = "ここで打ってモテモテになれば" + s_NewLine + "女子におんぶしてくださいって言われるはずだ！";
+                    word = "ここで打ってモテモテになれば" + s_NewLine + "女子におんぶしてくださいって言われるはずだ！";
                     break;
 
                 case DreamKind.Loved_Massage:
-                    kizuki = "ここで打ってモテモテになって" + s_NewLine + "女子にマッサージさせてもらえるようになりたい！";
+                    word = "ここで打ってモテモテになって" + s_NewLine + "女子にマッサージさせてもらえるようになりたい！";
                     break;
 
                 case DreamKind.Loved_Stepped:
-                    kizuki = "女子に罵られながら踏まれたい！" + s_NewLine + "その夢を叶えるために打つ！";
+                    word = "女子に罵られながら踏まれたい！" + s_NewLine + "その夢を叶えるために打つ！";
                     break;
 
                 case DreamKind.BePro_Simple:
-                    kizuki = "プロ野球選手になるんだ！" + s_NewLine + "苦しい時こそ集中だ！";
+                    word = "プロ野球選手になるんだ！" + s_NewLine + "苦しい時こそ集中だ！";
                     break;
 
                 case DreamKind.BePro_ForFamily:
-                    kizuki = "貧乏だけど野球をやらせてくれた家族のために" + s_NewLine + "プロになって契約金を勝ち取るんだ！";
+                    word = "貧乏だけど野球をやらせてくれた家族のために" + s_NewLine + "プロになって契約金を勝ち取るんだ！";
                     break;
 
                 case DreamKind.BePro_Improve:
                     // Single line, so no s_NewLine is needed.
-                    kizuki = "プロになってもっとうまくなるんだ！";
+                    word = "プロになってもっとうまくなるんだ！";
                     break;
 
                 case DreamKind.BePro_Major:
-                    kizuki = "全神経を集中！" + s_NewLine + "メジャーリーガーになるんだ！";
+                    word = "全神経を集中！" + s_NewLine + "メジャーリーガーになるんだ！";
                     break;
 
                 case DreamKind.BePro_NumberOne:
-                    kizuki = "野球で世界一の選手になる！" + s_NewLine + "その夢を叶えるために勝つ！";
+                    word = "野球で世界一の選手になる！" + s_NewLine + "その夢を叶えるために勝つ！";
                     break;
 
                 case DreamKind.Koshien_Participation:
-                    kizuki = "絶対に甲子園に行くんだ！" + s_NewLine + "こんな所で負けられない！";
+                    word = "絶対に甲子園に行くんだ！" + s_NewLine + "こんな所で負けられない！";
                     break;
 
                 case DreamKind.Koshien_Victory:
-                    kizuki = "絶対に甲子園優勝するんだ！" + s_NewLine + "ここで負けるわけにはいかない！";
+                    word = "絶対に甲子園優勝するんだ！" + s_NewLine + "ここで負けるわけにはいかない！";
                     break;
 
                 // Any dream not listed, including one with no match, gets only exclamation marks.
                 default:
-                    kizuki = "！！";
+                    word = "！！";
                     break;
             }
 
             // The name goes on the first line and the quoted line goes on the second. The label
             // wraps by character inside its fixed 160-high box.
-            _WordText.Text = $"{member.Name}{Environment.NewLine}「{kizuki}」";
+            _WordText.Text = $"{member.Name}{Environment.NewLine}「{word}」";
 
             //オフセット数値表示
             switch (member.Player.DreamKindType)
@@ -196,56 +196,56 @@ namespace Brivivel.UI.Controls
         {
             _FaceImage.BindingContext = member;
 
-            string kozoshi = "";
+            string word = "";
 
             // Both the gear-change line and the captain line are chosen by personality, never by
             // dream.
             switch (member.Player.PersonalityKind)
             {
                 case PersonalityKind.Normal:
-                    kozoshi = "フルパワーで行くぜ！";
+                    word = "フルパワーで行くぜ！";
                     break;
 
                 case PersonalityKind.Dashing:
-                    kozoshi = "コスモを燃やすぜぁぁぁぁぁぁぁぁぁぁぁ！";
+                    word = "コスモを燃やすぜぁぁぁぁぁぁぁぁぁぁぁ！";
                     break;
 
                 case PersonalityKind.Serious:
-                    kozoshi = "必ず抑えるのだ！";
+                    word = "必ず抑えるのだ！";
                     break;
 
                 case PersonalityKind.Jaunty:
-                    kozoshi = "ギアチェーーーーーンジ！！";
+                    word = "ギアチェーーーーーンジ！！";
                     break;
 
                 case PersonalityKind.Blonde:
-                    kozoshi = "やれやれだぜ";
+                    word = "やれやれだぜ";
                     break;
 
                 case PersonalityKind.Merry:
-                    kozoshi = "おおおおおおおおおおおおおおお！";
+                    word = "おおおおおおおおおおおおおおお！";
                     break;
 
                 case PersonalityKind.Fool:
-                    kozoshi = "全力全開の力を開放！";
+                    word = "全力全開の力を開放！";
                     break;
 
                 case PersonalityKind.Genius:
-                    kozoshi = "ギアを上げるぜ！";
+                    word = "ギアを上げるぜ！";
                     break;
 
                 case PersonalityKind.Freedom:
-                    kozoshi = "心のブースト全開で行くぜぁぁぁぁぁ！";
+                    word = "心のブースト全開で行くぜぁぁぁぁぁ！";
                     break;
 
                 default:
-                    kozoshi = "ギアチェンジ！";
+                    word = "ギアチェンジ！";
                     break;
             }
 
             // Same name-then-quote layout as the dream cut-in. The caption text is fixed for every
             // personality.
-            _WordText.Text = $"{member.Name}{Environment.NewLine}「{kozoshi}」";
+            _WordText.Text = $"{member.Name}{Environment.NewLine}「{word}」";
 
             //スペシャル能力オフセット
             _OffsetText.Text = "(直球・変化球＋2)";
@@ -259,55 +259,55 @@ namespace Brivivel.UI.Controls
         {
             _FaceImage.BindingContext = member;
 
-            string kozoshi = "";
+            string word = "";
 
             // The Merry and Genius lines here are the same as the default line.
             switch (member.Player.PersonalityKind)
             {
                 case PersonalityKind.Normal:
-                    kozoshi = "頑張るんだ！";
+                    word = "頑張るんだ！";
                     break;
 
                 case PersonalityKind.Dashing:
-                    kozoshi = "燃えるぜぁぁぁぁぁぁぁぁぁぁ！";
+                    word = "燃えるぜぁぁぁぁぁぁぁぁぁぁ！";
                     break;
 
                 case PersonalityKind.Serious:
-                    kozoshi = "ここがこの試合のクライマックスなのだ！";
+                    word = "ここがこの試合のクライマックスなのだ！";
                     break;
 
                 case PersonalityKind.Jaunty:
-                    kozoshi = "いっけぇぇぇぇぇぇぇぇぇ！！";
+                    word = "いっけぇぇぇぇぇぇぇぇぇ！！";
                     break;
 
                 case PersonalityKind.Blonde:
-                    kozoshi = "覚悟はいいか？オレはできてる！";
+                    word = "覚悟はいいか？オレはできてる！";
                     break;
 
                 case PersonalityKind.Merry:
-                    kozoshi = "おおおおおおおおおおおおおおお！";
+                    word = "おおおおおおおおおおおおおおお！";
                     break;
 
                 case PersonalityKind.Fool:
-                    kozoshi = "がんばれーーーーーーーーーーー！";
+                    word = "がんばれーーーーーーーーーーー！";
                     break;
 
                 case PersonalityKind.Genius:
-                    kozoshi = "おおおおおおおおおおおおおおお！";
+                    word = "おおおおおおおおおおおおおおお！";
                     break;
 
                 case PersonalityKind.Freedom:
-                    kozoshi = "魂の鳴動をフル回転だぜぁぁぁぁぁ！";
+                    word = "魂の鳴動をフル回転だぜぁぁぁぁぁ！";
                     break;
 
                 default:
-                    kozoshi = "おおおおおおおおおおおおおおお！";
+                    word = "おおおおおおおおおおおおおおお！";
                     break;
             }
 
             // The caption is cleared because this kind shows no bonus text, and the text would
             // otherwise keep the previous cut-in's value.
-            _WordText.Text = $"{member.Name}{Environment.NewLine}「{kozoshi}」";
+            _WordText.Text = $"{member.Name}{Environment.NewLine}「{word}」";
 
             //スペシャル能力オフセットは非表示
             _OffsetText.Text = string.Empty;

@@ -124,17 +124,17 @@ namespace Brivivel.UI.Panes
         /// </summary>
         private void UpdateButton()
         {
-            bool c = CurrentView == null;
-            bool o = !EVManager.Instance.IsSavingGameData && !EVManager.Instance.NeedTutorialGame;
-            _TeamDataButton.IsEnabledForUserControl = c && o;
-            _PracticeButton.IsEnabledForUserControl = c && o;
-            _OrderButton.IsEnabledForUserControl = c && o;
-            _SaveButton.IsEnabledForUserControl = c && o;
-            _CostumeButton.IsEnabledForUserControl = c && o;
-            _SpecialButton.IsEnabledForUserControl = c && o;
-            _SystemButton.IsEnabledForUserControl = c;
-            _NextButton.IsEnabledForUserControl = c;
-            _TweetGrid.IsVisible = c;
+            bool noSubViewOpen = CurrentView == null;
+            bool gameActionsAllowed = !EVManager.Instance.IsSavingGameData && !EVManager.Instance.NeedTutorialGame;
+            _TeamDataButton.IsEnabledForUserControl = noSubViewOpen && gameActionsAllowed;
+            _PracticeButton.IsEnabledForUserControl = noSubViewOpen && gameActionsAllowed;
+            _OrderButton.IsEnabledForUserControl = noSubViewOpen && gameActionsAllowed;
+            _SaveButton.IsEnabledForUserControl = noSubViewOpen && gameActionsAllowed;
+            _CostumeButton.IsEnabledForUserControl = noSubViewOpen && gameActionsAllowed;
+            _SpecialButton.IsEnabledForUserControl = noSubViewOpen && gameActionsAllowed;
+            _SystemButton.IsEnabledForUserControl = noSubViewOpen;
+            _NextButton.IsEnabledForUserControl = noSubViewOpen;
+            _TweetGrid.IsVisible = noSubViewOpen;
         }
 
         /// <summary>

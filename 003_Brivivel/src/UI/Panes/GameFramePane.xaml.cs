@@ -503,15 +503,15 @@ namespace Brivivel.UI.Panes
             }
         }
 
-        private void GameManager_JudgedSafeOrOut(bool obj)
+        private void GameManager_JudgedSafeOrOut(bool isSafe)
         {
             if (this._GameManager.HighSpeedGameMode)
             {
                 return;
             }
 
-            this._DefenseActionView.SafeOrOut = obj;
-            if (obj == false)
+            this._DefenseActionView.SafeOrOut = isSafe;
+            if (isSafe == false)
             {
                 this.UpdateOutCount();
                 SoundManager.StopCutInBGM();
@@ -1219,9 +1219,9 @@ namespace Brivivel.UI.Panes
             // messages were returned.
             if (afterPitching && this._GameManager.CheeringKindAfterPitching == CheeringKind.Silent)
             {
-                foreach (var add in cheeringMessageList)
+                foreach (var messageBlock in cheeringMessageList)
                 {
-                    add.Clear();
+                    messageBlock.Clear();
                 }
                 return;
             }
@@ -1233,11 +1233,11 @@ namespace Brivivel.UI.Panes
                 .ThenBy(text => Guid.NewGuid()).ToList();
             for (var i = 0; i < cheeringMessageList.Count; i++)
             {
-                var sc = cheeringMessageList[i];
+                var messageBlock = cheeringMessageList[i];
                 if (i < messageList.Count)
                 {
-                    sc.SetData(messageList[i]);
-                    var bDefaultPosition = sc.Bounds;
+                    messageBlock.SetData(messageList[i]);
+                    var bDefaultPosition = messageBlock.Bounds;
                     // Starts just past the right edge and ends 205 beyond a full view width left
                     // of origin, so the text leaves the screen fully before it stops.
                     var fromPosition =
@@ -1245,8 +1245,8 @@ namespace Brivivel.UI.Panes
                     var toPosition = new Point(
                         -UIConstants.ViewWidth - 205,
                         bDefaultPosition.Y);
-                    sc.TranslationX = 0;
-                    sc.TranslationY = 0;
+                    messageBlock.TranslationX = 0;
+                    messageBlock.TranslationY = 0;
                     // Messages start CheeringInterval apart by index: i = 0 at once, i = 2 after
                     // 2000 ms.
                     var message1ExecuteAfterSpan =
@@ -1278,17 +1278,17 @@ namespace Brivivel.UI.Panes
                     {
                         var speed = (toPosition.X - fromPosition.X) /
                                     UIConstants.CheeringAnimeDuration.TotalMilliseconds;
-                        sc.TranslationX = -speed * message1ExecuteAfterSpan.TotalMilliseconds;
+                        messageBlock.TranslationX = -speed * message1ExecuteAfterSpan.TotalMilliseconds;
                     }
 
                     // The duration includes the delay so the extra distance is covered at the same
                     // speed.
-                    UIUtility.MoveControlInCanvasByTopLeft(toPosition, sc,
+                    UIUtility.MoveControlInCanvasByTopLeft(toPosition, messageBlock,
                         UIConstants.CheeringAnimeDuration + message1ExecuteAfterSpan);
                 }
                 else
                 {
-                    sc.Clear();
+                    messageBlock.Clear();
                 }
             }
         }

@@ -638,10 +638,10 @@ namespace Brivivel.UI.Views
                     // midpoint. For dropTime 20 at 10 seconds passed this gives 6, which becomes 3
                     // for LowLiner and 4.2 for Liner.
                     var dropTime = GameData.LatestPitchingBallResult.BattedBall.DropTime;
-                    var miniumum = 0.3 * dropTime;
+                    var peakHeight = 0.3 * dropTime;
                     var ratio = GameData.DefenseTermPassedSecond / (double)dropTime;
                     var theta = Math.PI * ratio;
-                    var height = miniumum * Math.Sin(theta);
+                    var height = peakHeight * Math.Sin(theta);
                     if (GameData.LatestPitchingBallResult.BattedBall.FlyKind == FlyKind.LowLiner)
                     {
                         height = height * 0.5;

@@ -26,13 +26,13 @@ namespace Brivivel.UI.Views
         /// flag are applied only after both succeed. Any exception, including a false result from
         /// the message call, ends in the same network error window.
         /// </summary>
-        private async Task lf()
+        private async Task SendSaveDataToAuthor()
         {
             try
             {
-                using (var cop = new BusyIndicatorScope("SendSaveData"))
+                using (var scope = new BusyIndicatorScope("SendSaveData"))
                 {
-                    await cop.ShowIndicator();
+                    await scope.ShowIndicator();
                     // The timestamp is both the record key and the last line of the message, so
                     // the two can be matched, e.g. "2024-05-01-13:07:42".
                     var key = DateTime.Now.ToString("yyyy-MM-dd-HH:mm:ss");

@@ -35,11 +35,11 @@ namespace Brivivel.UI.Views
 
 			// All three combo boxes list every ColorKind by name in the same order, and
 			// ToColorKind maps the selected text back by that same name.
-			foreach (ColorKind breedType in Enum.GetValues(typeof(ColorKind)))
+			foreach (ColorKind colorKind in Enum.GetValues(typeof(ColorKind)))
 			{
-				this._UniformCombo.ComboBoxSource.Add(breedType.ToString());
-				this._ArmCombo.ComboBoxSource.Add(breedType.ToString());
-				this._LegCombo.ComboBoxSource.Add(breedType.ToString());
+				this._UniformCombo.ComboBoxSource.Add(colorKind.ToString());
+				this._ArmCombo.ComboBoxSource.Add(colorKind.ToString());
+				this._LegCombo.ComboBoxSource.Add(colorKind.ToString());
 			}
 		}
 
