@@ -1245,7 +1245,7 @@ namespace Model.Event
                 // The fence distance is a static value shared by every game. It must be set before
                 // the GameManager is built, so this runs first in CreateGameManager. Koshien, the
                 // tutorial and non-scenario games use 115; other scenario cups use 100.
-                Constants.BaseToFenceDistance = 115;
+                Constants.BaseToFenceDistance = Constants.BaseToFenceDistanceInKoshien;
                 return;
             }
 
@@ -1254,11 +1254,11 @@ namespace Model.Event
                 case CupKind.SpringKoshien:
                 case CupKind.SummerKoshien:
                 case CupKind.TutorialGame:
-                    Constants.BaseToFenceDistance = 115;
+                    Constants.BaseToFenceDistance = Constants.BaseToFenceDistanceInKoshien;
                     return;
             }
 
-            Constants.BaseToFenceDistance = 100;
+            Constants.BaseToFenceDistance = Constants.BaseToFenceDistanceInPreliminary;
         }
 
         private TrainingPolicyKind TrainingPolicyKindInner;
@@ -2314,7 +2314,7 @@ namespace Model.Event
 
                 if (message.Length > 0)
                 {
-                    message.Append("EOP");
+                    message.Append(EventConstants.EndOfPageString);
                 }
             }
 

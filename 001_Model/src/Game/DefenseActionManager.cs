@@ -147,14 +147,14 @@ namespace Model.Game
 		{
 			// This ends the game in the bottom half only: by a 10-run lead before the 9th inning,
 			// or by any lead from the 9th onward.
-			if (this.GameData.CurrentInning < 9 &&
+			if (this.GameData.CurrentInning < Constants.LastInning &&
 				!this.GameData.IsCurrentInningTop &&
 				this.GameData.BottomTeamRunScore - this.GameData.TopTeamRunScore >= 10)
 			{
 				return true;
 			}
 
-			if (this.GameData.CurrentInning >= 9 &&
+			if (this.GameData.CurrentInning >= Constants.LastInning &&
 				!this.GameData.IsCurrentInningTop &&
 				this.GameData.TopTeamRunScore < this.GameData.BottomTeamRunScore)
 			{
@@ -1429,7 +1429,7 @@ namespace Model.Game
 			{
 				// The fielder who made the error is frozen for 20 ticks counted from the error
 				// time.
-				totalStiffSecond = 20;
+				totalStiffSecond = Constants.ErrorStiffSecond;
 
 				totalStiffSecond += this.ErrorTime;
 				totalStiffSecond -= this.GameData.AllDefensePassedSecond;
@@ -1515,7 +1515,7 @@ namespace Model.Game
 			if (!noBatterRunner)
 			{
 				// The batter's run to first is 27.4, about one unit shorter from the left box.
-				double batterToFirst = 27.4;
+				double batterToFirst = Constants.BaseDistance;
 				if (this.GameData.CurrentBatter.Player.IsLeftBox)
 					batterToFirst -= 1.0138;
 				RunnerStatus batterRunnerStatus = this.CreateRunnerStatus(Constants.RunnerStatusBatterNumber, this.GameData.CurrentBatterAbility, batterToFirst, false);
@@ -1583,7 +1583,7 @@ namespace Model.Game
 			if (baseNumber == Constants.ThirdBase && !isSteal && this.IsStealMode)
 				leadDistance = 3;
 
-			RunnerStatus runnerStatus = this.CreateRunnerStatus(baseNumber, memberAbility, 27.4 - leadDistance, isSteal);
+			RunnerStatus runnerStatus = this.CreateRunnerStatus(baseNumber, memberAbility, Constants.BaseDistance - leadDistance, isSteal);
 			// The lead is laid out along the base path, so the runner's starting point sits
 			// leadDistance off the base.
 			if (baseNumber == Constants.FirstBase)
@@ -1738,7 +1738,7 @@ namespace Model.Game
 						runnerStatus.TargetBase != runnerStatus.RunnerNumber)
 					{
 						runnerStatus.OverBaseCount--;
-						runnerStatus.RemainingTimeToNextBase = GetRemainingTimeToNextBase(runnerStatus.Run, 27.4);
+						runnerStatus.RemainingTimeToNextBase = GetRemainingTimeToNextBase(runnerStatus.Run, Constants.BaseDistance);
 						return;
 					}
 
@@ -1760,7 +1760,7 @@ namespace Model.Game
 			int remainingTimeToNextBase;
 			
 			if (runnerStatus.IsStop || runnerStatus.RemainingTimeToNextBase == 0)
-				remainingTimeToNextBase = GetRemainingTimeToNextBase(runnerStatus.Run, 27.4);
+				remainingTimeToNextBase = GetRemainingTimeToNextBase(runnerStatus.Run, Constants.BaseDistance);
 			else
 				remainingTimeToNextBase = runnerStatus.RemainingTimeToNextBase;
 
@@ -1886,7 +1886,7 @@ namespace Model.Game
 				// Each further base costs one full 27.4-length leg of running time. The runner
 				// keeps extending its final target only while JudgeForwardRun still accepts the
 				// reduced margin.
-				marginTime -= DefenseActionManager.GetRemainingTimeToNextBase(runnerStatus.Run, 27.4);
+				marginTime -= DefenseActionManager.GetRemainingTimeToNextBase(runnerStatus.Run, Constants.BaseDistance);
 				if (!this.JudgeForwardRun(runnerStatus, targetBase, marginTime))
 					break;
 
@@ -1900,7 +1900,7 @@ namespace Model.Game
 		{
 			// Speed is Run * 0.013 per tick, and the result is rounded up. For example, Run 70
 			// gives 0.91, so a 27.4 leg takes ceil(30.1) = 31 ticks.
-			double speed = runAbilityValue * 0.013;
+			double speed = runAbilityValue * Constants.RunSpeedOffSet;
 			return (int)Math.Ceiling(distance / speed);
 		}
 
@@ -1923,7 +1923,7 @@ namespace Model.Game
 					if (!runnerStatus.BackRun)
 					{
 						runnerStatus.BackRun = true;
-						int totalTime = GetRemainingTimeToNextBase(runnerStatus.Run, 27.4);
+						int totalTime = GetRemainingTimeToNextBase(runnerStatus.Run, Constants.BaseDistance);
 						// A runner turning back reverses along the same leg. The time home becomes
 						// the full leg time minus the time that was still left going forward. For
 						// example, with a 31-tick leg and 10 ticks left, the runner needs 21 ticks
@@ -2051,7 +2051,7 @@ namespace Model.Game
 		public bool FinishedTurningForThrow()
 		{
 			// Turning for a throw always takes 7 term seconds, matching GetTurningForThrowTime.
-			return (7 - this.GameData.DefenseTermPassedSecond <= 0);
+			return (Constants.TurnForThrowTime - this.GameData.DefenseTermPassedSecond <= 0);
 		}
 
 		private int GetThrowPrepareTime(DefensePosition defensePosition)
@@ -2099,7 +2099,7 @@ namespace Model.Game
 		{
 			GameMemberAbility memberAbility = this.GameData.GetDefenseMemberAbility(position);
 			if (this.NeedTurnForThrow(memberAbility, targetBase, throwStartPoint))
-				return 7;
+				return Constants.TurnForThrowTime;
 			else
 				return 0;
 		}
@@ -2406,9 +2406,9 @@ namespace Model.Game
 				// Throw speed is Throw * 0.039, or 80% of that for outfielders. For example, Throw
 				// 60 gives 2.34, so a 27.4 throw takes ceil(11.7) = 12 ticks. The minimum is 1
 				// tick.
-				throwSpeed = memberAbility.Throw * 0.039;
+				throwSpeed = memberAbility.Throw * Constants.ThrowBallSpeedOffSet;
 				if (memberAbility.DefensePosition.IsOutFielder())
-					throwSpeed *= 0.8;
+					throwSpeed *= Constants.ThrowBallSpeedOffSetByOutFileder;
 			}
 			else
 			{

@@ -979,25 +979,25 @@ namespace Model.Game
             {
                 // Mercy rule: before the 9th, a gap of 10 or more runs after the bottom half ends
                 // the game.
-                if (this.GameData.CurrentInning < 9 && !this.GameData.IsCurrentInningTop && Math.Abs(this.GameData.TopTeamRunScore - this.GameData.BottomTeamRunScore) >= 10)
+                if (this.GameData.CurrentInning < Constants.LastInning && !this.GameData.IsCurrentInningTop && Math.Abs(this.GameData.TopTeamRunScore - this.GameData.BottomTeamRunScore) >= Constants.CalledGameRun)
                 {
                     return true;
                 }
                 // After the top of the 9th, the bottom half is skipped if the home side already
                 // leads.
-                if (this.GameData.CurrentInning == 9 && this.GameData.IsCurrentInningTop && this.GameData.TopTeamRunScore < this.GameData.BottomTeamRunScore)
+                if (this.GameData.CurrentInning == Constants.LastInning && this.GameData.IsCurrentInningTop && this.GameData.TopTeamRunScore < this.GameData.BottomTeamRunScore)
                 {
                     return true;
                 }
                 // From the 9th on, any bottom half that ends with the score not tied ends the
                 // game.
-                if (this.GameData.CurrentInning >= 9 && !this.GameData.IsCurrentInningTop && this.GameData.TopTeamRunScore != this.GameData.BottomTeamRunScore)
+                if (this.GameData.CurrentInning >= Constants.LastInning && !this.GameData.IsCurrentInningTop && this.GameData.TopTeamRunScore != this.GameData.BottomTeamRunScore)
                 {
                     return true;
                 }
                 // The 15th inning is the last. It ends after its bottom half even if the score is
                 // tied.
-                if (this.GameData.CurrentInning == 15 && !this.GameData.IsCurrentInningTop)
+                if (this.GameData.CurrentInning == Constants.ExtensionLastInning && !this.GameData.IsCurrentInningTop)
                 {
                     return true;
                 }
@@ -1220,7 +1220,7 @@ namespace Model.Game
                     double recoveryPoint = (defaultMember.MaxStamina - defaultMember.RemainingStamina) * 1d / 2d;
 
                     // 回復量(回復量は最低でも最大スタミナの25％)
-                    recoveryPoint = Math.Max(recoveryPoint, defaultMember.MaxStamina * 0.25);
+                    recoveryPoint = Math.Max(recoveryPoint, defaultMember.MaxStamina * EventConstants.MinRecoverStamina);
 
                     // For example, with max 100 and remaining 40, half of the 60 used is 30. That
                     // beats the 25 minimum, so the member ends at 70.
@@ -1621,7 +1621,7 @@ namespace Model.Game
                 {
                     return new PitchingBallResult(PitchingBallResultKind.NoSwingStrike, actualBall, null);
                 }
-                else if (actualBall.PitchingCourse == PitchingCourse.WildPitchBall && RandomCreator.GetPercentValue() < 5) // 5パーセント程度偶然デッドボール
+                else if (actualBall.PitchingCourse == PitchingCourse.WildPitchBall && RandomCreator.GetPercentValue() < Constants.DeadBallPercent) // 5パーセント程度偶然デッドボール
                 {
                     return new PitchingBallResult(PitchingBallResultKind.DeadBall, actualBall, null);
                 }
@@ -1698,7 +1698,7 @@ namespace Model.Game
 
                 // For example, power 10 gives a raw speed of 18 and impact 50 gives a factor of
                 // 90%, so 18 × 0.9 × 0.089 ≈ 1.44.
-                result.Speed = rawSpeed * (80 + result.ImpactPercent * 2 / 10) / 100 * 0.089;
+                result.Speed = rawSpeed * (80 + result.ImpactPercent * 2 / 10) / 100 * Constants.BattedBallSpeedOffSet;
             }
             else
             {
@@ -1824,10 +1824,10 @@ namespace Model.Game
             if (dafly)
             {
                 //フライ補正
-                result.Speed *= 0.7;
+                result.Speed *= Constants.DownBattedBallSpeedByFly;
 
                 // Base flight time, before each fly kind reshapes it.
-                var ball = result.Speed * 80;
+                var ball = result.Speed * Constants.DropTimeOffSet;
                 double powerPercent = 0;
                 if (!isHitCore)
                 {
@@ -1866,7 +1866,7 @@ namespace Model.Game
                     }
                 }
                 // Drop time has a floor of 15 for low liners and 20 for all other fly kinds.
-                result.DropTime = Math.Max(result.DropTime, result.FlyKind == FlyKind.LowLiner ? 15 : 20);
+                result.DropTime = Math.Max(result.DropTime, result.FlyKind == FlyKind.LowLiner ? Constants.MinDropTimeForLowLiner : Constants.MinDropTime);
 
                 if (!sideKikenomi)
                 {
@@ -2078,7 +2078,7 @@ namespace Model.Game
             }
 
             // Speed never drops below 0.1.
-            result.Speed = Math.Max(result.Speed, 0.1);
+            result.Speed = Math.Max(result.Speed, Constants.MinBattedBallSpeed);
 
             if (!sideKikenomi)
             {
@@ -2125,7 +2125,7 @@ namespace Model.Game
                 percentbase = median ? percentbase / 2 : RandomCreator.GetRandomValue((int)percentbase, 0);
             }
             // For example, percentbase 20 gives 0.48, and -40 gives 0.24.
-            battedBall.Speed = 0.4 * (100 + percentbase) / 100;
+            battedBall.Speed = Constants.BestBuntBallSpeed * (100 + percentbase) / 100;
         }
 
         /// <summary>
@@ -2414,7 +2414,7 @@ namespace Model.Game
                 return null;
             // A tired pitcher is one below 40% stamina. A pitcher who was replaced on offense is
             // changed regardless.
-            if (this.GameData.CurrentPitcher.RemainingStaminaRasio >= 40 && !this.GameData.CurrentPitcher.ChangedOffense)
+            if (this.GameData.CurrentPitcher.RemainingStaminaRasio >= Constants.ChangePitcherStamina && !this.GameData.CurrentPitcher.ChangedOffense)
                 return null;
 
             var sub = this.GameData.CurrentDefenseTeam.GetSubPitcher();
@@ -2422,7 +2422,7 @@ namespace Model.Game
                 return null;
 
             // When ahead by 3 or more with 30% stamina left, the pitcher is kept.
-            if (this.GameData.CurrentPitcher.IsPitcher && this.GameData.RunScoreDeltaForAttackTeam <= -3 && this.GameData.CurrentPitcher.RemainingStaminaRasio >= 30)
+            if (this.GameData.CurrentPitcher.IsPitcher && this.GameData.RunScoreDeltaForAttackTeam <= -3 && this.GameData.CurrentPitcher.RemainingStaminaRasio >= Constants.ChangePitcherStaminaForLead)
             {
                 return null;
             }
@@ -2470,7 +2470,7 @@ namespace Model.Game
                 {
                     var currentValue = member.Player.FielderAbility.GetDefenseAbility(member.DefensePosition);
                     // A better fielder replaces the current one only when the gain is 4 or more.
-                    if (changeMember.Player.FielderAbility.GetDefenseAbility(member.DefensePosition) - currentValue >= 4)
+                    if (changeMember.Player.FielderAbility.GetDefenseAbility(member.DefensePosition) - currentValue >= Constants.DefenseChangeAbilityValue)
                         this.GameData.CurrentDefenseTeam.ChangeMember(member, changeMember, false, this.GameData.CurrentInning);
                 }
             }
@@ -2548,7 +2548,7 @@ namespace Model.Game
             {
                 //ヒット打ちそうな奴と変える
                 var member = this.GameData.CurrentAttackTeam.CurrentPinchHitters.OrderByDescending(m => m.BatterAbility).First();
-                if (member.BatterAbility - this.GameData.CurrentBatter.BatterAbility >= 2)
+                if (member.BatterAbility - this.GameData.CurrentBatter.BatterAbility >= Constants.BatterChangeAbilityValue)
                 {
                     this.GameData.CurrentAttackTeam.ChangeMember(this.GameData.CurrentBatter, member, true, this.GameData.CurrentInning);
                 }
@@ -2727,7 +2727,7 @@ namespace Model.Game
 
             var member = this.GameData.CurrentAttackTeam.CurrentPinchRunners.OrderByDescending(m => m.RunnerAbility).First();
             // Only a gain of 6 or more in running justifies a pinch runner.
-            if (member.RunnerAbility - changedMember.RunnerAbility >= 6)
+            if (member.RunnerAbility - changedMember.RunnerAbility >= Constants.RunnerChangeAbilityValue)
             {
                 this.GameData.CurrentAttackTeam.ChangeMember(changedMember, member, true, this.GameData.CurrentInning);
             }
@@ -2778,7 +2778,7 @@ namespace Model.Game
                 var current = new GameMemberAbility(targetMember, this.GameData);
                 var nextMember = new GameMemberAbility(sub, this.GameData);
                 // A pitcher is replaced only if the best sub is no more than 3 worse.
-                if (current.PitcherTotalConsideringStamina - nextMember.PitcherTotalConsideringStamina > 3)
+                if (current.PitcherTotalConsideringStamina - nextMember.PitcherTotalConsideringStamina > Constants.PitcherChangeAbilityValue)
                 {
                     return false;
                 }
@@ -2791,7 +2791,7 @@ namespace Model.Game
                 var cabi = Math.Min(targetMember.CatcherAbility, 15);
                 // With no sub catcher, the lifted comparison is null and therefore false, so the
                 // change is allowed.
-                if (cabi - sub?.CatcherAbility > 4)
+                if (cabi - sub?.CatcherAbility > Constants.CatcherChangeAbilityValue)
                 {
                     return false;
                 }

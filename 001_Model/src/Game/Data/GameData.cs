@@ -32,11 +32,11 @@ namespace Model.Game.Data {
 
         /// <summary>表(先攻)のチームのイニングごとの得点</summary>
         [DataMember]
-        public readonly int[] TopTeamRunScorePerInning = new int[15];
+        public readonly int[] TopTeamRunScorePerInning = new int[Constants.ExtensionLastInning];
 
         /// <summary>裏(後攻)のチームのイニングごとの得点</summary>
         [DataMember]
-        public readonly int[] BottomTeamRunScorePerInning = new int[15];
+        public readonly int[] BottomTeamRunScorePerInning = new int[Constants.ExtensionLastInning];
 
         /// <summary>
         /// ゲームの情報を構築

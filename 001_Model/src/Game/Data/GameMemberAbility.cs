@@ -495,7 +495,7 @@ namespace Model.Game.Data
             get
             {
                 // Scales Run into a per-base timing value. Run 17.5 gives about 0.2275.
-                double val = Run * 0.013;
+                double val = Run * Constants.RunSpeedOffSet;
                 return val;
             }
         }
@@ -817,7 +817,7 @@ namespace Model.Game.Data
                 // share of max stamina spent past half. For example, max 100 and remaining 30
                 // gives (100 − 30 − 50) / 100 = 0.2, so 15 becomes 15 − 3 = 12. The integer
                 // truncation drops fractions.
-                double percent = (GameMember.MaxStamina - GameMember.RemainingStamina - (int)(GameMember.MaxStamina * 0.5)) / GameMember.MaxStamina;
+                double percent = (GameMember.MaxStamina - GameMember.RemainingStamina - (int)(GameMember.MaxStamina * Constants.AbilityDownStamina)) / GameMember.MaxStamina;
                 value -= (int)(value * percent);
             }
             return value;
@@ -977,11 +977,11 @@ namespace Model.Game.Data
             {
                 if (GameMember.DefenseFitType == DefenseFitType.MostFit)
                 {
-                    offset -= 2;
+                    offset -= Constants.DownDefenseByMostFit;
                 }
                 else
                 {
-                    offset -= 6;
+                    offset -= Constants.DownDefenseByUnFit;
                 }
             }
             offset += this.GameData.CurrentDefenseTeam.DefenseUpValueByChangeMember;

@@ -93,7 +93,7 @@ namespace Model.Game.Data
                 // Seconds per base come from a base distance of 27.4 divided by speed, rounded up,
                 // for example a speed of 7 gives ceil(3.91) = 4. A speed of zero makes the
                 // division infinite.
-                return (int)Math.Ceiling(27.4 / MemberAbility.RunSpeed);
+                return (int)Math.Ceiling(Constants.BaseDistance / MemberAbility.RunSpeed);
             }
         }
 

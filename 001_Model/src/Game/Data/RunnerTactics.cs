@@ -387,9 +387,9 @@ namespace Model.Game.Data
 
             // 27.4 is the full distance between bases, and GetStealTime subtracts from it. Without
             // this cap the remaining time could go negative.
-            if (distance > 27.4)
+            if (distance > Constants.BaseDistance)
             {
-                distance = 27.4;
+                distance = Constants.BaseDistance;
             }
             return distance;
         }
@@ -443,7 +443,7 @@ namespace Model.Game.Data
             double distance = GetLeadDistance(baseNumber, true, gameData, pitchingBallData, throwBallCountForSteal);
             // Lead distance is capped at 27.4, so the remaining time is never negative. A lead of
             // 27.4 gives 0, and the runner then arrives at once.
-            var time = 27.4 - distance;
+            var time = Constants.BaseDistance - distance;
 
             // 俊足ならタッチが早い
             var memberAbility = GetRunnerAbility(baseNumber, gameData);
