@@ -52,10 +52,8 @@ namespace Brivivel.Droid
 
         private void SetUserInfo()
         {
-            var os = "Android" + Build.VERSION.Release;
-            var device = Build.Manufacturer + " " + Build.Model;
-            UserInfo.Instance.OS = os;
-            UserInfo.Instance.Device = device;
+            UserInfo.Instance.OS = "Android" + Build.VERSION.Release;
+            UserInfo.Instance.Device = Build.Manufacturer + " " + Build.Model;
         }
 
         private void AndroidEnvironmentOnUnhandledExceptionRaiser(object sender, RaiseThrowableEventArgs e)

@@ -54,8 +54,7 @@ namespace Model.Event
             }
             TeamSettingBuilder teamSettingBuilder = new TeamSettingBuilder();
 
-            TeamSetting teamSetting = teamSettingBuilder.CreateTeamSetting(teamNumber);
-            return teamSetting;
+            return teamSettingBuilder.CreateTeamSetting(teamNumber);
         }
 
         /// <summary>

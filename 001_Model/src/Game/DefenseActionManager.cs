@@ -2415,9 +2415,7 @@ namespace Model.Game
 				throwSpeed = memberAbility.RunSpeed;
 			}
 
-			int allMoveTime = Math.Max((int)Math.Ceiling((Data.GameData.GetBasePoint(targetBase) - startPoint).Length / throwSpeed), 1);
-
-			return allMoveTime;
+			return Math.Max((int)Math.Ceiling((Data.GameData.GetBasePoint(targetBase) - startPoint).Length / throwSpeed), 1);
 		}
 
 		private void ExecuteThrow()

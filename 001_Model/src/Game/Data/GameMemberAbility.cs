@@ -495,8 +495,7 @@ namespace Model.Game.Data
             get
             {
                 // Scales Run into a per-base timing value. Run 17.5 gives about 0.2275.
-                double val = Run * Constants.RunSpeedOffSet;
-                return val;
+                return Run * Constants.RunSpeedOffSet;
             }
         }
 
@@ -710,9 +709,7 @@ namespace Model.Game.Data
                 return 0;
             }
             var overValue = abilityValue - 10;
-            var val = maxValue * (overValue / 10);
-
-            return val;
+            return maxValue * (overValue / 10);
         }
 
         /// <summary>
