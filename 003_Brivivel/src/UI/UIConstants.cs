@@ -83,7 +83,7 @@ namespace Brivivel.UI
         /// <summary>
         /// 7 turns, 14 * 7 = 98 ms.
         /// </summary>
-        public static readonly TimeSpan TurnForThrowAnimeDuration = TimeSpan.FromMilliseconds(TurnInterval.TotalMilliseconds * 7);
+        public static readonly TimeSpan TurnForThrowAnimeDuration = TimeSpan.FromMilliseconds(TurnInterval.TotalMilliseconds * Constants.TurnForThrowTime);
 
         public static readonly TimeSpan CheeringAnimeDuration = new TimeSpan(0, 0, 0, 0, 7500);
 

@@ -68,7 +68,7 @@ namespace Brivivel.UI.Controls
         {
             // CurrentInning is 1-based and the arrays are read up to index 14, so innings past 15
             // are not supported.
-            Assertion.Assert(gameData.CurrentInning <= 15, "gameData.CurrentInning <= Constants.ExtensionLastInning");
+            Assertion.Assert(gameData.CurrentInning <= Model.Constants.ExtensionLastInning, "gameData.CurrentInning <= Constants.ExtensionLastInning");
             // offset counts the half-innings to show, in order of play: the top of inning n is
             // half 2n-1 and the bottom is half 2n. In the bottom of the 3rd with no run yet,
             // (3-1)*2+1 = 5, so the top of innings 1 to 3 and the bottom of innings 1 and 2 are
@@ -87,7 +87,7 @@ namespace Brivivel.UI.Controls
             // When the game ends in the top of the ninth with the bottom team ahead, the bottom of
             // the ninth is never played and gets the mark. In the fill below, offset is then 17
             // and the bottom-ninth cell needs 18, so the mark is not overwritten.
-            if (gameData.IsEnd && gameData.TopTeamRunScore < gameData.BottomTeamRunScore && gameData.CurrentInning == 9 && gameData.IsCurrentInningTop)
+            if (gameData.IsEnd && gameData.TopTeamRunScore < gameData.BottomTeamRunScore && gameData.CurrentInning == Model.Constants.LastInning && gameData.IsCurrentInningTop)
             {
                 _Score2_9.Text = "×";
             }

@@ -156,9 +156,9 @@ namespace Brivivel.UI.Panes
                 {
                     sb.Append(_PracticeReportText.Substring(0, pos + 1));
                     _PracticeReportText = _PracticeReportText.Substring(pos + 1);
-                    if (_PracticeReportText.StartsWith("EOP"))
+                    if (_PracticeReportText.StartsWith(EventConstants.EndOfPageString))
                     {
-                        _PracticeReportText = _PracticeReportText.Substring("EOP".Length);
+                        _PracticeReportText = _PracticeReportText.Substring(EventConstants.EndOfPageString.Length);
                         break;
                     }
 

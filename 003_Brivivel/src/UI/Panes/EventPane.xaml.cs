@@ -523,7 +523,7 @@ namespace Brivivel.UI.Panes
             using (var scope = new BusyIndicatorScope(nameof(this.NotificationButton_OnClicked)))
             {
                 await scope.ShowIndicator();
-                if (_Notification.UserIdString != "0")
+                if (_Notification.UserIdString != EventConstants.AllUserIdString)
                 {
                     var result = await FirebaseService.Instance.DeleteNotification(SystemSetting.Instance.UserIdString);
                     if (!result)

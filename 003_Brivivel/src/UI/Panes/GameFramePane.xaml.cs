@@ -162,7 +162,7 @@ namespace Brivivel.UI.Panes
             // Sets TweetNP from whether tweeting is authorized; it is set before the game manager
             // is attached.
             var ts = TweetService.Instance;
-            SystemSetting.Instance.TweetNP = ts.Authorizes() ? 6 : 2;
+            SystemSetting.Instance.TweetNP = ts.Authorizes() ? SystemSetting.TweetNPByUser : SystemSetting.TweetNPByBot;
 
             // The old manager's handlers are removed and it is disposed first, so events from an
             // earlier game don't reach this pane.
@@ -716,7 +716,7 @@ namespace Brivivel.UI.Panes
                     // -1 means no stored mission. An invalid cast value is ignored, but the game
                     // still continues by one pitch.
                     var missionKind = AppSettings.GameDataMissionKind;
-                    if ((missionKind != -1) && this.GameData.ExistUserTeam)
+                    if ((missionKind != AppSettings.InvalidMissionKind) && this.GameData.ExistUserTeam)
                     {
                         if (this.GameData.UserTeamOffenseOrDefense)
                         {
@@ -854,7 +854,7 @@ namespace Brivivel.UI.Panes
                 // The mission kind is reset only after a normal stop, so a failed run keeps it for
                 // the next resume.
                 SaveManager.SaveGameDataByBackground(this.GameData);
-                AppSettings.GameDataMissionKind = -1;
+                AppSettings.GameDataMissionKind = AppSettings.InvalidMissionKind;
                 this._CancelTransparentButton.IsVisible = false;
                 await PrepareUserOperation();
             }
@@ -874,7 +874,7 @@ namespace Brivivel.UI.Panes
             this._GameResultView.Initialize(this.GameData);
             this._CancelTransparentButton.IsVisible = false;
             SaveManager.SaveGameDataByBackground(this.GameData);
-            AppSettings.GameDataMissionKind = -1;
+            AppSettings.GameDataMissionKind = AppSettings.InvalidMissionKind;
 
             await TweetAsync();
         }
@@ -1264,7 +1264,7 @@ namespace Brivivel.UI.Panes
                         // each start is pushed back by the remainder. Example: delta 300 ms, i = 0
                         // gives 0 + 1000 - 300 = 700 ms delay.
                         var delta = DateTime.Now - this._PreviousCheeredDateTime;
-                        if (delta.TotalMilliseconds < 1000)
+                        if (delta.TotalMilliseconds < CheeringInterval)
                         {
                             message1ExecuteAfterSpan = message1ExecuteAfterSpan +
                                                        new TimeSpan(0, 0, 0, 0,

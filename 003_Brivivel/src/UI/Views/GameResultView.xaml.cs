@@ -322,8 +322,8 @@ namespace Brivivel.UI.Views
                 var winningInning = 0;
                 // A win by 10 or more runs before the 9th inning records the inning it ended in.
                 // For example, a 12-run lead in inning 7 passes 7, and any other outcome passes 0.
-                if (this.GameData.RunScoreDeltaForUser >= 10 &&
-                    this.GameData.CurrentInning < 9)
+                if (this.GameData.RunScoreDeltaForUser >= Model.Constants.CalledGameRun &&
+                    this.GameData.CurrentInning < Model.Constants.LastInning)
                 {
                     winningInning = this.GameData.CurrentInning;
                 }
@@ -347,7 +347,6 @@ namespace Brivivel.UI.Views
                 // Recording still goes ahead.
                 if (EVManager.Instance.TeamSetting.CurrentGameMembers.Count < 9)
                 {
-                    // #1135
                     var stackTrace = Environment.StackTrace;
                     FirebaseService.Instance.WriteInfoLog($"スキップバグ：{stackTrace}");
                 }
@@ -381,7 +380,6 @@ namespace Brivivel.UI.Views
                     EVManager.Instance.ApplyGameResult(GameResultKind.Draw, schoolGradeKind, teamNumber);
                 }
 
-                // #1122
                 if (this.GameData.IsTutorialGame)
                 {
                     // The tutorial flag is saved to system settings separately from the EV

@@ -798,7 +798,7 @@ namespace Brivivel.UI.Views
             var needChanging = isOk
                 ? _PlayingMembers.FirstOrDefault(m =>
                     m.Player.PitcherAbility.SpecialPitcherAbility == SpecialPitcherAbility.LimitedPitch
-                        && m.PitchingResult.ThrowBallCount >= 30
+                        && m.PitchingResult.ThrowBallCount >= Model.Constants.LimitedPitchCount
                         && m.DefensePosition == DefensePosition.Pitcher) != null
                 : GameData.NeedChangingLimitedPitcher;
             if (!needChanging)
@@ -807,7 +807,7 @@ namespace Brivivel.UI.Views
             }
 
             Utilities.UIUtility.ShowMessageWindow(
-                App.GetString("MemberSelectView_LimitedPitcherChange1", 30), "");
+                App.GetString("MemberSelectView_LimitedPitcherChange1", Model.Constants.LimitedPitchCount), "");
             return true;
         }
 

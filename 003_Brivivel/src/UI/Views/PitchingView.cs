@@ -185,7 +185,7 @@ namespace Brivivel.UI.Views
                     // Gear change appears only for pitchers with at least 10 in
                     // ThrowInningForInning. It is disabled once the remaining count reaches zero
                     // or while a gear change is active.
-                    if (GameData.CurrentPitcher.Player.PitchingResult.ThrowInningForInning < 10) // 10回未満
+                    if (GameData.CurrentPitcher.Player.PitchingResult.ThrowInningForInning < Constants.GearChangeFirstRequiredInning) // 10回未満
                     {
                         _GearChangeButton.IsVisible = false;
                     }

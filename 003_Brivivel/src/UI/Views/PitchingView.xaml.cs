@@ -241,9 +241,9 @@ namespace Brivivel.UI.Views
             this.GameData.ContinueingSameBallCount = 0;
             this.GameData.CurrentFastBallCount = 0;
             this.GameData.CurrentBrakingBallCount = 0;
-            this.GameData.CurrentInning = 9;
+            this.GameData.CurrentInning = Constants.LastInning;
             // Only the first nine innings are cleared, so extra-inning entries keep their scores.
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < Constants.LastInning; i++)
             {
                 this.GameData.TopTeamRunScorePerInning[i] = 0;
                 this.GameData.BottomTeamRunScorePerInning[i] = 0;

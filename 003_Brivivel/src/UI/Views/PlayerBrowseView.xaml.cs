@@ -292,7 +292,7 @@ namespace Brivivel.UI.Views {
 			GameMember member = (GameMember) this._FielderAbility.BindingContext;
 
 			string value = string.Empty;
-			int maxLength = 7;
+			int maxLength = Model.Constants.PlayerNameMaxLength;
 			string title = App.GetString("PlayerBrowseView_SetName1", member.Name);
 			string text = App.GetString("PlayerName");
 

@@ -161,7 +161,7 @@ namespace Brivivel.UI.Views
                 {
                     members[i].OrderNumber = i + 1;
                 }
-                else if (i < 18)
+                else if (i < Model.Constants.BenchMemberCount)
                 {
                     members[i].OrderNumber = 0;
                 }

@@ -39,7 +39,7 @@ namespace Brivivel.UI.Windows
             // RelScaleTo adds to the current scale, so resetting to 0 makes it grow 0 to 1 over
             // 200 ms; without it, a second show would grow 1 to 2.
             _MainGrid.Scale = 0;
-            _MainGrid.RelScaleTo(1, 200);
+            _MainGrid.RelScaleTo(1, UIConstants.WindowAnimationSpan);
         }
 
         private void OKButton_OnClicked(object sender, EventArgs e)

@@ -124,7 +124,7 @@ namespace Brivivel.UI.Windows
             this._MainGrid.Scale = 0.0;
             // RelScaleTo adds to the current scale, so 0.0 + 1.0 grows the grid to full size over
             // 200 ms.
-            this._MainGrid.RelScaleTo(1.0, 200);
+            this._MainGrid.RelScaleTo(1.0, UIConstants.WindowAnimationSpan);
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace Brivivel.UI.Windows
         {
             this.IsVisible = true;
             _MainGrid.Scale = 0;
-            _MainGrid.RelScaleTo(1, 200);
+            _MainGrid.RelScaleTo(1, UIConstants.WindowAnimationSpan);
         }
 
 
