@@ -157,15 +157,15 @@ namespace Brivivel.UI.Controls
                 canvas.DrawPath(dataPath, backgroundPaintFill);
 
                 //上から時計回り
-                canvas.DrawLine((float)OffsetX, (float)OffsetY, (float)OffsetX, (float)355.0, backgroundPaintStroke);
+                canvas.DrawLine(OffsetX, OffsetY, OffsetX, (float)355.0, backgroundPaintStroke);
                 // Axis ends are fixed numbers for radius 140 around (175, 215): 215 ± 140 gives
                 // 355 and 75, and 215 ± 70 gives 285 and 145. Change them if the offsets or radius
                 // change.
-                canvas.DrawLine((float)OffsetX, (float)OffsetY, (float)(140.0 * (Math.Sqrt(3.0) / 2.0) + OffsetX), (float)285.0, backgroundPaintStroke);
-                canvas.DrawLine((float)OffsetX, (float)OffsetY, (float)(140.0 * (Math.Sqrt(3.0) / 2.0) + OffsetX), (float)145.0, backgroundPaintStroke);
-                canvas.DrawLine((float)OffsetX, (float)OffsetY, (float)OffsetX, (float)75.0, backgroundPaintStroke);
-                canvas.DrawLine((float)OffsetX, (float)OffsetY, (float)(-140.0 * (Math.Sqrt(3.0) / 2.0) + OffsetX), (float)145.0, backgroundPaintStroke);
-                canvas.DrawLine((float)OffsetX, (float)OffsetY, (float)(-140.0 * (Math.Sqrt(3.0) / 2.0) + OffsetX), (float)285.0, backgroundPaintStroke);
+                canvas.DrawLine(OffsetX, OffsetY, (float)(140.0 * (Math.Sqrt(3.0) / 2.0) + OffsetX), (float)285.0, backgroundPaintStroke);
+                canvas.DrawLine(OffsetX, OffsetY, (float)(140.0 * (Math.Sqrt(3.0) / 2.0) + OffsetX), (float)145.0, backgroundPaintStroke);
+                canvas.DrawLine(OffsetX, OffsetY, OffsetX, (float)75.0, backgroundPaintStroke);
+                canvas.DrawLine(OffsetX, OffsetY, (float)(-140.0 * (Math.Sqrt(3.0) / 2.0) + OffsetX), (float)145.0, backgroundPaintStroke);
+                canvas.DrawLine(OffsetX, OffsetY, (float)(-140.0 * (Math.Sqrt(3.0) / 2.0) + OffsetX), (float)285.0, backgroundPaintStroke);
             }
         }
 
@@ -194,7 +194,7 @@ namespace Brivivel.UI.Controls
             // The outer ring has radius 140, so a value of 14 reaches it and 7 lands halfway
             // (radius 70). Values above 14 go past the chart, and negative ones cross through the
             // center to the opposite side.
-            var move = dataValue / 14;//データが14超えた場合はチャート範囲外に描画されるので注意
+            var move = dataValue / Model.Constants.MaxTeamAbilityValue;//データが14超えた場合はチャート範囲外に描画されるので注意
 
             return new Point((basePoint.X - OffsetX) * move + OffsetX, (basePoint.Y - OffsetY) * move + OffsetY);
         }

@@ -15,28 +15,28 @@ namespace Brivivel.UI.Controls
 		{
 			get
 			{
-				return (double)Width;
+				return Width;
 			}
 			set
 			{
 				// The label sits after a 15-wide first column, so 180 gives 165, matching the
 				// XAML.
-				_MemberName.WidthRequest = (double)value - 15;
-				_BackgroundBorder.WidthRequest = (double)value;
-				WidthRequest = (double)value;
+				_MemberName.WidthRequest = value - 15;
+				_BackgroundBorder.WidthRequest = value;
+				WidthRequest = value;
 			}
 		}
 		public double TextHeight
 		{
 			get
 			{
-				return (double)Height;
+				return Height;
 			}
 			set
 			{
-				_MemberName.HeightRequest = (double)value;
-				_BackgroundBorder.HeightRequest = (double)value;
-				HeightRequest = (double)value;
+				_MemberName.HeightRequest = value;
+				_BackgroundBorder.HeightRequest = value;
+				HeightRequest = value;
 				// Half the height above MemberNameHeight; 40 with 30 gives 5. The resource must be
 				// a double or unboxing throws.
 				double t = (value - (double)Application.Current.Resources["MemberNameHeight"]) / 2;
@@ -55,7 +55,7 @@ namespace Brivivel.UI.Controls
 		{
 			get
 			{
-				return (Color)_BackgroundBorder.BorderColor;
+				return _BackgroundBorder.BorderColor;
 			}
 			set
 			{
@@ -64,8 +64,8 @@ namespace Brivivel.UI.Controls
 		}
 		public float StrokeWidth
 		{
-			get { return (float)_BackgroundBorder.StrokeWidth; }
-			set { _BackgroundBorder.StrokeWidth = (float)value; }
+			get { return _BackgroundBorder.StrokeWidth; }
+			set { _BackgroundBorder.StrokeWidth = value; }
 		}
 
 	}

@@ -638,7 +638,7 @@ namespace Brivivel.UI.Views
                     // midpoint. For dropTime 20 at 10 seconds passed this gives 6, which becomes 3
                     // for LowLiner and 4.2 for Liner.
                     var dropTime = GameData.LatestPitchingBallResult.BattedBall.DropTime;
-                    var peakHeight = 0.3 * dropTime;
+                    var peakHeight = UIConstants.FlyHeightOffSet * dropTime;
                     var ratio = GameData.DefenseTermPassedSecond / (double)dropTime;
                     var theta = Math.PI * ratio;
                     var height = peakHeight * Math.Sin(theta);
@@ -675,7 +675,7 @@ namespace Brivivel.UI.Views
             var canvas = e.Surface.Canvas;
 
             // The base fill covers the whole field area before the field shapes are drawn over it.
-            using (var paint = SkiaSharpHelper.CreateSKPaint(((Color)Color.YellowGreen).ToSKColor()))
+            using (var paint = SkiaSharpHelper.CreateSKPaint(Color.YellowGreen.ToSKColor()))
             {
                 canvas.DrawRect(
                     0, 0

@@ -76,13 +76,9 @@ namespace Brivivel.UI.Views
 
 			// These members exist only to drive the preview images; the position given to them is
 			// not saved.
-			GameMember member1 = new GameMember(player1, Model.Game.Enum.DefensePosition.Pitcher);
-			GameMember member2 = new GameMember(player2, Model.Game.Enum.DefensePosition.Pitcher);
-			GameMember member3 = new GameMember(player3, Model.Game.Enum.DefensePosition.Pitcher);
-
-			this._Member1 = member1;
-			this._Member2 = member2;
-			this._Member3 = member3;
+			this._Member1 = new GameMember(player1, Model.Game.Enum.DefensePosition.Pitcher);
+			this._Member2 = new GameMember(player2, Model.Game.Enum.DefensePosition.Pitcher);
+			this._Member3 = new GameMember(player3, Model.Game.Enum.DefensePosition.Pitcher);
 
 			// 初期化
 			this._UniformCombo.SelectedItem = uniformColor.ToString();
@@ -102,7 +98,7 @@ namespace Brivivel.UI.Views
 
 		void TeamNameButton_OnClicked(object sender, EventArgs e)
 		{
-			UIUtility.ShowSetStringWindow(Model.Event.EVManager.Instance.TeamName, 10, App.GetString("SetName"), App.GetString("TeamName"), (value) =>
+			UIUtility.ShowSetStringWindow(Model.Event.EVManager.Instance.TeamName, Model.Constants.TeamNameMaxLength, App.GetString("SetName"), App.GetString("TeamName"), (value) =>
 			{
 				this._TeamNameText.Text = value;
 			}, true);
@@ -125,7 +121,7 @@ namespace Brivivel.UI.Views
 		{
 			// The 10-character limit matches the maximum passed to the name input dialogs; the
 			// too-long checks run before the empty checks.
-			if (this._TeamNameText.Text.Length > 10)
+			if (this._TeamNameText.Text.Length > Model.Constants.TeamNameMaxLength)
 			{
 				UIUtility.ShowUserErrorMessageWindow("高校名が長すぎます。10文字以内で入力してください。");
 				return;
