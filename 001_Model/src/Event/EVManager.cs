@@ -482,19 +482,19 @@ namespace Model.Event
         {
             get
             {
-                if (this.SchoolGradePoint < 10)
+                if (this.SchoolGradePoint < EventConstants.SchoolGradePointClass_Modestly)
                 {
                     return SchoolGradeKind.Week;
                 }
-                else if (this.SchoolGradePoint < 40)
+                else if (this.SchoolGradePoint < EventConstants.SchoolGradePointClass_MiddleRank)
                 {
                     return SchoolGradeKind.Modestly;
                 }
-                else if (this.SchoolGradePoint < 120)
+                else if (this.SchoolGradePoint < EventConstants.SchoolGradePointClass_Powerful)
                 {
                     return SchoolGradeKind.MiddleRank;
                 }
-                else if (this.SchoolGradePoint < 320)
+                else if (this.SchoolGradePoint < EventConstants.SchoolGradePointClass_Great)
                 {
                     return SchoolGradeKind.Powerful;
                 }
@@ -536,9 +536,9 @@ namespace Model.Event
                     this._SchoolGradePoint = 0;
                 }
 
-                if (this._SchoolGradePoint > 320)
+                if (this._SchoolGradePoint > EventConstants.MaxSchoolGradePoint)
                 {
-                    this._SchoolGradePoint = 320;
+                    this._SchoolGradePoint = EventConstants.MaxSchoolGradePoint;
                 }
 
                 var after = this.SchoolGradeKind;
@@ -552,16 +552,16 @@ namespace Model.Event
                     switch (before)
                     {
                         case SchoolGradeKind.Week:
-                            this._SchoolGradePoint = 10;
+                            this._SchoolGradePoint = EventConstants.SchoolGradePointClass_Modestly;
                             break;
                         case SchoolGradeKind.Modestly:
-                            this._SchoolGradePoint = 40;
+                            this._SchoolGradePoint = EventConstants.SchoolGradePointClass_MiddleRank;
                             break;
                         case SchoolGradeKind.MiddleRank:
-                            this._SchoolGradePoint = 120;
+                            this._SchoolGradePoint = EventConstants.SchoolGradePointClass_Powerful;
                             break;
                         case SchoolGradeKind.Powerful:
-                            this._SchoolGradePoint = 320;
+                            this._SchoolGradePoint = EventConstants.SchoolGradePointClass_Great;
                             break;
                         case SchoolGradeKind.Great:
                             throw new Exception("Great is Invalid");
@@ -626,19 +626,19 @@ namespace Model.Event
                 switch (this.SchoolGradeKind)
                 {
                     case SchoolGradeKind.Week:
-                        next = 10;
+                        next = EventConstants.SchoolGradePointClass_Modestly;
                         break;
                     case SchoolGradeKind.Modestly:
-                        next = 40;
+                        next = EventConstants.SchoolGradePointClass_MiddleRank;
                         break;
                     case SchoolGradeKind.MiddleRank:
-                        next = 120;
+                        next = EventConstants.SchoolGradePointClass_Powerful;
                         break;
                     case SchoolGradeKind.Powerful:
-                        next = 320;
+                        next = EventConstants.SchoolGradePointClass_Great;
                         break;
                     case SchoolGradeKind.Great:
-                        next = 320;
+                        next = EventConstants.MaxSchoolGradePoint;
                         break;
                     default:
                         throw new Exception("Invalid SchoolGradeKind By Up");
@@ -2349,47 +2349,47 @@ namespace Model.Event
             // more gets a rank from 1 to 6. The loop stops at the first player below 600.
             foreach (var player in graduates)
             {
-                if (player.ScoutEvaluation >= 2000)
+                if (player.ScoutEvaluation >= EventConstants.Draft1_Value)
                 {
                     player.Draft = 1;
                     existsDraftingPlayer = true;
                 }
-                else if (player.ScoutEvaluation >= 1400)
+                else if (player.ScoutEvaluation >= EventConstants.Draft2_Value)
                 {
                     player.Draft = 2;
                     existsDraftingPlayer = true;
                 }
-                else if (player.ScoutEvaluation >= 1000)
+                else if (player.ScoutEvaluation >= EventConstants.Draft3_Value)
                 {
                     player.Draft = 3;
                     existsDraftingPlayer = true;
                 }
-                else if (player.ScoutEvaluation >= 800)
+                else if (player.ScoutEvaluation >= EventConstants.Draft4_Value)
                 {
                     player.Draft = 4;
                     existsDraftingPlayer = true;
                 }
-                else if (player.ScoutEvaluation >= 700)
+                else if (player.ScoutEvaluation >= EventConstants.Draft5_Value)
                 {
                     player.Draft = 5;
                     existsDraftingPlayer = true;
                 }
-                else if (player.ScoutEvaluation >= 600)
+                else if (player.ScoutEvaluation >= EventConstants.Draft6_Value)
                 {
                     player.Draft = 6;
                     existsDraftingPlayer = true;
                 }
-                else if (!existsDraftingPlayer && player.ScoutEvaluation >= 450)
+                else if (!existsDraftingPlayer && player.ScoutEvaluation >= EventConstants.Draft7_Value)
                 {
                     player.Draft = 7;
                     break;
                 }
-                else if (!existsDraftingPlayer && player.ScoutEvaluation >= 350)
+                else if (!existsDraftingPlayer && player.ScoutEvaluation >= EventConstants.Draft8_Value)
                 {
                     player.Draft = 8;
                     break;
                 }
-                else if (!existsDraftingPlayer && this.DraftPlayersCount == 0 && player.ScoutEvaluation >= 250)
+                else if (!existsDraftingPlayer && this.DraftPlayersCount == 0 && player.ScoutEvaluation >= EventConstants.DraftFirst_Value)
                 {
                     player.Draft = 8;
                     break;
