@@ -495,8 +495,7 @@ namespace Model.Game.Data
             get
             {
                 // Scales Run into a per-base timing value. Run 17.5 gives about 0.2275.
-                double val = Run * 0.013;
-                return val;
+                return Run * Constants.RunSpeedOffSet;
             }
         }
 
@@ -710,9 +709,7 @@ namespace Model.Game.Data
                 return 0;
             }
             var overValue = abilityValue - 10;
-            var val = maxValue * (overValue / 10);
-
-            return val;
+            return maxValue * (overValue / 10);
         }
 
         /// <summary>
@@ -792,7 +789,7 @@ namespace Model.Game.Data
 
         public static int GetRandamRoundValue(double abilityErrorValue)
         {
-            if (Math.Floor(abilityErrorValue) - abilityErrorValue > 0.1)
+            if (abilityErrorValue - Math.Floor(abilityErrorValue) > 0.1)
             {
                 if (RandomCreator.GetBool())
                 {
@@ -817,7 +814,7 @@ namespace Model.Game.Data
                 // share of max stamina spent past half. For example, max 100 and remaining 30
                 // gives (100 − 30 − 50) / 100 = 0.2, so 15 becomes 15 − 3 = 12. The integer
                 // truncation drops fractions.
-                double percent = (GameMember.MaxStamina - GameMember.RemainingStamina - (int)(GameMember.MaxStamina * 0.5)) / GameMember.MaxStamina;
+                double percent = (GameMember.MaxStamina - GameMember.RemainingStamina - (int)(GameMember.MaxStamina * Constants.AbilityDownStamina)) / GameMember.MaxStamina;
                 value -= (int)(value * percent);
             }
             return value;
@@ -977,11 +974,11 @@ namespace Model.Game.Data
             {
                 if (GameMember.DefenseFitType == DefenseFitType.MostFit)
                 {
-                    offset -= 2;
+                    offset -= Constants.DownDefenseByMostFit;
                 }
                 else
                 {
-                    offset -= 6;
+                    offset -= Constants.DownDefenseByUnFit;
                 }
             }
             offset += this.GameData.CurrentDefenseTeam.DefenseUpValueByChangeMember;

@@ -162,7 +162,7 @@ namespace Brivivel.UI.Panes
             // Sets TweetNP from whether tweeting is authorized; it is set before the game manager
             // is attached.
             var ts = TweetService.Instance;
-            SystemSetting.Instance.TweetNP = ts.Authorizes() ? 6 : 2;
+            SystemSetting.Instance.TweetNP = ts.Authorizes() ? SystemSetting.TweetNPByUser : SystemSetting.TweetNPByBot;
 
             // The old manager's handlers are removed and it is disposed first, so events from an
             // earlier game don't reach this pane.
@@ -503,15 +503,15 @@ namespace Brivivel.UI.Panes
             }
         }
 
-        private void GameManager_JudgedSafeOrOut(bool obj)
+        private void GameManager_JudgedSafeOrOut(bool isSafe)
         {
             if (this._GameManager.HighSpeedGameMode)
             {
                 return;
             }
 
-            this._DefenseActionView.SafeOrOut = obj;
-            if (obj == false)
+            this._DefenseActionView.SafeOrOut = isSafe;
+            if (isSafe == false)
             {
                 this.UpdateOutCount();
                 SoundManager.StopCutInBGM();
@@ -716,7 +716,7 @@ namespace Brivivel.UI.Panes
                     // -1 means no stored mission. An invalid cast value is ignored, but the game
                     // still continues by one pitch.
                     var missionKind = AppSettings.GameDataMissionKind;
-                    if ((missionKind != -1) && this.GameData.ExistUserTeam)
+                    if ((missionKind != AppSettings.InvalidMissionKind) && this.GameData.ExistUserTeam)
                     {
                         if (this.GameData.UserTeamOffenseOrDefense)
                         {
@@ -854,7 +854,7 @@ namespace Brivivel.UI.Panes
                 // The mission kind is reset only after a normal stop, so a failed run keeps it for
                 // the next resume.
                 SaveManager.SaveGameDataByBackground(this.GameData);
-                AppSettings.GameDataMissionKind = -1;
+                AppSettings.GameDataMissionKind = AppSettings.InvalidMissionKind;
                 this._CancelTransparentButton.IsVisible = false;
                 await PrepareUserOperation();
             }
@@ -874,7 +874,7 @@ namespace Brivivel.UI.Panes
             this._GameResultView.Initialize(this.GameData);
             this._CancelTransparentButton.IsVisible = false;
             SaveManager.SaveGameDataByBackground(this.GameData);
-            AppSettings.GameDataMissionKind = -1;
+            AppSettings.GameDataMissionKind = AppSettings.InvalidMissionKind;
 
             await TweetAsync();
         }
@@ -1219,9 +1219,9 @@ namespace Brivivel.UI.Panes
             // messages were returned.
             if (afterPitching && this._GameManager.CheeringKindAfterPitching == CheeringKind.Silent)
             {
-                foreach (var add in cheeringMessageList)
+                foreach (var messageBlock in cheeringMessageList)
                 {
-                    add.Clear();
+                    messageBlock.Clear();
                 }
                 return;
             }
@@ -1233,11 +1233,11 @@ namespace Brivivel.UI.Panes
                 .ThenBy(text => Guid.NewGuid()).ToList();
             for (var i = 0; i < cheeringMessageList.Count; i++)
             {
-                var sc = cheeringMessageList[i];
+                var messageBlock = cheeringMessageList[i];
                 if (i < messageList.Count)
                 {
-                    sc.SetData(messageList[i]);
-                    var bDefaultPosition = sc.Bounds;
+                    messageBlock.SetData(messageList[i]);
+                    var bDefaultPosition = messageBlock.Bounds;
                     // Starts just past the right edge and ends 205 beyond a full view width left
                     // of origin, so the text leaves the screen fully before it stops.
                     var fromPosition =
@@ -1245,8 +1245,8 @@ namespace Brivivel.UI.Panes
                     var toPosition = new Point(
                         -UIConstants.ViewWidth - 205,
                         bDefaultPosition.Y);
-                    sc.TranslationX = 0;
-                    sc.TranslationY = 0;
+                    messageBlock.TranslationX = 0;
+                    messageBlock.TranslationY = 0;
                     // Messages start CheeringInterval apart by index: i = 0 at once, i = 2 after
                     // 2000 ms.
                     var message1ExecuteAfterSpan =
@@ -1264,7 +1264,7 @@ namespace Brivivel.UI.Panes
                         // each start is pushed back by the remainder. Example: delta 300 ms, i = 0
                         // gives 0 + 1000 - 300 = 700 ms delay.
                         var delta = DateTime.Now - this._PreviousCheeredDateTime;
-                        if (delta.TotalMilliseconds < 1000)
+                        if (delta.TotalMilliseconds < CheeringInterval)
                         {
                             message1ExecuteAfterSpan = message1ExecuteAfterSpan +
                                                        new TimeSpan(0, 0, 0, 0,
@@ -1278,17 +1278,17 @@ namespace Brivivel.UI.Panes
                     {
                         var speed = (toPosition.X - fromPosition.X) /
                                     UIConstants.CheeringAnimeDuration.TotalMilliseconds;
-                        sc.TranslationX = -speed * message1ExecuteAfterSpan.TotalMilliseconds;
+                        messageBlock.TranslationX = -speed * message1ExecuteAfterSpan.TotalMilliseconds;
                     }
 
                     // The duration includes the delay so the extra distance is covered at the same
                     // speed.
-                    UIUtility.MoveControlInCanvasByTopLeft(toPosition, sc,
+                    UIUtility.MoveControlInCanvasByTopLeft(toPosition, messageBlock,
                         UIConstants.CheeringAnimeDuration + message1ExecuteAfterSpan);
                 }
                 else
                 {
-                    sc.Clear();
+                    messageBlock.Clear();
                 }
             }
         }

@@ -223,11 +223,11 @@ namespace Brivivel.UI.Views
             // Announcement sounds play only on the first second of the defense.
             if (GameData.AllDefensePassedSecond == 1)
             {
-                if (GameData.RemainingDropTime >= 20)
+                if (GameData.RemainingDropTime > 80)
                 {
                     SoundManager.PlayEffect(SoundEffectKind.HighFlyAnnounce);
                 }
-                else if (GameData.RemainingDropTime > 80)
+                else if (GameData.RemainingDropTime >= 20)
                 {
                     SoundManager.PlayEffect(SoundEffectKind.LowFlyAnnounce);
                 }
@@ -638,10 +638,10 @@ namespace Brivivel.UI.Views
                     // midpoint. For dropTime 20 at 10 seconds passed this gives 6, which becomes 3
                     // for LowLiner and 4.2 for Liner.
                     var dropTime = GameData.LatestPitchingBallResult.BattedBall.DropTime;
-                    var miniumum = 0.3 * dropTime;
+                    var peakHeight = UIConstants.FlyHeightOffSet * dropTime;
                     var ratio = GameData.DefenseTermPassedSecond / (double)dropTime;
                     var theta = Math.PI * ratio;
-                    var height = miniumum * Math.Sin(theta);
+                    var height = peakHeight * Math.Sin(theta);
                     if (GameData.LatestPitchingBallResult.BattedBall.FlyKind == FlyKind.LowLiner)
                     {
                         height = height * 0.5;
@@ -675,7 +675,7 @@ namespace Brivivel.UI.Views
             var canvas = e.Surface.Canvas;
 
             // The base fill covers the whole field area before the field shapes are drawn over it.
-            using (var paint = SkiaSharpHelper.CreateSKPaint(((Color)Color.YellowGreen).ToSKColor()))
+            using (var paint = SkiaSharpHelper.CreateSKPaint(Color.YellowGreen.ToSKColor()))
             {
                 canvas.DrawRect(
                     0, 0

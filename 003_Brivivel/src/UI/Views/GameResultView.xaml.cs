@@ -69,7 +69,7 @@ namespace Brivivel.UI.Views
         #endregion
 
         #region コンストラクタ
-#if false // repeat of the constructor in GameResultView.3.xaml.cs, which also sets up the batting list template
+#if false // repeat of the constructor in GameResultView.BattingTemplate.xaml.cs, which also sets up the batting list template
         /// <summary>
         /// <see cref="GameResultView"/>クラスの新しいインスタンスを生成します。
         /// </summary>
@@ -294,7 +294,7 @@ namespace Brivivel.UI.Views
         /// <param name="e">イベント引数。</param>
         private async Task OKButton_Click(object sender, EventArgs e)
         {
-            // While this flag is set, the button only shows the send dialog. Its NG choice clears
+            // While this flag is set, the button only shows the send dialog. Either choice clears
             // the flag, so the next press goes on to record the result.
             if (this._NeedSendingSaveData)
             {
@@ -322,8 +322,8 @@ namespace Brivivel.UI.Views
                 var winningInning = 0;
                 // A win by 10 or more runs before the 9th inning records the inning it ended in.
                 // For example, a 12-run lead in inning 7 passes 7, and any other outcome passes 0.
-                if (this.GameData.RunScoreDeltaForUser >= 10 &&
-                    this.GameData.CurrentInning < 9)
+                if (this.GameData.RunScoreDeltaForUser >= Model.Constants.CalledGameRun &&
+                    this.GameData.CurrentInning < Model.Constants.LastInning)
                 {
                     winningInning = this.GameData.CurrentInning;
                 }
@@ -347,7 +347,6 @@ namespace Brivivel.UI.Views
                 // Recording still goes ahead.
                 if (EVManager.Instance.TeamSetting.CurrentGameMembers.Count < 9)
                 {
-                    // #1135
                     var stackTrace = Environment.StackTrace;
                     FirebaseService.Instance.WriteInfoLog($"スキップバグ：{stackTrace}");
                 }
@@ -381,7 +380,6 @@ namespace Brivivel.UI.Views
                     EVManager.Instance.ApplyGameResult(GameResultKind.Draw, schoolGradeKind, teamNumber);
                 }
 
-                // #1122
                 if (this.GameData.IsTutorialGame)
                 {
                     // The tutorial flag is saved to system settings separately from the EV
@@ -604,6 +602,7 @@ namespace Brivivel.UI.Views
                     // The upload runs on a background task and is not awaited. The dialog callback
                     // returns right away.
                     Task.Factory.StartNew(() => SaveManager.SendSaveData(true));
+                    this._NeedSendingSaveData = false;
                 },
                 "NG",
                 () => this._NeedSendingSaveData = false);

@@ -64,7 +64,7 @@ namespace Brivivel.UI.Views
         /// <summary>
         /// コンストラクタ
         /// </summary>
-#if false // repeat of the constructor in TeamDataView.3.xaml.cs, beside its code-built InitializeComponent
+#if false // repeat of the constructor in TeamDataView.Layout.xaml.cs, beside its code-built InitializeComponent
         public TeamDataView()
         {
             InitializeComponent();
@@ -161,7 +161,7 @@ namespace Brivivel.UI.Views
                 {
                     members[i].OrderNumber = i + 1;
                 }
-                else if (i < 18)
+                else if (i < Model.Constants.BenchMemberCount)
                 {
                     members[i].OrderNumber = 0;
                 }
