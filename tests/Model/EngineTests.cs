@@ -6,6 +6,7 @@ using Model.Event.Enum;
 using Model.Game;
 using Model.Game.Data;
 using Model.Game.Enum;
+using Model.PlayerData.Enum;
 using Xunit;
 
 // EVManager.Instance, RandomCreator and the resource caches are process-wide, so tests that
@@ -178,6 +179,18 @@ namespace Tests.Model
             Assert.False(manager.IsActiveCup);
             Assert.DoesNotContain(manager.TeamSetting.AllDefaultTeamMembers, m => m.Player.Grade == 3);
             TeamSettingBuilder.CheckTeamSetting(manager.TeamSetting);
+        }
+
+        [Fact]
+        public void AWhiteCatSeasonAtMiddleRankBringsACatFreshmanWithoutAnEpisodeRecruit()
+        {
+            var manager = NewCareer();
+            manager.SeasonCount = 4;
+            manager.SchoolGradeKindForThisYear = SchoolGradeKind.MiddleRank;
+
+            manager.ResetFreshMen();
+
+            Assert.Single(manager.TeamSetting.AllDefaultTeamMembers, m => m.Player.Grade == 1 && m.Player.InitialAbility == InitialAbility.G);
         }
     }
 }

@@ -440,20 +440,18 @@ namespace Model.Event
                         }
                     }
                 }
-                // 猫持ちが居る場合の初期化
-                if (catPlayerCount > 0)
+            }
+            // 猫持ちが居る場合の初期化
+            if (catPlayerCount > 0)
+            {
+                // The cat recruit never overlaps an episode slot and is always an infielder or
+                // outfielder.
+                do
                 {
-                    // The cat recruit never overlaps an episode slot and is always an infielder or
-                    // outfielder. A cat slot is only drawn when at least one episode recruit
-                    // exists, so a white-cat season with no episode recruit produces no cat
-                    // recruit.
-                    do
-                    {
-                        catIndex = RandomCreator.GetRandomValue(0, memberCount - 1);
-                        // 上記でセットした値じゃなければ抜ける
-                    }
-                    while (catIndex == episodeIndex0 || catIndex == episodeIndex1 || catIndex < (pitcherCount + catcherCount));
+                    catIndex = RandomCreator.GetRandomValue(0, memberCount - 1);
+                    // 上記でセットした値じゃなければ抜ける
                 }
+                while (catIndex == episodeIndex0 || catIndex == episodeIndex1 || catIndex < (pitcherCount + catcherCount));
             }
 
             for (int memberIndex = 0; memberIndex < memberCount; memberIndex++)
